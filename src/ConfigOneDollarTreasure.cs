@@ -1,0 +1,7 @@
+public class ConfigOneDollarTreasure : ConfigBase<ConfigOneDollarTreasureLine>
+{
+	public ConfigOneDollarTreasure()
+        : base("ID")
+    {
+	}
+}

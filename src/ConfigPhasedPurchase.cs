@@ -1,0 +1,7 @@
+public class ConfigPhasedPurchase : ConfigBase<ConfigPhasedPurchaseLine>
+{
+	private ConfigPhasedPurchase()
+        : base("ID")
+    {
+	}
+}

@@ -1,0 +1,8 @@
+[System.Serializable]
+public class  ConfigPvEFightAchieve :ConfigBase<ConfigFightAchieveLine>{
+
+    private ConfigPvEFightAchieve()
+        : base("Type")
+    {
+    }
+}

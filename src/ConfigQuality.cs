@@ -1,0 +1,10 @@
+/// <summary>
+/// 品质
+/// </summary>
+public class ConfigQuality : ConfigBase<ConfigQualityLine>
+{
+    private ConfigQuality()
+        : base("")
+    {
+    }
+}

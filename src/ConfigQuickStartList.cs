@@ -1,0 +1,7 @@
+public class ConfigQuickStartList : ConfigBase<ConfigQuickStartListLine>
+{
+    private ConfigQuickStartList()
+        : base("Id")
+    {
+    }
+}

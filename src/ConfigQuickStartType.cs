@@ -1,0 +1,7 @@
+public class ConfigQuickStartType : ConfigBase<ConfigQuickStartTypeLine>
+{
+	private ConfigQuickStartType()
+        : base("Type")
+    {
+	}
+}

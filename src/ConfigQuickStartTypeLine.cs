@@ -1,0 +1,7 @@
+using System;
+[Serializable]
+public class ConfigQuickStartTypeLine
+{
+    public int 	Type;
+	public string 	Name;
+}

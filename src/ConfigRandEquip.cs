@@ -1,0 +1,7 @@
+public class ConfigRandEquip : ConfigBase<ConfigRandEquipLine>
+{
+	private ConfigRandEquip()
+        : base("Id")
+    {
+	}
+}

@@ -1,0 +1,7 @@
+public class ConfigRanklist : ConfigBase<ConfigRanklistLine>
+{
+    private ConfigRanklist()
+        : base("Name")
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class ConfigRanklistReward : ConfigBase<ConfigRanklistRewardLine>
+{
+	private ConfigRanklistReward()
+        : base("ID")
+    {
+	}
+}

@@ -1,0 +1,7 @@
+public class ConfigRecharge : ConfigBase<TDRecharge> 
+{
+	public ConfigRecharge()
+        : base("ID")
+    {
+	}
+}

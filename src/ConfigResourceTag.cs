@@ -1,0 +1,10 @@
+/// <summary>
+/// 资源标签
+/// </summary>
+public class ConfigResourceTag : ConfigBase<ConfigResourceTagLine>
+{
+    private ConfigResourceTag()
+        : base("")
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class ConfigRobot : ConfigBase<ConfigRobotLine>
+{
+    private ConfigRobot():base("ID")
+    {
+
+    }
+}

@@ -1,0 +1,7 @@
+public class ConfigRoleConst : ConfigBase<ConfigRoleConstLine>
+{
+    private ConfigRoleConst()
+        : base("")
+    {
+    }
+}

@@ -1,0 +1,9 @@
+public class ConfigRuleIntro : ConfigBase<ConfigRuleIntroLine>
+{
+    private ConfigRuleIntro()
+        : base("RuleTarget")
+    {
+
+    }
+
+}

@@ -1,0 +1,7 @@
+public class ConfigSceneItem : ConfigBase<ConfigSceneItemLine>
+{
+	private ConfigSceneItem()
+        : base("ID")
+    {
+	}
+}

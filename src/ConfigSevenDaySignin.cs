@@ -1,0 +1,8 @@
+public class ConfigSevenDaySignin : ConfigBase<ConfigSevenDaySigninLine>
+{
+    private ConfigSevenDaySignin()
+        : base("ID")
+    {
+
+    }
+}

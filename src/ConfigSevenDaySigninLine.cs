@@ -1,0 +1,6 @@
+public class ConfigSevenDaySigninLine
+{
+    public int ID;
+    public string Reward;
+    public string VipReward;
+}

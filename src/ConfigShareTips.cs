@@ -1,0 +1,7 @@
+public class ConfigShareTips : ConfigBase<ConfigShareTipsLine>
+{
+	private ConfigShareTips()
+        : base("ShareType")
+    {
+	}
+}

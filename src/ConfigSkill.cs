@@ -1,0 +1,7 @@
+public class ConfigSkill : ConfigBase<TDSKillInfo>
+{
+	public ConfigSkill()
+        : base("ID")
+    {
+	}
+}

@@ -1,0 +1,7 @@
+public class ConfigSpecialRuleList : ConfigBase<ConfigSpecialRuleListLine>
+{
+	public ConfigSpecialRuleList()
+        : base("MatchRule")
+    {
+	}
+}

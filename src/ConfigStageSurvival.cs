@@ -1,0 +1,7 @@
+public class ConfigStageSurvival: ConfigBase<ConfigStageSurvivalLine>
+{
+    private ConfigStageSurvival()
+        : base("StageId")
+    {
+    }
+}

@@ -1,0 +1,11 @@
+public class ConfigTalentExchange : ConfigBase<ConfigTalentExchangeLine>
+{    
+    public ConfigTalentExchange()
+
+        : base("Talent")
+
+    {
+
+    }
+
+}

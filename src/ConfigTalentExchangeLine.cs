@@ -1,0 +1,7 @@
+using System;
+[Serializable]
+public class ConfigTalentExchangeLine
+{
+    public int Talent;
+	public string Cost;
+}

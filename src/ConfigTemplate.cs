@@ -1,0 +1,7 @@
+public class ConfigTemplate : ConfigBase<ConfigTemplateLine> 
+{
+	private ConfigTemplate()
+        : base("key")
+    {
+	}
+}

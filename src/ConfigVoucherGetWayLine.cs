@@ -1,0 +1,9 @@
+using System;
+[Serializable]
+public class ConfigVoucherGetWayLine
+{
+    public int ID;
+	public string Name;
+	public string Key;
+	public string ToPanel;
+}

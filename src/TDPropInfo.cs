@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class TDPropInfo
+{
+    public string ID;
+    public string Name;
+}
