@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Net;
 
 /// <summary>
 /// Unverified players get one-shot timers at fixed daily play hours; each shows a notice and may

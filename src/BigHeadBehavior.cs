@@ -1,4 +1,3 @@
-using cmd;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Assets.Scripts.UI;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,8 +1,6 @@
 using System;
-using uPromise;
 using UnityEngine;
 using UnityEngine.UI;
-using ccU3DEngine;
 using Debug = DebugEx;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Tencent;
 
 /// <summary>
 /// Holds the single body shown for a fallen player, reusing one loaded model between deaths when

@@ -1,17 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameData;
 using UnityEngine.UI;
-using Config;
-public enum DotaBuffType
-{ 
-    DotaBuff_PVE = 0,       //pve怪物 
-    DotaBuff_PVP = 1,       //玩家战
-    DotaBuff_BOSS = 2,      //kill boss战
-    DotaBuff_OTHER = 3,     //其他战斗
-    DotaBuff_CURE = 4,        //基地治疗
-
-};
 /// <summary>
 /// Controls the client side of a base-defence match. It places buy points, runs the ammo refill
 /// bar, and relays shop and revive requests. It caches this player's server state and keeps

@@ -1,8 +1,4 @@
 using UnityEngine;
-using WelsarexSDK;
-using Framework.Event;
-using Framework.Data;
-using LPC;
 
 /// <summary>
 /// 第一人称观察视角玩家控制者

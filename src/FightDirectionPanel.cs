@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using GameData;
 
 public partial class FightDirectionPanel : MonoBehaviour {
 	/// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Linq;
 using System.Collections.Generic;
-using Assets.Scripts.Model;
 
 /// <summary>
 /// Drives ghost-camp transparency for all players and the enemy proximity indicator for a living

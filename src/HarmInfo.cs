@@ -1,4 +1,3 @@
-using Office;
 
 using UnityEngine;
 

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Game;
-using USpeedUI;
 using UnityEngine;
 
 /// <summary>

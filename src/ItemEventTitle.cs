@@ -1,9 +1,7 @@
 using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using GameLoader.Utils;
 using UnityEngine;
-using GameLoader;
 
 
 /// <summary>

@@ -3,8 +3,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using GameLoader.Utils;
-using GameLoader;
 
 
 /// <summary>

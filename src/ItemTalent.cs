@@ -1,4 +1,3 @@
-using Phantom_War_Server;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Phantom_War_Server;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using proto = com.game.protocol;
 using StringUtils = com.game.utils.StringUtils;
 using HtmlParser = com.game.utils.HtmlParser;
 
@@ -19,7 +18,7 @@ class NetChatData
 		{
 			if (toks.Length > 1)
 			{
-				proto.tos_master_add_master send = new proto.tos_master_add_master();
+				tos_master_add_master send = new tos_master_add_master();
 				send.id = long.Parse(toks[1]);
 				NetLayer.Send(send);
 				return;
@@ -41,7 +40,7 @@ class NetChatData
 					return;
 				}
 
-				var req = new proto.tos_corps_apply_enter() { corps_id = long.Parse(toks[1]) };
+				var req = new tos_corps_apply_enter() { corps_id = long.Parse(toks[1]) };
 				NetLayer.Send(req);
 			}
 		}
@@ -95,7 +94,7 @@ class NetChatData
 				hasNotice = true;
 			}
 			if(hasNotice)
-				NetLayer.Send(new proto.tos_player_comfirm_offline_msg() { player_id = read_uid });
+				NetLayer.Send(new tos_player_comfirm_offline_msg() { player_id = read_uid });
 		}
 		{
 			bool hasNotice = NetChatData.m_lstHasMsgPlayerId.Count > 0 || NetChatData.m_lstHasMsgPlayerIdPrivate.Count > 0;
@@ -195,15 +194,15 @@ class NetChatData
         if (data != null && data.Length > 0)
         {
             m_plaing_audio_id = int.MaxValue;
-            Toc_player_audio(new proto.toc_player_audio() { audio_chat=new proto.p_audio_chat() { audio_id=m_plaing_audio_id, content=data, duration = duration } });
+            Toc_player_audio(new toc_player_audio() { audio_chat=new p_audio_chat() { audio_id=m_plaing_audio_id, content=data, duration = duration } });
         }
         else
         {
-            NetLayer.Send(new proto.tos_player_audio() { audio_id = m_plaing_audio_id });
+            NetLayer.Send(new tos_player_audio() { audio_id = m_plaing_audio_id });
         }
     }
 
-    static void Toc_player_audio(proto.toc_player_audio data)
+    static void Toc_player_audio(toc_player_audio data)
     {
         if (data.audio_chat.audio_id == 0)
         {
@@ -253,7 +252,7 @@ class NetChatData
     #region 接收聊天消息
     public static void MockChatMsg(string msg, CHAT_CHANNEL channel = CHAT_CHANNEL.CC_LOCALSERVER, string sender = null)
     {
-        Toc_player_chat_msg(new proto.toc_player_chat_msg() { 
+        Toc_player_chat_msg(new toc_player_chat_msg() { 
             channel = Math.Max((int)channel, 1),
             from = 0, 
             icon = 8, 
@@ -262,7 +261,7 @@ class NetChatData
         });
     }
 	
-	static void Toc_player_chat_msg(proto.toc_player_chat_msg proto)
+	static void Toc_player_chat_msg(toc_player_chat_msg proto)
 	{
 		if (NetChatData.m_lstBlack.IndexOf(proto.from) > -1)
 			return;
@@ -387,7 +386,7 @@ class NetChatData
         GameDispatcher.Dispatch<ChatRecord>("ui_new_chat_msg", msg);        
     }
 	
-	static void Toc_player_chat(proto.toc_player_chat proto)
+	static void Toc_player_chat(toc_player_chat proto)
 	{
 		if (proto.err_code == 1)
 		{
@@ -474,7 +473,7 @@ class NetChatData
 
         if (WordFiterManager.isFiterCheat(msg))
         {
-            proto.toc_player_chat_msg self_msg = new proto.toc_player_chat_msg();
+            toc_player_chat_msg self_msg = new toc_player_chat_msg();
             self_msg.channel = channel;
             self_msg.from = PlayerSystem.roleId;
             self_msg.msg = msg;
@@ -487,11 +486,11 @@ class NetChatData
             return false;
         }
 
-        proto.tos_player_chat req = new proto.tos_player_chat();
+        tos_player_chat req = new tos_player_chat();
         req.channel = channel;
         req.pid = to;
         req.msg = WordFiterManager.Fiter(msg);
-        req.audio_chat = new proto.p_audio_chat() { content = audio_data != null ? audio_data : new byte[0], duration = duration };
+        req.audio_chat = new p_audio_chat() { content = audio_data != null ? audio_data : new byte[0], duration = duration };
         req.cost_type = cost_type;
         req.log_type = log_tip;
 		NetLayer.Send(req);
@@ -671,7 +670,7 @@ class NetChatData
     #endregion
 
 	#region 军团
-	public static void SetLegionList(proto.p_legion_member_toc[] list)
+	public static void SetLegionList(p_legion_member_toc[] list)
 	{
 		NetChatData.m_lstAllLegionMember = new List<PlayerRecord>();
 		for (int i = 0; i < list.Length; i++)
@@ -679,7 +678,7 @@ class NetChatData
 			NetChatData.m_lstAllLegionMember.Add(GetRecord(list[i]));
 		}
 	}
-	public static PlayerRecord GetRecord(proto.p_legion_member_toc data)
+	public static PlayerRecord GetRecord(p_legion_member_toc data)
 	{
 		return new PlayerRecord()
 		{
@@ -699,22 +698,22 @@ class NetChatData
 
     public static void MockOfflineMsg()
     {
-        proto.toc_player_offline_chat_msg data = new proto.toc_player_offline_chat_msg() { list = new proto.toc_player_offline_chat_msg.offline_msg[5] };
-        data.list[0] = new proto.toc_player_offline_chat_msg.offline_msg() { time = 1, from = 709394, icon = 2, channel = 3, level = 20, msg = "Тест 1", name = "test1", sex = 1, vip_level = 1};
-        data.list[1] = new proto.toc_player_offline_chat_msg.offline_msg() { time = 2, from = 709395, icon = 4, channel = 4, level = 40, msg = "Тест 1", name = "test2", sex = 2, vip_level = 1 };
-        data.list[2] = new proto.toc_player_offline_chat_msg.offline_msg() { time = 3, from = 709395, icon = 4, channel = 4, level = 40, msg = "Тест 2", name = "test2", sex = 2, vip_level = 1 };
-        data.list[3] = new proto.toc_player_offline_chat_msg.offline_msg() { time = 4, from = 709394, icon = 2, channel = 4, level = 40, msg = "Тест 2", name = "test1", sex = 1, vip_level = 2 };
-        data.list[4] = new proto.toc_player_offline_chat_msg.offline_msg() { time = 5, from = 709395, icon = 4, channel = 3, level = 40, msg = "Тест 4", name = "test2", sex = 2, vip_level = 1 };
+        toc_player_offline_chat_msg data = new toc_player_offline_chat_msg() { list = new toc_player_offline_chat_msg.offline_msg[5] };
+        data.list[0] = new toc_player_offline_chat_msg.offline_msg() { time = 1, from = 709394, icon = 2, channel = 3, level = 20, msg = "Тест 1", name = "test1", sex = 1, vip_level = 1};
+        data.list[1] = new toc_player_offline_chat_msg.offline_msg() { time = 2, from = 709395, icon = 4, channel = 4, level = 40, msg = "Тест 1", name = "test2", sex = 2, vip_level = 1 };
+        data.list[2] = new toc_player_offline_chat_msg.offline_msg() { time = 3, from = 709395, icon = 4, channel = 4, level = 40, msg = "Тест 2", name = "test2", sex = 2, vip_level = 1 };
+        data.list[3] = new toc_player_offline_chat_msg.offline_msg() { time = 4, from = 709394, icon = 2, channel = 4, level = 40, msg = "Тест 2", name = "test1", sex = 1, vip_level = 2 };
+        data.list[4] = new toc_player_offline_chat_msg.offline_msg() { time = 5, from = 709395, icon = 4, channel = 3, level = 40, msg = "Тест 4", name = "test2", sex = 2, vip_level = 1 };
         Toc_player_offline_chat_msg(data);
     }
 
-    static void Toc_player_offline_chat_msg(proto.toc_player_offline_chat_msg rmi)
+    static void Toc_player_offline_chat_msg(toc_player_offline_chat_msg rmi)
     {
         long id = -1;
-        Dictionary<long, List<proto.toc_player_offline_chat_msg.offline_msg>> playerMsgs = new Dictionary<long, List<proto.toc_player_offline_chat_msg.offline_msg>>();
-        List<proto.toc_player_offline_chat_msg.offline_msg> points = new List<proto.toc_player_offline_chat_msg.offline_msg>();
-        List<proto.toc_player_offline_chat_msg.offline_msg> playerLst = null;
-        foreach(proto.toc_player_offline_chat_msg.offline_msg msg in rmi.list)
+        Dictionary<long, List<toc_player_offline_chat_msg.offline_msg>> playerMsgs = new Dictionary<long, List<toc_player_offline_chat_msg.offline_msg>>();
+        List<toc_player_offline_chat_msg.offline_msg> points = new List<toc_player_offline_chat_msg.offline_msg>();
+        List<toc_player_offline_chat_msg.offline_msg> playerLst = null;
+        foreach(toc_player_offline_chat_msg.offline_msg msg in rmi.list)
         {
             if(msg.channel == (int)CHAT_CHANNEL.CC_CORPS)
             {
@@ -729,17 +728,17 @@ class NetChatData
                     playerLst = playerMsgs[id];
                 }
                 else
-                    playerLst = playerMsgs[id] = new List<proto.toc_player_offline_chat_msg.offline_msg>();
+                    playerLst = playerMsgs[id] = new List<toc_player_offline_chat_msg.offline_msg>();
             }
             playerLst.Add(msg);
         }
         List<ChatRecord> tResult = null;
         if (points.Count > 0)
         {
-            points.Sort((proto.toc_player_offline_chat_msg.offline_msg a, proto.toc_player_offline_chat_msg.offline_msg b)=> { 
+            points.Sort((toc_player_offline_chat_msg.offline_msg a, toc_player_offline_chat_msg.offline_msg b)=> { 
                 return b.time - a.time; 
             });
-            foreach(proto.toc_player_offline_chat_msg.offline_msg p in points)
+            foreach(toc_player_offline_chat_msg.offline_msg p in points)
             {
                 NetChatData.m_lstCorpsChatRcds.Add(ConvertSOfflineMsgToVO(p));
             }
@@ -747,19 +746,19 @@ class NetChatData
         if (playerMsgs.Count > 0)
         {
             ChatRecord ts = null;
-            foreach(KeyValuePair<long, List<proto.toc_player_offline_chat_msg.offline_msg>> lst in playerMsgs)
+            foreach(KeyValuePair<long, List<toc_player_offline_chat_msg.offline_msg>> lst in playerMsgs)
             {
-                lst.Value.Sort((proto.toc_player_offline_chat_msg.offline_msg a, proto.toc_player_offline_chat_msg.offline_msg b) => {
+                lst.Value.Sort((toc_player_offline_chat_msg.offline_msg a, toc_player_offline_chat_msg.offline_msg b) => {
                     return b.time - a.time;
                 });
-                proto.toc_player_offline_chat_msg.offline_msg last_rd = lst.Value.Count > 0 ? lst.Value[0] : null;
+                toc_player_offline_chat_msg.offline_msg last_rd = lst.Value.Count > 0 ? lst.Value[0] : null;
                 if (NetChatData.m_dicPrivateChatRcds.ContainsKey(lst.Key))
                 {
                     tResult = NetChatData.m_dicPrivateChatRcds[lst.Key];
                 }
                 else
                     tResult = NetChatData.m_dicPrivateChatRcds[lst.Key] = new List<ChatRecord>();
-                foreach (proto.toc_player_offline_chat_msg.offline_msg msg in lst.Value)
+                foreach (toc_player_offline_chat_msg.offline_msg msg in lst.Value)
                 {
                     ts = ConvertSOfflineMsgToVO(msg);
                     ts.m_eChannel = (CHAT_CHANNEL)last_rd.channel;
@@ -796,14 +795,14 @@ class NetChatData
         FlushOfflineMsg();
     }
 
-    static ChatRecord ConvertSOfflineMsgToVO(proto.toc_player_offline_chat_msg.offline_msg data)
+    static ChatRecord ConvertSOfflineMsgToVO(toc_player_offline_chat_msg.offline_msg data)
     {
         return new ChatRecord()
         {
             m_iHead = data.icon,
             m_strName = data.name,
             m_strChatInfo = data.msg,
-            m_audio = new proto.p_audio_chat(),
+            m_audio = new p_audio_chat(),
             m_iPlayerId = data.from,
             m_iSex = (int)data.sex,
             m_eMrbType = MemberManager.MEMBER_TYPE.MEMBER_NONE,

@@ -824,11 +824,11 @@ internal static class NetLayer {
 	}
 
 	static void AddStaticHandler(Type type) {
-		AddHandler(type.GetMethods(BindingFlags.Public | BindingFlags.Static), null);
+		AddHandler(type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static), null);
 	}
 
 	public static void AddHandler(object obj) {
-		AddHandler(obj.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public), obj);
+		AddHandler(obj.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic), obj);
 	}
 
 	static void AddHandler(MethodInfo[] methodInfos, object obj) {
@@ -870,7 +870,7 @@ internal static class NetLayer {
 	}
 
 	public static void RemoveHandler(object obj) {
-		MethodInfo[] methodInfos = obj.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public);
+		MethodInfo[] methodInfos = obj.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 		for (int i = 0; i < methodInfos.Length; ++i) {
 			string key = methodInfos[i].Name.ToLower();
 			if (msProtoHandler.ContainsKey(key)) {

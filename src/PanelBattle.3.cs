@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using proto;
 
 public partial class PanelBattle : BasePanel
 {

@@ -142,7 +142,7 @@ public partial class PanelBattle : BasePanel
     public UIBattleSubInfo GetUIBattleSubInfo() { return m_BattleSubInfo; }
 
     #region 通用
-    private static void Toc_fight_attack_failed(HSCSProto.toc_fight_attack_failed proto)
+    private static void Toc_fight_attack_failed(toc_fight_attack_failed proto)
     {
         if (MainPlayer.singleton == null)
         {

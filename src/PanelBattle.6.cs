@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using DG.Tweening;
-using _HotfixAssembly.Sys.Battle;
 
 public partial class PanelBattle: BasePanel
 {

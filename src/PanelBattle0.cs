@@ -1,27 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using EnumNameValue;
-using SDK;
-using Security;
-using game.main;
-using DataType;
-using Protocool;
-using RedDotLogic;
-using Security.ActMonitor;
-using Protocol.ConfigType;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using SDKClient;
-using Config;
-using Framework.EconDataManage;
-using Gardavia.EventTrigger;
-using CommonAPI.AvatarRenderer;
-using FootballCSharpClient;
-using Framework.Data;
-using Framework.Managers;
-using Framework.Managers.Download;
 
 public partial class PanelBattle : BasePanel
 {

@@ -3,8 +3,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using DG.Tweening;
-using _HotfixAssembly.Sys.Battle;
 
 public class PanelBattleRadar : BasePanel
 {

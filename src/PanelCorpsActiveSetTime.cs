@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Assets.Scripts.Game.UI;
 
 /// <summary>
 /// Panel showing the remaining guild creation points against the configured cost; both texts are

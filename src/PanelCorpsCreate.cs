@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Engine;
-using Engine.Utility;
 
 
 /// <summary>

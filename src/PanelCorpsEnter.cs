@@ -1,8 +1,3 @@
-using ACTSystem;
-using Assets.Scripts.Game.MessageBox;
-using Assets.Scripts.Game.UI.Corps;
-using Engine;
-using Engine.Utility;
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;

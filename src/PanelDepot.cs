@@ -1,4 +1,5 @@
 using UnityEngine;
+using Norvivan.Vt_;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using System;

@@ -1,5 +1,4 @@
 using System;
-using Logic;
 using UnityEngine;
 public class PanelHallBattle : BasePanel
 {

@@ -1,6 +1,6 @@
-using Office;
 
 using UnityEngine;
+using Norvivan.Vt_;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 

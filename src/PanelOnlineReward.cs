@@ -1,4 +1,3 @@
-using Office;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

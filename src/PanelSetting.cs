@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using LitJson;
 using UnityEngine.EventSystems;
 
 /// <summary>

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Scripts.Common.Extend;
-using Assets.Scripts.Common.Util;
-using ProtoTable;
 
 /// <summary>
 /// The battle results panel. Network handlers write static fields, and the instance reads them and

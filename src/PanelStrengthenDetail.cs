@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Norvivan.Vt_;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using System;

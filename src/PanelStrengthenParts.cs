@@ -2,14 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using Protocols;
-using Com.Game.Module;
 using System.Collections.Generic;
-using Com.Game.Define;
-using Com.Game;
-using Com.Game.Data;
-using Com.Game.Utils;
-using Com.Game.Manager;
 
 
 /// <summary>

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using GameResource;
-using GameTable;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using Cmd.Survival;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -15,9 +14,9 @@ public class PanelSurvivalReward : BasePanel
     {
         SetPanelPrefabPath("UI/Room/PanelSurvivalReward");     
         //预加载资源
-        AddPreLoadRes("UI/Room/PanelSurvivalReward", Assets.Script.AssetMgr.EResType.UI);
-        AddPreLoadRes("Atlas/Room", Assets.Script.AssetMgr.EResType.Atlas);
-        AddPreLoadRes("Atlas/FlopCard", Assets.Script.AssetMgr.EResType.Atlas);
+        AddPreLoadRes("UI/Room/PanelSurvivalReward", EResType.UI);
+        AddPreLoadRes("Atlas/Room", EResType.Atlas);
+        AddPreLoadRes("Atlas/FlopCard", EResType.Atlas);
     }
 
     public override void Init()

@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using com.game.sound;
-using com.game.utils;
-using com.game.manager;
 
 /// <summary>
 /// 生存模式
@@ -35,14 +32,14 @@ class PanelSurvivalRoom : PanelRoomBase
             );
 
         SetPanelPrefabPath("UI/Room/PanelSurvivalRoom");
-        AddPreLoadRes("UI/Room/PanelSurvivalRoom", Assets.Script.AssetMgr.EResType.UI);
-        AddPreLoadRes("UI/Room/ItemRoommate", Assets.Script.AssetMgr.EResType.UI);
-        AddPreLoadRes("UI/Room/ItemCommonspeak", Assets.Script.AssetMgr.EResType.UI);
-        AddPreLoadRes("UI/Room/ItemRoomspace", Assets.Script.AssetMgr.EResType.UI);
-        AddPreLoadRes("Atlas/SmallMap", Assets.Script.AssetMgr.EResType.Atlas);
-        AddPreLoadRes("Atlas/Room", Assets.Script.AssetMgr.EResType.Atlas);
-        AddPreLoadRes("Atlas/HeroCard", Assets.Script.AssetMgr.EResType.Atlas);
-        AddPreLoadRes("Atlas/PlayerInfo", Assets.Script.AssetMgr.EResType.Atlas);
+        AddPreLoadRes("UI/Room/PanelSurvivalRoom", EResType.UI);
+        AddPreLoadRes("UI/Room/ItemRoommate", EResType.UI);
+        AddPreLoadRes("UI/Room/ItemCommonspeak", EResType.UI);
+        AddPreLoadRes("UI/Room/ItemRoomspace", EResType.UI);
+        AddPreLoadRes("Atlas/SmallMap", EResType.Atlas);
+        AddPreLoadRes("Atlas/Room", EResType.Atlas);
+        AddPreLoadRes("Atlas/HeroCard", EResType.Atlas);
+        AddPreLoadRes("Atlas/PlayerInfo", EResType.Atlas);
     }
 
     public override void Init()

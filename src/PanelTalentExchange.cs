@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using System.Collections.Generic;
 using System;
-using Phantom_War_Server;
 public class PanelTalentExchange : BasePanel
 {
     private GameObject m_btnGoldBuy;

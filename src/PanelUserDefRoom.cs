@@ -1,5 +1,3 @@
-using Cmd;
-using com.game.manager;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -16,14 +14,14 @@ class PanelUserDefRoom : PanelRoomBase {
             );
 
         SetPanelPrefabPath("UI/Room/PanelUserDefRoom");
-        AddPreLoadRes("UI/Room/PanelUserDefRoom", Assets.Script.AssetMgr.EResType.UI);
-        AddPreLoadRes("UI/Room/ItemRoommate", Assets.Script.AssetMgr.EResType.UI);
-        AddPreLoadRes("UI/Room/ItemRobotSelect", Assets.Script.AssetMgr.EResType.UI);
-        AddPreLoadRes("UI/Room/ItemInviteAI", Assets.Script.AssetMgr.EResType.UI);
-        AddPreLoadRes("Atlas/SmallMap", Assets.Script.AssetMgr.EResType.Atlas);
-        AddPreLoadRes("Atlas/Room", Assets.Script.AssetMgr.EResType.Atlas);
-        AddPreLoadRes("Atlas/Icon", Assets.Script.AssetMgr.EResType.Atlas);
-        AddPreLoadRes("Atlas/PlayerInfo", Assets.Script.AssetMgr.EResType.Atlas);
+        AddPreLoadRes("UI/Room/PanelUserDefRoom", EResType.UI);
+        AddPreLoadRes("UI/Room/ItemRoommate", EResType.UI);
+        AddPreLoadRes("UI/Room/ItemRobotSelect", EResType.UI);
+        AddPreLoadRes("UI/Room/ItemInviteAI", EResType.UI);
+        AddPreLoadRes("Atlas/SmallMap", EResType.Atlas);
+        AddPreLoadRes("Atlas/Room", EResType.Atlas);
+        AddPreLoadRes("Atlas/Icon", EResType.Atlas);
+        AddPreLoadRes("Atlas/PlayerInfo", EResType.Atlas);
     }
 
     /// <summary>

@@ -1,9 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using ccU3DEngine;
-using game;
-using game.main;
 using UnityEngine.EventSystems;
 
 class PanelWorldBoss : PanelRoomBase

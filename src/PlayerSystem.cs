@@ -1,13 +1,8 @@
 using System;
 using System.Collections.Generic;
-using KKSG;
 using System.Text;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using Snake.Unity;
-using DG.Tweening;
-using GCGame;
-using GCGame.Table;
 
 /// <summary>
 /// 玩家模块

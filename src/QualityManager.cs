@@ -1,5 +1,3 @@
-using GCGame;
-using KKSG;
 using UnityEngine;
 
 /*表现质量管理器   根据硬件质量及现阶段表现质量设置,设置不同分辨率及参数

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using uPromise;
 using UnityEngine;
 using UnityEngine.UI;
-using ccU3DEngine;
 
 /// <summary>
 /// Client side of team rescue: shows the rescuer's progress bar, tells the server when a rescue

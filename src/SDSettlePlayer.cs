@@ -1,4 +1,3 @@
-using Battle;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

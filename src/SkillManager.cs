@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using COSDK;
 
 ///
 /// 技能管理器

@@ -1,6 +1,4 @@
 using UnityEngine;
-using fogs.proto.msg;
-using Hotfire.Battle.World;
 /// <summary>
 /// Spy mode on top of bomb mode: disguise countdown, movement locks and spy notices.
 /// </summary>

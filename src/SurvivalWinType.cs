@@ -1,4 +1,3 @@
-using fogs.proto.msg;
 
 /// <summary>
 /// Ids of survival win conditions, compared as strings.

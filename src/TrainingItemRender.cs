@@ -1,5 +1,4 @@
 using System;
-using Assets.Scripts.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Util;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Util;
 /// <summary>
 /// 由武器触发的受击效果管理
 /// </summary>

@@ -1,4 +1,3 @@
-using Cross;
 using System.Collections.Generic;
 using System;
 using UnityEngine;

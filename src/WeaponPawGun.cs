@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Cross;
 using System.Collections.Generic;
 
 /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Util;
 
 /// <summary>
 /// One decoration instance for one decoration id and model sex, loaded asynchronously; callbacks

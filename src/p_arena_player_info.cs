@@ -1,4 +1,3 @@
-using p_base;
 
 /// <summary>
 /// One arena line-up entry: actor, camp and order, decoded as three 32-bit integers.

@@ -1,4 +1,3 @@
-using System.Json;
 
 
 /// <summary>

@@ -1,4 +1,3 @@
-using p_base;
 
 /// <summary>
 /// Per-camp king score entry filled by toc_fight_king_camp.

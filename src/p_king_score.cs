@@ -1,4 +1,3 @@
-using p_base;
 
 /// <summary>
 /// One actor/score pair, decoded by toc_fight_score.

@@ -1,4 +1,3 @@
-using p_base;
 
 /// <summary>
 /// Per-actor king progress entry filled by toc_fight_king_solo.

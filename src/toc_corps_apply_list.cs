@@ -1,4 +1,3 @@
-using Proto;
 using System.IO;
 
 internal class toc_corps_apply_list : toc_base

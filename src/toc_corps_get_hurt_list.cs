@@ -1,4 +1,3 @@
-using Proto;
 using System.IO;
 
 class toc_corps_get_hurt_list : toc_base

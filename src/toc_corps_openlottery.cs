@@ -1,4 +1,3 @@
-using Proto;
 using System.IO;
 
 internal class p_corps_lotterybox

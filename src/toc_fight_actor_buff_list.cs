@@ -1,4 +1,3 @@
-using p_base;
 
 internal class toc_fight_actor_buff_list : toc_base {
     public int id;

@@ -1,4 +1,3 @@
-using p_base;
 
 internal class toc_fight_actor_pos : toc_base {
     public int id;

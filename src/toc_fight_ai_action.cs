@@ -1,5 +1,4 @@
 using UnityEngine;
-using p_base;
 
 internal class toc_fight_ai_action : toc_base {
     public int from;

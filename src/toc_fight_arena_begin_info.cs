@@ -1,4 +1,3 @@
-using p_base;
 
 internal class toc_fight_arena_begin_info : toc_base {
     public p_arena_player_info[] a_info;

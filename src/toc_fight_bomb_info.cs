@@ -1,4 +1,3 @@
-using p_base;
 
 internal class toc_fight_bomb_info : toc_base {
     public int bomb_holder;

@@ -1,4 +1,3 @@
-using p_base;
 
 /// <summary>
 /// Decodes the end-of-match result for the "fight" channel; Load reads fields strictly in wire

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Json;
 
 
 /// <summary>

@@ -1,4 +1,3 @@
-using p_base;
 
 internal class toc_fight_king_solo : toc_base {
     public p_king_solo_info[] list;

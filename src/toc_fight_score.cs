@@ -1,4 +1,3 @@
-using p_base;
 
 internal class toc_fight_score : toc_base {
     public p_king_score[] list;

@@ -1,4 +1,3 @@
-using p_base;
 
 internal class toc_fight_select_equip : toc_base {
     public p_bag[] list;

@@ -1,4 +1,3 @@
-using p_base;
 
 internal class toc_fight_select_zombie : toc_base {
     public int[] zombies;

@@ -1,4 +1,3 @@
-using p_base;
 
 internal class toc_fight_weapon_awaken_skill : toc_fight_base {
     public int awaken_id;

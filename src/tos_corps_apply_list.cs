@@ -1,4 +1,3 @@
-using Proto;
 using System.IO;
 
 internal class tos_corps_apply_list : tos_base

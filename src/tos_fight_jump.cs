@@ -1,5 +1,4 @@
 using System.IO;
-using System.Json;
 
 /// <summary>
 /// Client request for a jump; Save writes pos, type, sid in that order, so the server must read the

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Json;
 
 /// <summary>
 /// Client request to use a skill; every array is written as a ushort count followed by its

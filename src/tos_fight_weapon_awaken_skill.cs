@@ -1,4 +1,3 @@
-using p_base;
 
 internal class tos_fight_weapon_awaken_skill : tos_base {
     public int awaken_id;

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Timers;
-using NorvivanLib;
 
 namespace Norvivan.Vt_
 {
