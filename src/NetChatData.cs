@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using StringUtils = com.game.utils.StringUtils;
-using HtmlParser = com.game.utils.HtmlParser;
 
 class NetChatData
 {

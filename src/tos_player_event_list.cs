@@ -1,0 +1,14 @@
+using System.IO;
+
+internal class tos_player_event_list : tos_base
+{
+    public override string Typ { get { return "player"; } }
+    public override string Key { get { return "event_list"; } }
+    public override string Name { get { return "tos_player_event_list"; } }
+    public override int Id { get { return 131146; } }
+
+    public override void Save(BinaryWriter bw)
+    {
+        bw.Write(this.sid);
+    }
+}

@@ -1,0 +1,14 @@
+using System.IO;
+
+internal class tos_player_first_recharge_data : tos_base
+{
+    public override string Typ { get { return "player"; } }
+    public override string Key { get { return "first_recharge_data"; } }
+    public override string Name { get { return "tos_player_first_recharge_data"; } }
+    public override int Id { get { return 131129; } }
+
+    public override void Save(BinaryWriter bw)
+    {
+        bw.Write(this.sid);
+    }
+}

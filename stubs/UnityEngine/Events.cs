@@ -1,0 +1,56 @@
+// Stand-in for the Unity engine: UnityEngine.Events (UnityAction delegates and UnityEvent with listeners).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
+    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
+
+    public abstract partial class UnityEventBase
+    {
+        internal readonly List<Delegate> listeners = new List<Delegate>();
+        protected void Add(Delegate d) { if (d != null) listeners.Add(d); }
+        protected void Remove(Delegate d) { listeners.Remove(d); }
+        public void RemoveAllListeners() { listeners.Clear(); }
+        protected IEnumerable<T> Each<T>() where T : Delegate
+        {
+            foreach (var d in listeners.ToArray()) if (d is T t) yield return t;
+        }
+    }
+
+    [Serializable]
+    public partial class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) { Add(call); }
+        public void RemoveListener(UnityAction call) { Remove(call); }
+        public void Invoke() { foreach (var a in Each<UnityAction>()) a(); }
+    }
+
+    [Serializable]
+    public abstract partial class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) { Add(call); }
+        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
+        public void Invoke(T0 arg0) { foreach (var a in Each<UnityAction<T0>>()) a(arg0); }
+    }
+
+    [Serializable]
+    public abstract partial class UnityEvent<T0, T1> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1> call) { Add(call); }
+        public void RemoveListener(UnityAction<T0, T1> call) { Remove(call); }
+        public void Invoke(T0 arg0, T1 arg1) { foreach (var a in Each<UnityAction<T0, T1>>()) a(arg0, arg1); }
+    }
+
+    [Serializable]
+    public abstract partial class UnityEvent<T0, T1, T2> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1, T2> call) { Add(call); }
+        public void RemoveListener(UnityAction<T0, T1, T2> call) { Remove(call); }
+        public void Invoke(T0 arg0, T1 arg1, T2 arg2) { foreach (var a in Each<UnityAction<T0, T1, T2>>()) a(arg0, arg1, arg2); }
+    }
+}
