@@ -1,0 +1,11 @@
+// Listed in NetLayer's table only: no client code reads a field of it, so it carries none.
+internal class toc_corps_agree_apply : toc_base {
+    public override string Typ { get { return "corps"; } }
+    public override string Key { get { return "agree_apply"; } }
+    public override string Name { get { return "toc_corps_agree_apply"; } }
+    public override int Id { get { return 458759; } }
+
+    public override void Load(System.IO.BinaryReader br) {
+        sid = br.ReadUInt32();
+    }
+}

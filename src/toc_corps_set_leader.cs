@@ -1,0 +1,11 @@
+// Listed in NetLayer's table only: no client code reads a field of it, so it carries none.
+internal class toc_corps_set_leader : toc_base {
+    public override string Typ { get { return "corps"; } }
+    public override string Key { get { return "set_leader"; } }
+    public override string Name { get { return "toc_corps_set_leader"; } }
+    public override int Id { get { return 458765; } }
+
+    public override void Load(System.IO.BinaryReader br) {
+        sid = br.ReadUInt32();
+    }
+}

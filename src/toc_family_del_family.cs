@@ -1,0 +1,11 @@
+// Listed in NetLayer's table only: no client code reads a field of it, so it carries none.
+internal class toc_family_del_family : toc_base {
+    public override string Typ { get { return "family"; } }
+    public override string Key { get { return "del_family"; } }
+    public override string Name { get { return "toc_family_del_family"; } }
+    public override int Id { get { return 786435; } }
+
+    public override void Load(System.IO.BinaryReader br) {
+        sid = br.ReadUInt32();
+    }
+}

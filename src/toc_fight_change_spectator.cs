@@ -1,0 +1,11 @@
+// Listed in NetLayer's table only: no client code reads a field of it, so it carries none.
+internal class toc_fight_change_spectator : toc_base {
+    public override string Typ { get { return "fight"; } }
+    public override string Key { get { return "change_spectator"; } }
+    public override string Name { get { return "toc_fight_change_spectator"; } }
+    public override int Id { get { return 262264; } }
+
+    public override void Load(System.IO.BinaryReader br) {
+        sid = br.ReadUInt32();
+    }
+}

@@ -1,0 +1,11 @@
+// Listed in NetLayer's table only: no client code reads a field of it, so it carries none.
+internal class toc_fight_stop_defuse_bomb : toc_base {
+    public override string Typ { get { return "fight"; } }
+    public override string Key { get { return "stop_defuse_bomb"; } }
+    public override string Name { get { return "toc_fight_stop_defuse_bomb"; } }
+    public override int Id { get { return 262160; } }
+
+    public override void Load(System.IO.BinaryReader br) {
+        sid = br.ReadUInt32();
+    }
+}

@@ -1,0 +1,11 @@
+// Listed in NetLayer's table only: no client code reads a field of it, so it carries none.
+internal class toc_legion_dismiss : toc_base {
+    public override string Typ { get { return "legion"; } }
+    public override string Key { get { return "dismiss"; } }
+    public override string Name { get { return "toc_legion_dismiss"; } }
+    public override int Id { get { return 655376; } }
+
+    public override void Load(System.IO.BinaryReader br) {
+        sid = br.ReadUInt32();
+    }
+}

@@ -1,0 +1,11 @@
+// Listed in NetLayer's table only: no client code reads a field of it, so it carries none.
+internal class toc_legionwar_start_match : toc_base {
+    public override string Typ { get { return "legionwar"; } }
+    public override string Key { get { return "start_match"; } }
+    public override string Name { get { return "toc_legionwar_start_match"; } }
+    public override int Id { get { return 720903; } }
+
+    public override void Load(System.IO.BinaryReader br) {
+        sid = br.ReadUInt32();
+    }
+}

@@ -1,0 +1,14 @@
+/// <summary>A player was blacklisted.</summary>
+internal class toc_microblog_add_black : toc_base {
+    public long black_id;
+
+    public override string Typ { get { return "microblog"; } }
+    public override string Key { get { return "add_black"; } }
+    public override string Name { get { return "toc_microblog_add_black"; } }
+    public override int Id { get { return 917518; } }
+
+    public override void Load(System.IO.BinaryReader br) {
+        black_id = br.ReadInt64();
+        sid = br.ReadUInt32();
+    }
+}

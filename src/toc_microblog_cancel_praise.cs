@@ -1,0 +1,11 @@
+// Listed in NetLayer's table only: no client code reads a field of it, so it carries none.
+internal class toc_microblog_cancel_praise : toc_base {
+    public override string Typ { get { return "microblog"; } }
+    public override string Key { get { return "cancel_praise"; } }
+    public override string Name { get { return "toc_microblog_cancel_praise"; } }
+    public override int Id { get { return 917513; } }
+
+    public override void Load(System.IO.BinaryReader br) {
+        sid = br.ReadUInt32();
+    }
+}

@@ -1,0 +1,11 @@
+// Listed in NetLayer's table only: no client code reads a field of it, so it carries none.
+internal class toc_player_achieve_add : toc_base {
+    public override string Typ { get { return "player"; } }
+    public override string Key { get { return "achieve_add"; } }
+    public override string Name { get { return "toc_player_achieve_add"; } }
+    public override int Id { get { return 131172; } }
+
+    public override void Load(System.IO.BinaryReader br) {
+        sid = br.ReadUInt32();
+    }
+}
