@@ -10,6 +10,8 @@ public class BasePlayer : EventDispatcher
     public const int BODY_PART_ID_LIMBS = 3;
     public const int BODY_PART_ID_SHIELD = 4;
     public const int BODY_PART_ID_BREAK = 5;
+    public static int GetBodyPartID(string name) { return BasePlayerBodyPart.FromName(name); }
+    public bool isFPWatchPlayer { get { return this is FPWatchPlayer; } }
 
     // attributes -----------------------------------------------------------------------------------------------
     protected GameObject m_kGo;

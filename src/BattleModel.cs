@@ -456,7 +456,7 @@ public class SBattleInfo
             return;
         }
 
-        if (p.state == BattleRoleState.LEAVE)
+        if (p.state == (int)EPlayerState.PS_Quit)
             return;
 
 

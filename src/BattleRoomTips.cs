@@ -71,10 +71,10 @@ public partial class BattleRoomTips : MonoBehaviour
         if (data == null) { return; }
         switch (data.state)
         {
-            case BattleState.Prepare:
+            case (int)BattleState.Prepare:
                 m_bRealGameStart = true;
                 break;
-            case BattleState.Playing:
+            case (int)BattleState.Playing:
                 if (m_bRealGameStart)
                 {
                     m_bRealGameStart = false;
@@ -82,10 +82,10 @@ public partial class BattleRoomTips : MonoBehaviour
                 BattleStart();
                 BeginRound(data.round);
                 break;
-            case BattleState.RoundOver:
+            case (int)BattleState.RoundOver:
                 RoundOver(data.last_win);
                 break;
-            case BattleState.GameOver:
+            case (int)BattleState.GameOver:
                 BattleOver(data.final_win);
                 break;
         }

@@ -114,8 +114,8 @@ public class BigHeadBehavior : MonoBehaviour
 
             // Heroes already counted before this point, so a later hero promotion continues from
             // the right number.
-            m_curHeroCount = this.GetActorTypeCount(m_kPlayer.Camp, (int)ACTOR_TYPE.BEHEROED);
-            int count = GetActorTypeCount(m_kPlayer.Camp, (int)ACTOR_TYPE.KING);
+            m_curHeroCount = this.GetActorTypeCount(m_kPlayer.Camp, (int)EActorType.BEHEROED);
+            int count = GetActorTypeCount(m_kPlayer.Camp, (int)EActorType.KING);
             panelBattleBigHead.SetCountTips(count, m_maxHeroCount);
         }
 
@@ -309,7 +309,7 @@ public class BigHeadBehavior : MonoBehaviour
 
         switch (m_bs.state)
         {
-            case (int)BATTLE_STATE.PRE_FIGHT:
+            case (int)BattleState.Prepare:
                 m_can2Hero = false;
                 m_bIsFinalStage = false;
 
@@ -324,7 +324,7 @@ public class BigHeadBehavior : MonoBehaviour
                     panelBattleBigHead.ShowCountTips(true);
                 }
                 break;
-            case (int)BATTLE_STATE.FIGHTING:
+            case (int)BattleState.Playing:
 
                 // The fight phase starts the energy tally from zero, dropping scores from before
                 // the fight.
@@ -374,7 +374,7 @@ public class BigHeadBehavior : MonoBehaviour
             }
             else 
             {
-                if (m_can2Hero && m_kPlayer.serverData.actor_type == ACTOR_TYPE.KING)
+                if (m_can2Hero && m_kPlayer.serverData.actor_type == (int)EActorType.KING)
                 {
                     panelBattleBigHead.ShowBecomeHeroTip(true);
                 }
@@ -406,7 +406,7 @@ public class BigHeadBehavior : MonoBehaviour
         // here.
         if (player != null && player.isAlive && player.Camp == m_kPlayer.Camp)
         {
-            int currentBigHeadCtr = GetActorTypeCount(player.Camp, (int)ACTOR_TYPE.KING);
+            int currentBigHeadCtr = GetActorTypeCount(player.Camp, (int)EActorType.KING);
 
             // A king index above the hero limit cannot become a hero, so it gets none of the
             // own-king handling.
@@ -453,7 +453,7 @@ public class BigHeadBehavior : MonoBehaviour
         }
 
 
-        panelBattleBigHead.SetCountTips(this.GetActorTypeCount(m_kPlayer.Camp, (int)ACTOR_TYPE.KING), m_maxHeroCount);
+        panelBattleBigHead.SetCountTips(this.GetActorTypeCount(m_kPlayer.Camp, (int)EActorType.KING), m_maxHeroCount);
     }
 
     private void PlayerActorTypeUpdate(BasePlayer who)
@@ -461,7 +461,7 @@ public class BigHeadBehavior : MonoBehaviour
         if (panelBattleBigHead == null)
             return;
 
-        if (who.Camp == m_kPlayer.Camp && who.serverData.actor_type == ACTOR_TYPE.BEHEROED)
+        if (who.Camp == m_kPlayer.Camp && who.serverData.actor_type == (int)EActorType.BEHEROED)
         {
             if (who == m_kPlayer)
             {
@@ -512,7 +512,7 @@ public class BigHeadBehavior : MonoBehaviour
             OnPlayerJoin(who);
 
             // A local king still eligible after reviving in the final phase gets the tip back.
-            if (isFinalStage && m_can2Hero && m_kPlayer.serverData.actor_type == ACTOR_TYPE.KING)
+            if (isFinalStage && m_can2Hero && m_kPlayer.serverData.actor_type == (int)EActorType.KING)
             {
                 panelBattleBigHead.ShowBecomeHeroTip(true);
             }
@@ -543,7 +543,7 @@ public class BigHeadBehavior : MonoBehaviour
             OnPlayerJoin(player);
 
             // Heroes have no growth bar, so it is hidden while watching one.
-            if (player.serverData.actor_type == ACTOR_TYPE.BEHEROED)
+            if (player.serverData.actor_type == (int)EActorType.BEHEROED)
             {
                 panelBattleBigHead.ShowProgress(false);
             }

@@ -638,7 +638,7 @@ public class BurstBehavior : MonoBehaviour
         SetBombTime();
 
         //唯一见证者提示
-        if (MainPlayer.singleton.serverData.actor_type == (int)ACTOR_TYPE.WORLD_WITNESS)
+        if (MainPlayer.singleton.serverData.actor_type == (int)EActorType.WORLD_WITNESS)
         {
             TipsManager.Instance.showTips("Бомба уже установлена, перед взрывом как можно скорее уничтожить всех врагов", Vector4.zero, Vector2.zero, 3);
         }

@@ -92,8 +92,8 @@ public class DaggerPointBehavior : RescueBehavior
         }
 
         switch (m_bs.state) {
-            case (int)BATTLE_STATE.NALCONF:
-            case (int)BATTLE_STATE.NALSTARTED:
+            case (int)BattleState.Prepare:
+            case (int)BattleState.Playing:
                 string msg = "tip";
                 // popup msg
                 if (UIManager.IsOpen<PanelBattle>() && !string.IsNullOrEmpty(msg)) {
@@ -102,7 +102,7 @@ public class DaggerPointBehavior : RescueBehavior
                 
                 ShowOwPointInMap();
                 break;
-            case (int)BATTLE_STATE.NALENDED: 
+            case (int)BattleState.RoundOver: 
                 if (m_panelDaggerOW != null && m_panelDaggerOW.IsInited()) {
                     m_panelDaggerOW.ClearProgress();
                 }

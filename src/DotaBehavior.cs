@@ -376,7 +376,7 @@ class DotaBehavior : MonoBehaviour
 
         // The state is cached before this check, so Init can replay it later even when it is not
         // the start state.
-        if (m_bs == null || m_bs.state != (int)BATTLE_STATE.BATTLE_STATE_START)
+        if (m_bs == null || m_bs.state != (int)BattleState.Playing)
         {
             return;
         }

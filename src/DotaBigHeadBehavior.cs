@@ -96,8 +96,8 @@ public class DotaBigHeadBehavior : MonoBehaviour
         {
             BindPlayer(MainPlayer.singleton);
 
-            this.m_curHeroCount = GetActorTypeCount(this.m_kPlayer.Camp, ActorData.ACTOR_TYPE_HERO);
-            int king_count = GetActorTypeCount(this.m_kPlayer.Camp, ActorData.ACTOR_TYPE_KING);
+            this.m_curHeroCount = GetActorTypeCount(this.m_kPlayer.Camp, (int)EActorType.Hero);
+            int king_count = GetActorTypeCount(this.m_kPlayer.Camp, (int)EActorType.KING);
         }
 
         // Pulls the bound player's stored fight energy so the fill bar is correct right after
@@ -207,13 +207,13 @@ public class DotaBigHeadBehavior : MonoBehaviour
         m_bs = data;
         if (m_bs == null || panelBattleBigHead == null || m_bIsPanelBattleInited == false) return;
 
-        PlayerBattleState._S state = (PlayerBattleState._S)m_bs.state;
+        BattleState state = (BattleState)m_bs.state;
 
         switch (state)
         {
             // PREPARE starts a new round: promotion eligibility, final stage and hero count are
             // all reset.
-            case PlayerBattleState._S.PREPARE:
+            case BattleState.Prepare:
                 this.m_can2Hero = false;
                 this.m_bIsFinalStage = false;
                 this.m_curHeroCount = 0;
@@ -266,7 +266,7 @@ public class DotaBigHeadBehavior : MonoBehaviour
             }
             else
             {
-                if(m_can2Hero && m_kPlayer.serverData.actor_type == ActorData.ACTOR_TYPE_KING)
+                if(m_can2Hero && m_kPlayer.serverData.actor_type == (int)EActorType.KING)
                 {
                     panelBattleBigHead.ShowBecomeHeroTip(true);
                 }
@@ -298,7 +298,7 @@ public class DotaBigHeadBehavior : MonoBehaviour
         // Only living players of the bound player's camp affect the prompt.
         if (player == null || player.isAlive == false || player.Camp != m_kPlayer.Camp) return;
 
-        int king_count = GetActorTypeCount(player.Camp, ActorData.ACTOR_TYPE_KING);
+        int king_count = GetActorTypeCount(player.Camp, (int)EActorType.KING);
 
         // king_index is compared with the hero cap, so with max_heros 3 the first three kings may
         // promote.
@@ -339,7 +339,7 @@ public class DotaBigHeadBehavior : MonoBehaviour
 
         // Every new hero in the bound camp is counted; the notice fires only when the count equals
         // the cap exactly.
-        if (player.Camp == m_kPlayer.Camp && player.serverData.actor_type == ActorData.ACTOR_TYPE_HERO)
+        if (player.Camp == m_kPlayer.Camp && player.serverData.actor_type == (int)EActorType.Hero)
         {
             if (player == m_kPlayer)
             {
@@ -383,7 +383,7 @@ public class DotaBigHeadBehavior : MonoBehaviour
             OnPlayerJoin(who);
 
             // On revive during the final stage, an eligible king gets the promotion prompt back.
-            if (this.isFinalStage && this.m_can2Hero && this.m_kPlayer.serverData.actor_type == ActorData.ACTOR_TYPE_KING)
+            if (this.isFinalStage && this.m_can2Hero && this.m_kPlayer.serverData.actor_type == (int)EActorType.KING)
             {
                 this.panelBattleBigHead.ShowBecomeHeroTip(true);
             }
@@ -415,7 +415,7 @@ public class DotaBigHeadBehavior : MonoBehaviour
             OnPlayerJoin(player);
 
             // Heroes have no further progress, so the bar is hidden for them.
-            if(player.serverData.actor_type == ActorData.ACTOR_TYPE_HERO)
+            if(player.serverData.actor_type == (int)EActorType.Hero)
             {
                 this.panelBattleBigHead.ShowProgress(false);
             }

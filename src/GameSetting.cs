@@ -263,4 +263,19 @@ public class GameSetting {
 
     /**迷你地图控制**/
     public static int smallMapUpdateFrameInterval = 6;            //迷你地图更新间隔
+
+    /// <summary>Takes the game setting table's line and sets each LAYER_VALUE_x/LAYER_MASK_x from LAYER_NAME_x.</summary>
+    public static void Init()
+    {
+        configGameSettingLine = ConfigManager.GetConfig<ConfigGameSetting>().m_dataArr[0];
+        foreach (var f in typeof(GameSetting).GetFields())
+        {
+            if (!f.Name.StartsWith("LAYER_NAME_")) continue;
+            int layer = LayerMask.NameToLayer((string)f.GetValue(null));
+            var v = typeof(GameSetting).GetField(f.Name.Replace("_NAME_", "_VALUE_"));
+            var m = typeof(GameSetting).GetField(f.Name.Replace("_NAME_", "_MASK_"));
+            if (v != null) v.SetValue(null, layer);
+            if (m != null) m.SetValue(null, 1 << layer);
+        }
+    }
 }

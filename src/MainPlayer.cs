@@ -2433,7 +2433,7 @@ public class MainPlayer : BasePlayer
             m_kMPCS.apply = false;
         }
 
-        if (curWeapon != null && curWeapon.curFireType == EWeaponFireType.Strafe)
+        if (curWeapon != null && curWeapon.curFireType == FireType.FIRE_CONTINUOUS)
         {
             m_kPlayerAniController.SetBool("strafeFire", false);
         }

@@ -263,7 +263,7 @@ public class OtherPlayer : ServerPlayer
                     }
                 }
             }
-            else if (serverData.state == (int)EActorState.eStateDead)
+            else if (serverData.state == (int)EPlayerState.PS_Die)
             {
                 SetActive(true);
                 Die(null, -1, (int)EShotBodyPart.EPBP_BODY, Vector3.zero, Vector3.zero, Vector3.zero);
@@ -613,14 +613,14 @@ public class OtherPlayer : ServerPlayer
     {
         if (gameObject != null)
         {
-            if (m_iModelType == (int)EPlayerModelType.DMM)
+            if (m_iModelType == GameConst.ROLE_TYPE_DMM)
             {
                 // DMM and story models use fixed layers and skip the per-camp layer cache.
                 gameObject.ApplyChildrenLayer(GameSetting.LAYER_VALUE_DMM_PLAYER, new int[] { GameSetting.LAYER_VALUE_AUTOTARGET });
                 gameObject.layer = GameSetting.LAYER_VALUE_DMM_PLAYER;
                 return;
             }
-            else if (m_iModelType == (int)EPlayerModelType.STORY)
+            else if (m_iModelType == GameConst.ROLE_TYPE_STORY)
             {
                 gameObject.ApplyChildrenLayer(GameSetting.LAYER_VALUE_STORY_PLAYER, new int[] { GameSetting.LAYER_VALUE_AUTOTARGET });
                 gameObject.layer = GameSetting.LAYER_VALUE_STORY_PLAYER;
@@ -1147,7 +1147,7 @@ public class OtherPlayer : ServerPlayer
 
         if (state.actor_type == (int)EActorType.BioGeneralKing || state.actor_type == (int)EActorType.BioGeneral)
         {
-            if (state.state == (int)EActorState.eStateAlive)
+            if (state.state == (int)EPlayerState.PS_Live)
             {
                 if (m_strModelPre != m_strModel)
                 {
@@ -2498,7 +2498,7 @@ public class OtherPlayer : ServerPlayer
         // Resetting the old state forces the next state update to be applied. At Ready, buffs are
         // cleared and tips are marked dirty for the new round.
         m_iOldState = -1;
-        if (data.state == (int)EBattleState.eBS_Ready)
+        if (data.state == (int)BattleState.Prepare)
         {
             // 结算移除所有buff
             buffManager.RemoveAllBuff();

@@ -690,7 +690,7 @@ public partial class PanelBattle : BasePanel
         int battleState = data.state;
         switch (battleState)
         {
-            case (int)ENBattleState.ENBattleState_Run:
+            case (int)BattleState.Prepare:
                 refreshViewModeByLogic();
                 UnshowSomeBtn();
                 ResetBattleCD(0);
@@ -710,7 +710,7 @@ public partial class PanelBattle : BasePanel
                 }
                 m_gjobnum.text = "0";
                 break;
-            case (int)ENBattleState.ENBattleState_Round_Real:
+            case (int)BattleState.Playing:
                 ShowMuchKillMsg();
                 PlayRoundTip(data.round);
                 _round_become_zombie = true;
@@ -726,7 +726,7 @@ public partial class PanelBattle : BasePanel
                     AudioManager.PlayBgMusic();
                 }
                 break;
-            case (int)ENBattleState.ENBattleState_End:
+            case (int)BattleState.RoundOver:
                 if (ruleLine.CheckGameTags("zombie_mode", "survivalMode"))
                 {
                     if (AudioManager.IsBgMusicPlaying())
@@ -739,7 +739,7 @@ public partial class PanelBattle : BasePanel
                 ResetBattleCD(-2f);
                 if (ruleLine.WinType == "zombie" || ruleLine.WinType == "zombie_hero")
                 {
-                    PlayStateEffect(Singleton<PlayerBattleModel>.Instance.battle_state.last_win == (int)ENCamp.ENCamp_Human ? "UI_renleishengli" : "UI_shenghuatishengli");
+                    PlayStateEffect(Singleton<PlayerBattleModel>.Instance.battle_state.last_win == (int)ECamp.HUMAN ? "UI_renleishengli" : "UI_shenghuatishengli");
                 }
                 else if (ruleLine.WinType == "hide")
                 {
@@ -778,7 +778,7 @@ public partial class PanelBattle : BasePanel
                 }
                 WorldManager.singleton.ClearAllHaloEffect();
                 break;
-            case (int)ENBattleState.ENBattleState_Finish:
+            case (int)BattleState.GameOver:
                 UnshowSomeBtn();
                 ResetBattleCD(-1);
                 if (ruleLine.WinType == "zombie" || ruleLine.WinType == "zombie_hero")
@@ -853,7 +853,7 @@ public partial class PanelBattle : BasePanel
         // the revive notice.
         if (WorldManager.singleton.isRescueModeOpen && !WorldManager.singleton.isViewBattleModel)
         {
-            if (data.state == (int)ENBattleState.ENBattleState_Ready || force)
+            if (data.state == (int)BattleState.Init || force)
             {
 
                 string noticePrefabStr = "";
@@ -861,7 +861,7 @@ public partial class PanelBattle : BasePanel
                 {
                     if (MainPlayer.singleton != null)
                     {
-                        noticePrefabStr = MainPlayer.singleton.Camp == (int)ENCamp.ENCamp_Human ? "explode_notice1" : "explode_notice2";
+                        noticePrefabStr = MainPlayer.singleton.Camp == (int)ECamp.HUMAN ? "explode_notice1" : "explode_notice2";
                     }
                 }
                 else if (WorldManager.singleton.CheckGameTags("dagger_revive"))
@@ -880,7 +880,7 @@ public partial class PanelBattle : BasePanel
         }
         if (WorldManager.singleton.CheckGameTags("king_solo"))
         {
-            if (data.state == (int)ENBattleState.ENBattleState_Ready || force)
+            if (data.state == (int)BattleState.Init || force)
             {
                 NoticePanelProp noticeProp = new NoticePanelProp();
                 noticeProp.bgAltas = AtlasName.Battle;
@@ -898,7 +898,7 @@ public partial class PanelBattle : BasePanel
         }
         else if (WorldManager.singleton.CheckGameTags("king_camp"))
         {
-            if (data.state == (int)ENBattleState.ENBattleState_Ready || force)
+            if (data.state == (int)BattleState.Init || force)
             {
                 NoticePanelProp noticeProp = new NoticePanelProp();
                 noticeProp.bgAltas = AtlasName.Battle;
@@ -916,7 +916,7 @@ public partial class PanelBattle : BasePanel
         }
         else if (WorldManager.singleton.CheckGameTags("dagger", "grenade", "handgun", "snipe"))
         {
-            if (data.state == (int)ENBattleState.ENBattleState_Round_Real)
+            if (data.state == (int)BattleState.Playing)
             {
                 if (WorldManager.singleton.isViewBattleModel)
                 {
@@ -931,7 +931,7 @@ public partial class PanelBattle : BasePanel
         }
         else if (WorldManager.singleton.CheckGameTags("bow"))
         {
-            if (data.state == (int)ENBattleState.ENBattleState_Run)
+            if (data.state == (int)BattleState.Prepare)
             {
                 if (WorldManager.singleton.isViewBattleModel)
                 {
@@ -942,7 +942,7 @@ public partial class PanelBattle : BasePanel
         }
         else if (WorldManager.singleton.CheckGameTags("randequip"))
         {
-            if (data.state == (int)ENBattleState.ENBattleState_Run)
+            if (data.state == (int)BattleState.Prepare)
             {
                 if (WorldManager.singleton.isViewBattleModel)
                 {

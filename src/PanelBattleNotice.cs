@@ -316,7 +316,7 @@ public class PanelBattleNotice : BasePanel
 				{
 					preName = "num_o",
 					atlas = "Battle",
-					align = (int)Align.LEFT,
+					align = (int)EnumImgNumAlign.LEFT,
 					gap = -7,
 					pos = new Vector2(140, 150)	
 				});

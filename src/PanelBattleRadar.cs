@@ -255,7 +255,7 @@ public class PanelBattleRadar : BasePanel
 					}
 				}
 			}
-			if (player.Camp == Camp.Blank)
+			if (player.Camp == (int)ECamp.Blank)
 			{
 				continue;
 			}
@@ -402,7 +402,7 @@ public class PanelBattleRadar : BasePanel
 		}
 
 		//右下角的C4
-		if (MainPlayer.singleton != null && MainPlayer.singleton.Camp == Camp.Blue && Singleton<PlayerBattleModel>.Instance.bombHolder == 0
+		if (MainPlayer.singleton != null && MainPlayer.singleton.Camp == (int)ECamp.Blue && Singleton<PlayerBattleModel>.Instance.bombHolder == 0
 			&& BurstBehavior.singleton.bomb_drop_point != null && BurstBehavior.singleton.bomb_drop_point.Length > 2)
 		{
 			Vector2 objPos = new Vector2(BurstBehavior.singleton.bomb_drop_point[0], BurstBehavior.singleton.bomb_drop_point[2]);

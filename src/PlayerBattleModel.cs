@@ -290,7 +290,7 @@ public class PlayerBattleModel : Singleton<PlayerBattleModel>
                 {
                     // This reads the local MainPlayer's actor type, not the actor type of p, to
                     // decide whether camp 6 applies.
-                    int camp = MainPlayer.singleton.serverData.actor_type == CreatureType.SPY_POOR_TRS ? 6 : p.Camp;
+                    int camp = MainPlayer.singleton.serverData.actor_type == (int)EActorType.SPY_POOR_TRS ? 6 : p.Camp;
                     return p != null && camp == _battle_state.last_win;
                 }
                 else
@@ -303,7 +303,7 @@ public class PlayerBattleModel : Singleton<PlayerBattleModel>
             {
                 // The spy rule applies only in the Spy game type: an SPY_POOR_TRS actor is judged
                 // as camp 6 instead of its own camp.
-                int camp = rule.GameType == ConstGameType.Spy ? (MainPlayer.singleton.serverData.actor_type == CreatureType.SPY_POOR_TRS ? 6 : MainPlayer.singleton.Camp) : MainPlayer.singleton.Camp;
+                int camp = rule.GameType == ConstGameType.Spy ? (MainPlayer.singleton.serverData.actor_type == (int)EActorType.SPY_POOR_TRS ? 6 : MainPlayer.singleton.Camp) : MainPlayer.singleton.Camp;
                 return _battle_state.last_win == camp;
             }
             

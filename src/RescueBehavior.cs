@@ -103,8 +103,8 @@ public class RescueBehavior : MonoBehaviour
     private void OnPlayerSetState(BasePlayer player)
     {
         if (player != null && player.serverData != null) {
-            if (player.serverData.state == (int)GAME_PLAYER_STATE.LIVE || 
-                player.serverData.state == (int)GAME_PLAYER_STATE.REVIVE) {
+            if (player.serverData.state == (int)EPlayerState.PS_Live || 
+                player.serverData.state == (int)EPlayerState.PS_Revive) {
                 if (beRescuedList.Contains(player.PlayerId)) {
                     beRescuedList.Remove(player.PlayerId);
                 }

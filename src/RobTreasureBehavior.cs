@@ -67,7 +67,7 @@ public class RobTreasureBehavior : MonoBehaviour
 
         switch (state.state)
         {
-            case (int)SBattleStateType.BATTLE_START:
+            case (int)BattleState.Playing:
                 string noticeName = "rob_treasure_tip";
                 if (!string.IsNullOrEmpty(noticeName))
                 {
@@ -75,7 +75,7 @@ public class RobTreasureBehavior : MonoBehaviour
                 }
 
                 break;
-            case (int)SBattleStateType.BATTLE_END:
+            case (int)BattleState.RoundOver:
                 // Clearing carriers and the pending tip timer at battle end keeps the repeating
                 // score tip from outliving the round.
                 _treasurePlayerIds.Clear();

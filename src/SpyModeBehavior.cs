@@ -41,7 +41,7 @@ public class SpyModeBehavior : BurstBehavior
         
         switch (data.state)
         {
-            case (int)SBattleStateType.READY_START:
+            case (int)BattleState.Init:
                 if (!Singleton<PlayerBattleModel>.Instance.canStart)
                 {
                     // Players who cannot start themselves get the team panel popped while waiting
@@ -49,7 +49,7 @@ public class SpyModeBehavior : BurstBehavior
                     UIManager.PopPanel<PanelBattleReady>(null, false, null, LayerType.POP, 0.75f); //等待房主弹出队伍界面
                 }
                 break;
-            case (int)SBattleStateType.BATTLE_START:
+            case (int)BattleState.Playing:
                 string tipName = "";
                 // The opening mode tip plays only until it has been shown once; PlayNoticePanel
                 // then clears m_showTip.
@@ -75,7 +75,7 @@ public class SpyModeBehavior : BurstBehavior
                                 Logger.Log(" actor_type =  " + MainPlayer.singleton.serverData.actor_type);
 
                                 //若为间谍职业
-                                if (MainPlayer.singleton.serverData.actor_type == (int)WorldCharacterType.Spy)
+                                if (MainPlayer.singleton.serverData.actor_type == (int)EActorType.Spy)
                                 {
                                     tipName = "spyTips";
                                 }
@@ -197,7 +197,7 @@ public class SpyModeBehavior : BurstBehavior
         if (MainPlayer.singleton != null)
         {
             //间谍职业变身结束
-            if (MainPlayer.singleton.serverData.actor_type == (int)WorldCharacterType.Spy
+            if (MainPlayer.singleton.serverData.actor_type == (int)EActorType.Spy
                 && tempPlayer != null && tempPlayer.PlayerId == MainPlayer.singleton.PlayerId)
             {
                 // Only the spy who is the local player gets the kill-all tip; everyone else,
@@ -237,7 +237,7 @@ public class SpyModeBehavior : BurstBehavior
             if (MainPlayer.singleton != null)
             {
                 //间谍职业变身结束
-                if (MainPlayer.singleton.serverData.actor_type == (int)WorldCharacterType.Spy
+                if (MainPlayer.singleton.serverData.actor_type == (int)EActorType.Spy
                     && tempPlayer != null && tempPlayer.PlayerId == MainPlayer.singleton.PlayerId)
                 {
                     TipsManager.Instance.showTips("Ваша личность раскрыта,убей всех врагов");

@@ -200,7 +200,7 @@ internal class SuperHeroBehavior : DaggerPointBehavior
 
         switch (m_bs.state)
         {
-            case (int)SBattleStateType.BATTLE_START:
+            case (int)BattleState.Playing:
                 UIManager.GetPanel<PanelBattle>().PlayStateEffect("UI_zhandoukaishi");
                 TimerManager.SetTimeOut(3f, () =>
                 {
@@ -217,7 +217,7 @@ internal class SuperHeroBehavior : DaggerPointBehavior
                     MainPlayer.singleton.buffManager.RemoveAllBuff();
                 }
                 break;
-            case (int)SBattleStateType.BATTLE_END:
+            case (int)BattleState.RoundOver:
                 if (m_panelDaggerOW != null && m_panelDaggerOW.IsInited())
                 {
                     m_panelDaggerOW.ClearProgress();

@@ -41,7 +41,7 @@ public class UDPping : Singleton<UDPping>
 
     public void SendUDP(uint id)
     {
-        if (Singleton<PlayerBattleModel>.Instance.battle_state.state == (int)BattleState.End)
+        if (Singleton<PlayerBattleModel>.Instance.battle_state.state == (int)BattleState.GameOver)
         {
             return;
         }
@@ -86,7 +86,7 @@ public class UDPping : Singleton<UDPping>
             }
 
             if (Singleton<PlayerBattleModel>.Instance.battle_state.state == (int)BattleState.Init ||
-                (Singleton<PlayerBattleModel>.Instance.battle_state.state == (int)BattleState.Start && WorldManager.singleton.isSuperHero))
+                (Singleton<PlayerBattleModel>.Instance.battle_state.state == (int)BattleState.Prepare && WorldManager.singleton.isSuperHero))
             {
                 // A fixed ping is reported during Init, and during Start when isSuperHero is set.
                 m_ping = 0.063f;

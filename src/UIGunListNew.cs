@@ -166,9 +166,9 @@ public class UIGunListNew : MonoBehaviour
         m_curWeaponList = MainPlayer.singleton.serverData.weaponList;
         if (MainPlayer.singleton != null && MainPlayer.singleton.serverData != null)
         {
-            // The current weapon id comes from propWeapon(DataKey.curWeaponId), not from
+            // The current weapon id comes from propWeapon(EActorProp.cur_weapon_id), not from
             // serverData.curWeapon as in UIGunList.
-            this.OnPlayerSwitchGun(MainPlayer.singleton.serverData.propWeapon(DataKey.curWeaponId));
+            this.OnPlayerSwitchGun(MainPlayer.singleton.serverData.propWeapon(EActorProp.cur_weapon_id));
         }
     }
     void ShowNextBullet(bool isShow)

@@ -79,14 +79,14 @@ public class WeaponPawGun : WeaponGun
         //停止当前武器动画
         StopWeaponAni();
         //播放动作
-        if (m_fireType == WEAPON_FIRE_TYPE.Single)
+        if (m_fireType == FireType.FIRE_NORMAL)
         {
             // Single fire restarts the animation from its first frame. Continuous fire cross-fades
             // only when the animation is not already playing, so it does not restart on every
             // shot.
             aniController.Play(fireAni, 0, 0.0f); //强制开火则从头开始播放开火动画
         }
-        else if (m_fireType == WEAPON_FIRE_TYPE.Continuous)
+        else if (m_fireType == FireType.FIRE_CONTINUOUS)
         {
             if (!aniController.IsCurrentAni(fireAni, 0))
             {
@@ -149,7 +149,7 @@ public class WeaponPawGun : WeaponGun
     {
         int bulletNum = 1;
         float burstInterval = 0;
-        if (m_kWL.FireMode == (int)EFireMode.Burst)//连发时可以用子弹数量来控制射击子弹数量
+        if (m_kWL.FireMode == FireMode.FIREMODE_BURST)//连发时可以用子弹数量来控制射击子弹数量
         {
             int ammo = (int)(isSubWeapon ? m_kLWD.subAmmoNum : m_kLWD.curClipAmmoNum);//连发时不会出现减到负数的情况，此处负数判断忽略
             // A burst fires min(3, ammo) shots. With 2 rounds left it fires 2. With 0 left it
@@ -182,7 +182,7 @@ public class WeaponPawGun : WeaponGun
             }
             else if (m_kWL.FireAni.Length == 2)
             {
-                weaponAni = m_fireType == WEAPON_FIRE_TYPE.Single ? m_kWL.FireAni[0] : m_kWL.FireAni[1];
+                weaponAni = m_fireType == FireType.FIRE_NORMAL ? m_kWL.FireAni[0] : m_kWL.FireAni[1];
             }
         }
 
@@ -508,7 +508,7 @@ public class WeaponPawGun : WeaponGun
                 }
                 else if (m_kWL.FireAni.Length == 2)
                 {
-                    weaponAni = m_fireType == WEAPON_FIRE_TYPE.Single ? m_kWL.FireAni[0] : m_kWL.FireAni[1];
+                    weaponAni = m_fireType == FireType.FIRE_NORMAL ? m_kWL.FireAni[0] : m_kWL.FireAni[1];
                 }
             }
             if (m_kAni.GetClip(weaponAni) != null)
@@ -518,7 +518,7 @@ public class WeaponPawGun : WeaponGun
             }
 
             float burstInterval = 0;
-            if (m_kWL.FireMode == (int)EFireMode.Burst)//连发时可以用子弹数量来控制射击子弹数量
+            if (m_kWL.FireMode == FireMode.FIREMODE_BURST)//连发时可以用子弹数量来控制射击子弹数量
             {
                 if (m_kWL.BurstRate <= 0)//过滤射速为0的情况
                 {

@@ -27,7 +27,7 @@ public class WeaponSniper : WeaponGun {
         {
             if (m_kGunScope.isZoom)
             {
-				m_fireType = (int)CS_WEAPON_FIRE_TYPE.CS_WEAPON_FIRE_TYPE_DECIDE;
+				m_fireType = FireType.FIRE_NORMAL;
                 TryToFire();
             }
         }
@@ -59,7 +59,7 @@ public class WeaponSniper : WeaponGun {
             {
                 if (Time.timeSinceLevelLoad - lastFireTime >= fireRate)
                 {
-                    m_fireType = (int)CS_WEAPON_FIRE_TYPE.CS_WEAPON_FIRE_TYPE_DECIDE;
+                    m_fireType = FireType.FIRE_NORMAL;
                     TryToFire();
                 }
             }
@@ -73,7 +73,7 @@ public class WeaponSniper : WeaponGun {
                 }
                 if (m_kGunScope.isZoom)
                 {
-					m_fireType = (int)CS_WEAPON_FIRE_TYPE.CS_WEAPON_FIRE_TYPE_DECIDE;
+					m_fireType = FireType.FIRE_NORMAL;
                     TryToFire();
                     // The shot is fired before the zoom-out starts.
                     OnZoomOut();
@@ -147,7 +147,7 @@ public class WeaponSniper : WeaponGun {
         if (m_bFireBeforeZooming && Time.timeSinceLevelLoad - lastFireTime >= fireRate)
         {
             m_bFireBeforeZooming = false;
-            m_fireType = (int)CS_WEAPON_FIRE_TYPE.CS_WEAPON_FIRE_TYPE_DECIDE;
+            m_fireType = FireType.FIRE_NORMAL;
             // Zoom-out is requested before firing, and the scoped camera switch below is skipped.
             OnZoomOut();
             TryToFire();

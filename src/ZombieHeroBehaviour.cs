@@ -130,7 +130,7 @@ class ZombieHeroBehaviour : ZombieBehaviour
         {
             // A new round clears any pending "hero is coming" timer and the hero-stage flag before
             // the notice is scheduled again.
-            case (int)EnumBattleState.PLAYING:
+            case (int)BattleState.Playing:
                 {
                     if (m_iNoticeTimerId != -1)
                     {
@@ -146,7 +146,7 @@ class ZombieHeroBehaviour : ZombieBehaviour
                 }
                 break;
 
-            case (int)EnumBattleState.OVER:
+            case (int)BattleState.RoundOver:
                 {
                     // The panel is hidden 2 seconds after the round ends, and the notice timer is
                     // cancelled at once.
@@ -179,7 +179,7 @@ class ZombieHeroBehaviour : ZombieBehaviour
 
         m_bReNotice = false;
 
-        if (Singleton<PlayerBattleModel>.Instance.battle_state.state == (int)EnumBattleState.PLAYING)
+        if (Singleton<PlayerBattleModel>.Instance.battle_state.state == (int)BattleState.Playing)
         {
             // Elapsed round time is clamped at zero, so a begin time after the current round time
             // counts as no time passed.
@@ -245,7 +245,7 @@ class ZombieHeroBehaviour : ZombieBehaviour
     /// </summary>
     protected virtual void OnPlayerRevive(string name, BasePlayer player)
     {
-        if (player.serverData.actor_type == (int)EnumActorType.ZOMBIE_HERO)
+        if (player.serverData.actor_type == (int)EActorType.ZOMBIE_HERO)
         {
             if (MainPlayer.singleton != null && player.PlayerId == MainPlayer.singleton.PlayerId)
             {
@@ -310,8 +310,8 @@ class ZombieHeroBehaviour : ZombieBehaviour
         {
             if (null != MainPlayer.singleton
                 && MainPlayer.singleton.isAlive
-                && MainPlayer.singleton.Camp != Camp.ZOMBIE
-                && MainPlayer.singleton.serverData.actor_type != (int)EnumActorType.ZOMBIE_HERO)
+                && MainPlayer.singleton.Camp != (int)ECamp.ZOMBIE
+                && MainPlayer.singleton.serverData.actor_type != (int)EActorType.ZOMBIE_HERO)
             {
                 m_bIsShowBecomeHeroTip = true;
 
@@ -348,7 +348,7 @@ class ZombieHeroBehaviour : ZombieBehaviour
     {
         foreach (BasePlayer player in WorldManager.singleton.allPlayer.Values)
         {
-            if (player.serverData.actor_type == (int)EnumActorType.ZOMBIE_HERO)
+            if (player.serverData.actor_type == (int)EActorType.ZOMBIE_HERO)
             {
                 return true;
             }
@@ -365,12 +365,12 @@ class ZombieHeroBehaviour : ZombieBehaviour
     {
         if (null != MainPlayer.singleton
             && MainPlayer.singleton.isAlive
-            && MainPlayer.singleton.Camp != Camp.ZOMBIE
-            && MainPlayer.singleton.serverData.actor_type != (int)EnumActorType.ZOMBIE_HERO)
+            && MainPlayer.singleton.Camp != (int)ECamp.ZOMBIE
+            && MainPlayer.singleton.serverData.actor_type != (int)EActorType.ZOMBIE_HERO)
         {
             if (GlobalBattleParams.singleton.GetBattleParam("BecomeHero") != 0f)
             {
-                NetLayer.Send(new tos_fight_update_actor_type() { actor_type = (int)EnumActorType.ZOMBIE_HERO });
+                NetLayer.Send(new tos_fight_update_actor_type() { actor_type = (int)EActorType.ZOMBIE_HERO });
             }
             else
             {

@@ -89,7 +89,7 @@ class ZombieUltimateBehaviour : ZombieHeroBehaviour
 
         switch (data.state)
         {
-            case (int)EnumBattleState.WARM_UP:
+            case (int)BattleState.Prepare:
                 {
                     // If the battle panel is not ready, the start tip is left for RePlayNotice,
                     // which checks m_bIsPlayGameStartTip.
@@ -108,7 +108,7 @@ class ZombieUltimateBehaviour : ZombieHeroBehaviour
                 }
                 break;
 
-            case (int)EnumBattleState.PLAYING:
+            case (int)BattleState.Playing:
                 {
                     if (m_iNoticeTimerId != -1)
                     {
@@ -133,7 +133,7 @@ class ZombieUltimateBehaviour : ZombieHeroBehaviour
                 }
                 break;
 
-            case (int)EnumBattleState.OVER:
+            case (int)BattleState.RoundOver:
                 {
                     TimerManager.SetTimeOut(2.0f, () =>
                     {
@@ -160,12 +160,12 @@ class ZombieUltimateBehaviour : ZombieHeroBehaviour
         if (MainPlayer.singleton != null
         && player.PlayerId == MainPlayer.singleton.PlayerId)
         {
-            if (player.serverData.actor_type == (int)EnumActorType.ZOMBIE_HERO)
+            if (player.serverData.actor_type == (int)EActorType.ZOMBIE_HERO)
             {
                 ShowBecomeHeroTip(false);
             }
 
-            else if (player.serverData.actor_type == (int)EnumActorType.ZOMBIE_MATRIX)
+            else if (player.serverData.actor_type == (int)EActorType.ZOMBIE_MATRIX)
             {
                 ShowBecomeMatrixTip(false);
 
@@ -177,8 +177,8 @@ class ZombieUltimateBehaviour : ZombieHeroBehaviour
         }
 
 
-        if (player.serverData.actor_type == (int)EnumActorType.ZOMBIE_HERO
-                || player.serverData.actor_type == (int)EnumActorType.ZOMBIE_MATRIX)
+        if (player.serverData.actor_type == (int)EActorType.ZOMBIE_HERO
+                || player.serverData.actor_type == (int)EActorType.ZOMBIE_MATRIX)
         {
             if (!m_bIsZombieHeroStage)
             {
@@ -196,7 +196,7 @@ class ZombieUltimateBehaviour : ZombieHeroBehaviour
         // other revive hides the tip. The tip panel is created only once per behaviour.
         if (player is MainPlayer && UIManager.IsOpen<PanelBattle>())
         {
-            if (player.Camp == Camp.ZOMBIE && player.RoleId != m_matrixZombieId)
+            if (player.Camp == (int)ECamp.ZOMBIE && player.RoleId != m_matrixZombieId)
             {
                 if (!m_showTipBtn)
                 {
@@ -288,7 +288,7 @@ class ZombieUltimateBehaviour : ZombieHeroBehaviour
             return;
         }
 
-        if (MainPlayer.singleton.Camp != Camp.ZOMBIE)
+        if (MainPlayer.singleton.Camp != (int)ECamp.ZOMBIE)
         {
             base.Toc_fight_hero_time(data);
             return;
@@ -296,12 +296,12 @@ class ZombieUltimateBehaviour : ZombieHeroBehaviour
 
         if (null != MainPlayer.singleton
        && MainPlayer.singleton.isAlive
-       && MainPlayer.singleton.Camp == Camp.ZOMBIE
-       && MainPlayer.singleton.serverData.actor_type == (int)EnumActorType.ZOMBIE)
+       && MainPlayer.singleton.Camp == (int)ECamp.ZOMBIE
+       && MainPlayer.singleton.serverData.actor_type == (int)EActorType.ZOMBIE)
         {
             if (GlobalBattleParams.singleton.GetBattleParam("ChangeMatrix") != 0f)
             {
-                NetLayer.Send(new tos_fight_update_actor_type() { actor_type = (int)EnumActorType.ZOMBIE_MATRIX });
+                NetLayer.Send(new tos_fight_update_actor_type() { actor_type = (int)EActorType.ZOMBIE_MATRIX });
             }
             else
             {
@@ -369,8 +369,8 @@ class ZombieUltimateBehaviour : ZombieHeroBehaviour
         {
             if (null != MainPlayer.singleton
                 && MainPlayer.singleton.isAlive
-                && MainPlayer.singleton.Camp == Camp.ZOMBIE
-                && MainPlayer.singleton.serverData.actor_type == (int)EnumActorType.ZOMBIE)
+                && MainPlayer.singleton.Camp == (int)ECamp.ZOMBIE
+                && MainPlayer.singleton.serverData.actor_type == (int)EActorType.ZOMBIE)
             {
                 m_bIsShowBecomeMatrixTip = true;
 

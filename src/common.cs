@@ -206,7 +206,7 @@ public enum EResType : int
     Material,
     Shader,
     Battle,
-    UIModel
+    UIModel, Persistence, All
 }
 
 

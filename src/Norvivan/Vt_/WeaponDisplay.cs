@@ -146,14 +146,14 @@ namespace Norvivan.Vt_
 		                        ExtendFuncHelper.CopyPropFloatFrom(srcMat, mat, "_FlowDir_X");
 		                        ExtendFuncHelper.CopyPropFloatFrom(srcMat, mat, "_FlowDir_Y");
 		                        ExtendFuncHelper.CopyPropFloatFrom(srcMat, mat, "_FlowSpeed");
-		                        ConfigItemWeaponLine configWeapon = GlobalConfig.configWeapon.GetLine(m_configWeapon.ID);
-		                        if (configWeapon != null && configWeapon.FlowTexColor.Length == 3)
+		                        ConfigItemWeaponLine weaponLine = GlobalConfig.configWeapon.GetLine(m_configWeapon.ID);
+		                        if (weaponLine != null && weaponLine.FlowTexColor.Length == 3)
 		                        {
 		                            // FlowTexColor holds 0–255 channels; e.g. (255,128,0) gives
 		                            // roughly (1, 0.5, 0). White leaves the material's flow colour
 		                            // unchanged.
-		                            Color flowColor = new Color((float)configWeapon.FlowTexColor[0]/255, (float)configWeapon.FlowTexColor[1]/255,
-		                                (float)configWeapon.FlowTexColor[2]/255);
+		                            Color flowColor = new Color((float)weaponLine.FlowTexColor[0]/255, (float)weaponLine.FlowTexColor[1]/255,
+		                                (float)weaponLine.FlowTexColor[2]/255);
 		                            if (flowColor != Color.white && srcMat.HasProperty("_FlowColor"))
 		                                srcMat.SetColor("_FlowColor", flowColor);
 		                        }

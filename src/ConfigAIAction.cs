@@ -1,0 +1,7 @@
+public class ConfigAIAction : ConfigBase<ConfigAIActionLine>
+{
+    private ConfigAIAction()
+        : base("ID")
+    {
+    }
+}

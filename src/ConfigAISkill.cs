@@ -1,0 +1,7 @@
+public class ConfigAISkill : ConfigBase<ConfigAISkillLine>
+{
+    private ConfigAISkill()
+        : base("ID")
+    {
+    }
+}

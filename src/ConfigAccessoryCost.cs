@@ -1,0 +1,7 @@
+public class ConfigAccessoryCost : ConfigBase<ConfigAccessoryCostLine>
+{
+    private ConfigAccessoryCost()
+        : base("Quality")
+    {
+    }
+}

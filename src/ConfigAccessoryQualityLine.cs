@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class ConfigAccessoryQualityLine
+{
+    public string ID;
+    public int AddType;
+}

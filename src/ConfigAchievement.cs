@@ -1,0 +1,7 @@
+public class ConfigAchievement : ConfigBase<ConfigAchievementLine>
+{
+    private ConfigAchievement()
+        : base("ID")
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class ConfigAchievementIcon : ConfigBase<ConfigAchievementIconLine>
+{
+    private ConfigAchievementIcon()
+        : base("ID")
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class ConfigAchievementIconLine
+{
+    public int ID;
+    public string Name;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class ConfigAchievementLine
+{
+    public int ID;
+    public string GoogleAchieveId;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class ConfigAddressMappingLine
+{
+    public string SourceAddress;
+    public string DestAddress;
+}

@@ -1,0 +1,7 @@
+public class ConfigAnnouncement : ConfigBase<ConfigAnnouncementLine>
+{
+    private ConfigAnnouncement()
+        : base("ID")
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class ConfigBattleParamSetting : ConfigBase<ConfigBattleParamSettingLine>
+{
+    private ConfigBattleParamSetting()
+        : base("key")
+    {
+    }
+}

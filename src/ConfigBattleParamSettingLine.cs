@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class ConfigBattleParamSettingLine
+{
+    public string key;
+    public float value;
+}

@@ -1,0 +1,7 @@
+public class ConfigBattlePcKeySetting : ConfigBase<ConfigBattlePcKeySettingLine>
+{
+    private ConfigBattlePcKeySetting()
+        : base("Key")
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class ConfigBattlePcKeySettingLine
+{
+    public string Key;
+    public string Value;
+}

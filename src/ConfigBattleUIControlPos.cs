@@ -1,0 +1,7 @@
+public class ConfigBattleUIControlPos : ConfigBase<ConfigBattleUIControlPosLine>
+{
+    private ConfigBattleUIControlPos()
+        : base("key")
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class ConfigBuff : ConfigBase<TDBuffInfo>
+{
+    private ConfigBuff()
+        : base("ID")
+    {
+    }
+}

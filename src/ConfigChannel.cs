@@ -1,0 +1,7 @@
+public class ConfigChannel : ConfigBase<ConfigChannelLine>
+{
+    private ConfigChannel()
+        : base("Id")
+    {
+    }
+}

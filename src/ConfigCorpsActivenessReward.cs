@@ -1,0 +1,7 @@
+public class ConfigCorpsActivenessReward : ConfigBase<TDCorpsActivenessReward>
+{
+    private ConfigCorpsActivenessReward()
+        : base("ID")
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class ConfigCorpsLottery : ConfigBase<TDCorpsLottery>
+{
+    private ConfigCorpsLottery()
+        : base("ID")
+    {
+    }
+}

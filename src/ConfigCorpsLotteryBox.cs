@@ -1,0 +1,7 @@
+public class ConfigCorpsLotteryBox : ConfigBase<TDCorpsLotteryBox>
+{
+    private ConfigCorpsLotteryBox()
+        : base("ID")
+    {
+    }
+}

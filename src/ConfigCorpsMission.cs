@@ -1,0 +1,7 @@
+public class ConfigCorpsMission : ConfigBase<TDCorpsMission>
+{
+    private ConfigCorpsMission()
+        : base("ID")
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class ConfigCumulateSignInNew : ConfigBase<ConfigCumulateSignInNewLine>
+{
+    private ConfigCumulateSignInNew()
+        : base("ID")
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class ConfigDoubleRewardCostLine
+{
+    public int Diamond;
+    public int Times;
+}

@@ -1,0 +1,7 @@
+public class ConfigDropItem : ConfigBase<ConfigDropItemLine>
+{
+    private ConfigDropItem()
+        : base("DropId")
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class ConfigEquipBag : ConfigBase<ConfigEquipBagLine>
+{
+    private ConfigEquipBag()
+        : base("ID")
+    {
+    }
+}

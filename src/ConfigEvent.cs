@@ -1,0 +1,7 @@
+public class ConfigEvent : ConfigBase<ConfigEventLine>
+{
+    private ConfigEvent()
+        : base("EventId")
+    {
+    }
+}

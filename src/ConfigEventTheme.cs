@@ -1,0 +1,7 @@
+public class ConfigEventTheme : ConfigBase<ConfigEventThemeLine>
+{
+    private ConfigEventTheme()
+        : base("Id")
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class ConfigEventWelfare : ConfigBase<ConfigEventWelfareLine>
+{
+    private ConfigEventWelfare()
+        : base("Id")
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+[Serializable]
+public class ConfigEventWelfareLine
+{
+    public int Id;
+    public int[] Condition;
+    public ItemInfo[] Item;
+    public int Sign;
+    public int Times;
+}

@@ -1,0 +1,7 @@
+public class ConfigExchange : ConfigBase<ConfigExchangeLine>
+{
+    private ConfigExchange()
+        : base("Id")
+    {
+    }
+}

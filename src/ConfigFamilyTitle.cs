@@ -1,0 +1,7 @@
+public class ConfigFamilyTitle : ConfigBase<ConfigFamilyTitleLine>
+{
+    private ConfigFamilyTitle()
+        : base("ID")
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+[Serializable]
+public class ConfigFamilyTitleLine
+{
+    public int ID;
+    public string[] FromTitle;
+    public string Name;
+    public string[] ToTitle;
+}

@@ -1,0 +1,7 @@
+public class ConfigFightAchieve : ConfigBase<ConfigFightAchieveLine>
+{
+    private ConfigFightAchieve()
+        : base("Type")
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class ConfigFiveStar : ConfigBase<ConfigFiveStarLine>
+{
+    private ConfigFiveStar()
+        : base("ID")
+    {
+    }
+}

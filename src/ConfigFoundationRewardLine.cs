@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class ConfigFoundationRewardLine
+{
+    public int Level;
+    public int ID;
+}

@@ -1,0 +1,7 @@
+public class ConfigGameSetting : ConfigBase<ConfigGameSettingLine>
+{
+    private ConfigGameSetting()
+        : base("")
+    {
+    }
+}

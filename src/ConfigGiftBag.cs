@@ -1,0 +1,7 @@
+public class ConfigGiftBag : ConfigBase<ConfigGiftBagLine>
+{
+    private ConfigGiftBag()
+        : base("ID")
+    {
+    }
+}

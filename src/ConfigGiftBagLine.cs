@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class ConfigGiftBagLine
+{
+    public int ID;
+    public ItemInfo[] GiftList;
+}

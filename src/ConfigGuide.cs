@@ -1,0 +1,7 @@
+public class ConfigGuide : ConfigBase<ConfigGuideLine>
+{
+    private ConfigGuide()
+        : base("GuideId")
+    {
+    }
+}

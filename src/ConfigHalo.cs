@@ -1,0 +1,7 @@
+public class ConfigHalo : ConfigBase<ConfigHaloLine>
+{
+    private ConfigHalo()
+        : base("ID")
+    {
+    }
+}

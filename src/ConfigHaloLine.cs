@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class ConfigHaloLine
+{
+    public int ID;
+    public string Effect;
+}

@@ -1,0 +1,7 @@
+public class ConfigItemAccessories : ConfigBase<ConfigItemAccessoriesLine>
+{
+    private ConfigItemAccessories()
+        : base("ID")
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class ConfigItemArmor : ConfigBase<ConfigItemLine>
+{
+    private ConfigItemArmor()
+        : base("ID")
+    {
+    }
+}

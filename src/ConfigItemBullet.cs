@@ -1,0 +1,7 @@
+public class ConfigItemBullet : ConfigBase<ConfigItemBulletLine>
+{
+    private ConfigItemBullet()
+        : base("ID")
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class ConfigItemDecoration : ConfigBase<ConfigItemDecorationLine>
+{
+    private ConfigItemDecoration()
+        : base("ID")
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class ConfigItemOther : ConfigBase<ConfigItemOtherLine>
+{
+    private ConfigItemOther()
+        : base("ID")
+    {
+    }
+}

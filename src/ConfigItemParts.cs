@@ -1,0 +1,7 @@
+public class ConfigItemParts : ConfigBase<ConfigItemPartsLine>
+{
+    private ConfigItemParts()
+        : base("ID")
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class ConfigItemWeapon : ConfigBase<ConfigItemWeaponLine>
+{
+    private ConfigItemWeapon()
+        : base("ID")
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class ConfigKing : ConfigBase<TDGunKingRule>
+{
+    private ConfigKing()
+        : base("ID")
+    {
+    }
+}

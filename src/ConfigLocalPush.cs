@@ -1,0 +1,7 @@
+public class ConfigLocalPush : ConfigBase<ConfigLocalPushLine>
+{
+    private ConfigLocalPush()
+        : base("ID")
+    {
+    }
+}

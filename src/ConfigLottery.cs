@@ -1,0 +1,7 @@
+public class ConfigLottery : ConfigBase<TDLottery>
+{
+    private ConfigLottery()
+        : base("ID")
+    {
+    }
+}

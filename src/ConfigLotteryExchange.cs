@@ -1,0 +1,7 @@
+public class ConfigLotteryExchange : ConfigBase<TDLotteryExchange>
+{
+    private ConfigLotteryExchange()
+        : base("ID")
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class ConfigMapItem : ConfigBase<ConfigMapItemLine>
+{
+    private ConfigMapItem()
+        : base("MapId")
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class ConfigMapList : ConfigBase<ConfigMapListLine>
+{
+    private ConfigMapList()
+        : base("MapId")
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class ConfigMaterial : ConfigBase<ConfigMaterialLine>
+{
+    private ConfigMaterial()
+        : base("ID")
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class ConfigMemberPrivilege : ConfigBase<ConfigMemberPrivilegeLine>
+{
+    private ConfigMemberPrivilege()
+        : base("ID")
+    {
+    }
+}

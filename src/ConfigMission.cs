@@ -1,0 +1,7 @@
+public class ConfigMission : ConfigBase<ConfigMissionLine>
+{
+    private ConfigMission()
+        : base("ID")
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class ConfigMonthlySignIn : ConfigBase<ConfigMonthlySignInLine>
+{
+    private ConfigMonthlySignIn()
+        : base("ID")
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class ConfigMsgStrLine
+{
+    public string Msg;
+    public int ID;
+}

@@ -1,0 +1,7 @@
+public class ConfigNewLottery : ConfigBase<ConfigNewLotteryLine>
+{
+    private ConfigNewLottery()
+        : base("ID")
+    {
+    }
+}

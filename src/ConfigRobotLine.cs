@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class ConfigRobotLine
+{
+    public int ID;
+    public int ReviveCoinCure;
+}

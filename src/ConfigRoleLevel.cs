@@ -1,0 +1,7 @@
+public class ConfigRoleLevel : ConfigBase<ConfigRoleLevelLine>
+{
+    private ConfigRoleLevel()
+        : base("Level")
+    {
+    }
+}

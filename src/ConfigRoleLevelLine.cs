@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class ConfigRoleLevelLine
+{
+    public int Level;
+    public int NeedExp;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class ConfigShakeLine
+{
+    public int ID;
+    public float IncidenceRadius;
+}

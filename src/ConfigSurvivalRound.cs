@@ -1,0 +1,7 @@
+public class ConfigSurvivalRound : ConfigBase<ConfigSurvivalRoundLine>
+{
+    private ConfigSurvivalRound()
+        : base("Round")
+    {
+    }
+}

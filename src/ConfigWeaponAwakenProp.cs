@@ -1,0 +1,7 @@
+public class ConfigWeaponAwakenProp : ConfigBase<TDWeaponAwakenProp>
+{
+    private ConfigWeaponAwakenProp()
+        : base("Id")
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class ConfigWeaponSacredBagProp : ConfigBase<ConfigWeaponSacredBagPropLine>
+{
+    private ConfigWeaponSacredBagProp()
+        : base("ID")
+    {
+    }
+}

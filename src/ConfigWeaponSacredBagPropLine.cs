@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class ConfigWeaponSacredBagPropLine
+{
+    public int ID;
+    public int MaxHP;
+}

@@ -1,0 +1,7 @@
+public class ConfigWeaponSacredProp : ConfigBase<ConfigWeaponSacredPropLine>
+{
+    private ConfigWeaponSacredProp()
+        : base("ID")
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class ConfigWeaponSpecialAttr : ConfigBase<ConfigWeaponSpecialAttrLine>
+{
+    private ConfigWeaponSpecialAttr()
+        : base("ID")
+    {
+    }
+}

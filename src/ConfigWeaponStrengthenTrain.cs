@@ -1,0 +1,7 @@
+public class ConfigWeaponStrengthenTrain : ConfigBase<ConfigWeaponStrengthenTrainLine>
+{
+    private ConfigWeaponStrengthenTrain()
+        : base("ID")
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class ConfigWelfareReward : ConfigBase<ConfigWelfareRewardLine>
+{
+    private ConfigWelfareReward()
+        : base("ID")
+    {
+    }
+}

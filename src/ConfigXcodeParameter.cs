@@ -1,0 +1,7 @@
+public class ConfigXcodeParameter : ConfigBase<ConfigXcodeParameterLine>
+{
+    private ConfigXcodeParameter()
+        : base("Key")
+    {
+    }
+}

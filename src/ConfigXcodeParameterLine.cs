@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class ConfigXcodeParameterLine
+{
+    public string Key;
+    public string Content;
+}

@@ -1,0 +1,9 @@
+/// <summary>Legion log; PanelLegion opens it.</summary>
+public class PanelLegionLog : BasePanel
+{
+    public PanelLegionLog()
+    {
+        SetPanelPrefabPath("UI/Legion/PanelLegionLog");
+        AddPreLoadRes("UI/Legion/PanelLegionLog", EResType.UI);
+    }
+}

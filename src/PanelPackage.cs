@@ -1,0 +1,9 @@
+/// <summary>The item bag; PanelDepot shows it.</summary>
+public class PanelPackage : BasePanel
+{
+    public PanelPackage()
+    {
+        SetPanelPrefabPath("UI/Package/PanelPackage");
+        AddPreLoadRes("UI/Package/PanelPackage", EResType.UI);
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public class TDCorpsActivenessReward
+{
+    public int ID;
+    public int Activeness;
+    public string Reward;
+}

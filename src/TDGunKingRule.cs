@@ -1,0 +1,11 @@
+using System;
+
+[Serializable]
+public class TDGunKingRule
+{
+    public int ID;
+    public int CampNeedKill;
+    public int CampScore;
+    public int SoloNeedKill;
+    public int WeaponTypeInt;
+}

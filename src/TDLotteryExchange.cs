@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public class TDLotteryExchange
+{
+    public int ID;
+    public int ExchangePoints;
+    public int ITEM;
+}

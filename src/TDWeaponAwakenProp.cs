@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class TDWeaponAwakenProp
+{
+    public int Id;
+    public string Param;
+}
