@@ -20,6 +20,15 @@ public class MaskedValueTests
     }
 
     [Fact]
+    public void MaskedVectorKeepsEachAxis()
+    {
+        EptVector3 v = new Vector3(1.5f, -2.25f, 300f);
+        Vector3 back = v;
+        Assert.Equal(new Vector3(1.5f, -2.25f, 300f), back);
+        Assert.Equal(Vector3.zero, (Vector3)default(EptVector3));
+    }
+
+    [Fact]
     public void InstanceCodeKeepsThreeDecimals()
     {
         var code = new CodeUtil();
