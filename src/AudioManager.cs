@@ -30,6 +30,7 @@ public static class AudioManager
     private static GameObject s_listener;
     private static string s_musicName;
     private static string s_voiceKey = "";
+    private static string s_fightKey = "";
     private static bool s_musicMute;
     private static readonly List<WorldSound> s_worldSounds = new List<WorldSound>();
 
@@ -204,9 +205,19 @@ public static class AudioManager
         }
     }
 
-    public static void PlayFightUISound(string name)
+    /// <summary>
+    /// A battle UI sound; interrupt, volume and key work as for PlayFightUIVoice.
+    /// </summary>
+    public static void PlayFightUISound(string name, bool interrupt = false, float volume = 1f, string key = "")
     {
-        PlayOn(s_fight, PATH_2D + name, GameSetting.SOUND_VOLUME_BATTLE, false);
+        if (!string.IsNullOrEmpty(key) && key == s_fightKey && s_fight != null && s_fight.isPlaying)
+        {
+            return;
+        }
+        if (PlayOn(s_fight, PATH_2D + name, GameSetting.SOUND_VOLUME_BATTLE * volume, interrupt))
+        {
+            s_fightKey = key ?? "";
+        }
     }
 
     /// <summary>

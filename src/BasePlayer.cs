@@ -208,7 +208,7 @@ public class BasePlayer : EventDispatcher
     /// With releaseGO false, the managers are only stopped and stay usable after ReActive. With
     /// true, they are released and set to null, so this instance must not be used again.
     /// </summary>
-    public virtual void Release(bool releaseGO)
+    public virtual void Release(bool releaseGO = true)
     {
         TryToDetachSceneCamera();
 
@@ -1459,7 +1459,7 @@ public class BasePlayer : EventDispatcher
         }
     }
 
-    public virtual bool SwitchWeapon(string strWeaponID, bool bSendMsg, bool sameSwitch, bool delaySendMsg = true)
+    public virtual bool SwitchWeapon(string strWeaponID, bool bSendMsg, bool sameSwitch = false, bool delaySendMsg = true)
     {
         if (string.IsNullOrEmpty(strWeaponID))
         {

@@ -20,7 +20,7 @@ public class CDict : Dictionary<string, object>
         return retDict;
     }
 
-    public object Get(string key, object def)
+    public object Get(string key, object def = null)
     {
         object value;
         if (TryGetValue(key, out value)) return value;

@@ -8,6 +8,11 @@ public static class DebugEx
         Logger.Log(message == null ? "Null" : message.ToString());
     }
 
+    public static void LogDebug(object message)
+    {
+        Logger.Log(message == null ? "Null" : message.ToString());
+    }
+
     public static void LogWarning(object message)
     {
         Logger.Warning(message == null ? "Null" : message.ToString());

@@ -67,6 +67,7 @@ public class Driver : MonoBehaviour
         }
         singleton = this;
         DontDestroyOnLoad(gameObject);
+        StartCoroutine(TryGetServerlistUrl());
         StartCoroutine(CheckInnerServerlist());
         SdkManager.Init();
         Logger.Init();
@@ -855,7 +856,7 @@ public class Driver : MonoBehaviour
     /// <summary>
     /// APM 数据接收URL
     /// </summary>
-    private const string APM_URL = "http://apm.example/api/apm/YOUR_APM_APP_ID";
+    private static string APM_URL { get { return Global.Dic.GetValue("ApmUrl", "http://apm.example/api/apm/YOUR_APM_APP_ID").ToString(); } }
 
     /// <summary>
     /// Builds a form body of key=value pairs, each starting with '&amp;'. An empty server id is
@@ -959,7 +960,7 @@ public class Driver : MonoBehaviour
     private static string DnsRetryGet(string doMain)
     {
         string gotIP;
-        string url = "http://119.29.29.29/d?dn=";
+        string url = Global.Dic.GetValue("DnsUrl", "http://119.29.29.29/d?dn=").ToString();
 
         Regex reg = new Regex(@"((2[0-4]\d|25[0-5]|[01]?\d\d?)\.){3}(2[0-4]\d|25[0-5]|[01]?\d\d?)");
         try

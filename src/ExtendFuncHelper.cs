@@ -357,7 +357,26 @@ public static class ExtendFuncHelper
         return defaultValue;
     }
 
+    /// <summary>
+    /// A string-keyed value read as TResult (e.g. a GameDefine entry as a string); a missing key or
+    /// a value of another type gives defaultValue.
+    /// </summary>
+    public static TResult GetValue<TResult, TValue>(IDictionary<string, TValue> dic, string key, TResult defaultValue)
+    {
+        TValue value;
+        if (dic != null && key != null && dic.TryGetValue(key, out value) && value is TResult)
+        {
+            return (TResult)(object)value;
+        }
+        return defaultValue;
+    }
+
     public static bool IsNullOrEmpty(this string str)
+    {
+        return string.IsNullOrEmpty(str);
+    }
+
+    public static bool NullOrEmpty(this string str)
     {
         return string.IsNullOrEmpty(str);
     }
@@ -393,6 +412,19 @@ public static class ExtendFuncHelper
             sb.Append(item);
         }
         return sb.ToString();
+    }
+
+    /// <summary>
+    /// A colour from table channels on the 0-255 scale (r, g, b and an optional a), kept on that
+    /// scale: a missing alpha, or a short array, counts as 255.
+    /// </summary>
+    public static Color toColor(this float[] rgba)
+    {
+        if (rgba == null || rgba.Length < 3)
+        {
+            return new Color(255f, 255f, 255f, 255f);
+        }
+        return new Color(rgba[0], rgba[1], rgba[2], rgba.Length > 3 ? rgba[3] : 255f);
     }
 
     public static string ToStr(Vector3 v, string separator)

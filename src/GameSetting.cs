@@ -35,6 +35,7 @@ public class GameSetting {
     public const float PLAYER_SETPOS_JUMP_TIMEOUT = 1f;
     public const float AIM_NAME_HEGIHT_RATE = 0.1f;    //瞄准点名称显示高度系数
     public const int MAX_EXIST_PROJECTILE_SIZE = 5;     //同时存在的子弹数量上限
+    public const string GUN_EFFECT_MAT_TYPE = "mat_effect_gun";   //枪击中材质特效类型
 	
     /// <summary>
     /// This starts as null and stays null until something assigns it, so read it only after the

@@ -331,9 +331,9 @@ public class HideBehavior : MonoBehaviour
     {
         if (MainPlayer.singleton != null)
         {
-            bool isCat = MainPlayer.singleton.Camp == 4;
+            bool isCatNow = MainPlayer.singleton.Camp == 4;
 
-            if (isCat)
+            if (isCatNow)
             {
                 // A live cat is unfrozen and moved off free view back to its own camera; a dead
                 // cat keeps the hide view.

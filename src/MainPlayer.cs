@@ -2477,7 +2477,7 @@ public class MainPlayer : BasePlayer
         SwitchWeapon (serverData.curWeapon.ToString (), false, sameSwitch);
     }
 
-    public override bool SwitchWeapon(string strWeaponID, bool bSendMsg, bool sameSwitch, bool delaySendMsg = true)
+    public override bool SwitchWeapon(string strWeaponID, bool bSendMsg, bool sameSwitch = false, bool delaySendMsg = true)
     {
         if (!alive)
             return false;

@@ -85,6 +85,7 @@ public class MemberManager
     public enum MEMBER_TYPE
     {
         MEMBER_NONE = 0,
+        MEMBER_NULL = 0,
 
         MEMBER_NORMAL = 1,
 

@@ -64,6 +64,11 @@ public class MiniTipsManager : MonoBehaviour
         return manager;
     }
 
+    public static MiniTipsManager Get(GameObject go)
+    {
+        return get(go);
+    }
+
     public static void Remove(GameObject go)
     {
         MiniTipsManager manager = go.GetComponent<MiniTipsManager>();

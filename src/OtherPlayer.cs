@@ -1171,7 +1171,7 @@ public class OtherPlayer : ServerPlayer
         update_ESG_View = true;
     }
 
-    public override bool SwitchWeapon(string strWeaponID, bool bSendMsg, bool sameSwitch, bool delaySendMsg = true)
+    public override bool SwitchWeapon(string strWeaponID, bool bSendMsg, bool sameSwitch = false, bool delaySendMsg = true)
     {
         // The same weapon is ignored unless sameSwitch forces a re-equip.
         if (!sameSwitch && curWeapon != null && curWeapon.weaponId == strWeaponID)

@@ -10,7 +10,7 @@ public partial class PanelBattle : BasePanel
         if (MainPlayer.singleton != null && MainPlayer.singleton.curWeapon != null)
         {
             //显示力量叉
-            if (this.powerOn && bowCircle.transform.localScale.x >= 0 &&
+            if (powerOn && bowCircle.transform.localScale.x >= 0 &&
                 MainPlayer.singleton.powerOnStartTime != 0 )
             {
                 // With a weapon that is not a bow, the circle's current scale and visibility are
@@ -31,7 +31,7 @@ public partial class PanelBattle : BasePanel
                     ExtendFuncHelper.TrySetActive(bowCircle, true);
                 }
             }
-            else if (!this.powerOn || MainPlayer.singleton.curWeapon.isBow)
+            else if (!powerOn || MainPlayer.singleton.curWeapon.isBow)
             {
                 // Reset to full size before hiding, so the next charge starts shrinking from 1.
                 tranbowCircle.localScale = Vector3.one;

@@ -668,7 +668,7 @@ public partial class PanelBattle : BasePanel
                     m_goodjobnum.gameObject.TrySetActive(true);
                     m_goodjob.gameObject.TrySetActive(true);
 
-                    Vector3[] poses = ReadControlPosFromPlayerPrefs();
+                    ConfigBattleUIControlPos poses = ReadControlPosFromPlayerPrefs();
                     UpdateUserSetUIPos(poses);
 
                     m_chatType = 1;

@@ -22,7 +22,7 @@ public partial class PanelBattle : BasePanel
         // Re-reads saved control positions from player prefs each time the stable click event is
         // raised.
         GameDispatcher.AddEventListener("ui_click_stable", delegate() {
-            Debuger.LogDebug("Position--ui_click_stable");
+            DebugEx.LogDebug("Position--ui_click_stable");
             UpdateUserSetUIPos(ReadControlPosFromPlayerPrefs());
         });
         UGUIClickHandler.Get(m_setting_btn).onPointerClick += delegate (GameObject target, PointerEventData eventData) {

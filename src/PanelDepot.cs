@@ -1324,8 +1324,8 @@ public class PanelDepot : BasePanel
                 for (int i = 0; i < m_part_group.childCount; i++)
                 {
                     UIPartItemRender render = m_part_group.GetChild(i).GetComponent<UIPartItemRender>();
-                    CDItemData item = items != null && i < items.Length ? items[i] : null;
-                    render.SetData(item);
+                    CDItemData partItem = items != null && i < items.Length ? items[i] : null;
+                    render.SetData(partItem);
                 }
             }
             else

@@ -61,7 +61,7 @@ internal partial class PanelRoomBase : BasePanel
         set { if (RoomModel.IsInRoom) m_mapDownloadingDic[RoomModel.RoomInfo.map] = value; }
     }
 
-    protected void SetRoomFunc(RoomFunc[] funcs)
+    protected void SetRoomFunc(params RoomFunc[] funcs)
     {
         m_roomFuncDic.Clear();
         for (int i = 0; i < funcs.Length; ++i)

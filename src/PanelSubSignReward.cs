@@ -552,7 +552,7 @@ public class PanelSubSignReward : BasePanel
     {
         if (m_dataGridItem != null)
         {
-            List<ItemSignRewardInfo> datas = m_dataGridItem.Data as List<ItemSignRewardInfo>;
+            List<ItemSignRewardInfo> datas = (object)m_dataGridItem.Data as List<ItemSignRewardInfo>;
             if (datas != null)
             {
                 for (int i = 0; i < datas.Count; i++)

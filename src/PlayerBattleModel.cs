@@ -387,7 +387,7 @@ public class PlayerBattleModel : Singleton<PlayerBattleModel>
         return null;
     }
 
-    public void ShowKickOutVotePanel(int pro, int con, int sec)
+    public void ShowKickOutVotePanel(int pro = 0, int con = 0, int sec = 0)
     {
         toc_fight_begin_vote_kick proto = m_proto;
         if(proto == null)

@@ -408,7 +408,7 @@ public class PlayerServerData
     /// </summary>
     public float weight(int atkType = 18)
     {
-        return IsEmpty(atkType) ? 0f : m_actorProps[atkType].Weight;
+        return IsEmpty(atkType) ? 0f : (float)m_actorProps[atkType].Weight;
     }
     /// <summary>
     /// 站立速度
@@ -422,7 +422,7 @@ public class PlayerServerData
     /// </summary>
     public float crouchMoveSpeed(int atkType = 18)
     {
-        return IsEmpty(atkType) ? 0f : m_actorProps[atkType].CrouchMoveSpeed;
+        return IsEmpty(atkType) ? 0f : (float)m_actorProps[atkType].CrouchMoveSpeed;
     }
     /// <summary>
     /// 武器道具ID
@@ -451,7 +451,7 @@ public class PlayerServerData
     /// </summary>
     public float reloadTime(int atkType = 18)
     {
-        return IsEmpty(atkType) ? 0f : m_actorProps[atkType].ReloadTime;
+        return IsEmpty(atkType) ? 0f : (float)m_actorProps[atkType].ReloadTime;
     }
     /// <summary>
     /// 减速比率
@@ -523,7 +523,7 @@ public class PlayerServerData
     {
         // This is the one getter whose empty-data fallback is 100 instead of 0. The trailing
         // comment gives the reason.
-        return IsEmpty(atkType) ? (float)100 : m_actorProps[atkType].FireRate;   //客户端与服务器计算 腰部射击CD不一样，目前统一使用100
+        return IsEmpty(atkType) ? (float)100 : (float)m_actorProps[atkType].FireRate;   //客户端与服务器计算 腰部射击CD不一样，目前统一使用100
     }
 
     /// <summary>
@@ -634,7 +634,7 @@ public class PlayerServerData
     /// </summary>
     public int MaxHitCount(int atkType = 18)
     {
-        return IsEmpty(atkType) ? 0 : m_actorProps[atkType].MaxHitCount;
+        return IsEmpty(atkType) ? 0 : (int)m_actorProps[atkType].MaxHitCount;
     }
     /// <summary>
     /// 后座力效果最大计数
@@ -970,7 +970,7 @@ public class PlayerServerData
     /// </summary>
     /// <param name="value">数据</param>
     /// <param name="fromTween">是否从补间调用</param>
-    public void SetServerPos(float[] value, bool fromTween)
+    public void SetServerPos(float[] value, bool fromTween = false)
     {
         // A null array leaves the previous position and rotation untouched.
         if (value == null)

@@ -485,11 +485,11 @@ public static class ResourceManager
         });
     }
 
-    public static void LoadTexture(string path, Action<Texture> callBack)
+    public static void LoadTexture(string path, Action<Texture> callBack, EResType type = EResType.Texture)
     {
         Defer(() =>
         {
-            Texture tex = LoadAsset(path, typeof(Texture2D), EResType.Texture, false) as Texture;
+            Texture tex = LoadAsset(path, typeof(Texture2D), type, false) as Texture;
             if (callBack != null)
             {
                 callBack(tex);
@@ -523,7 +523,7 @@ public static class ResourceManager
     /// Shader names look like "FPS/Texture_Color" or "UI/SpriteETC"; the asset sits at
     /// "Shader/" + the part after the first '/'. The loaded shader carries the full name.
     /// </summary>
-    private static Shader GetShader(string shaderName)
+    private static Shader GetShader(string shaderName, bool persistent = false)
     {
         if (string.IsNullOrEmpty(shaderName))
         {
@@ -536,7 +536,7 @@ public static class ResourceManager
         }
         int slash = shaderName.IndexOf('/');
         string path = "Shader/" + (slash >= 0 ? shaderName.Substring(slash + 1) : shaderName);
-        shader = GetShaderByPath(path);
+        shader = GetShaderByPath(path, persistent);
         if (shader != null)
         {
             shader.name = shaderName;
@@ -545,18 +545,18 @@ public static class ResourceManager
         return shader;
     }
 
-    private static Shader GetShaderByPath(string path)
+    private static Shader GetShaderByPath(string path, bool keep = false)
     {
         ResourceItem reg;
-        bool persistent = s_registered.TryGetValue(path, out reg) && reg.persistence > 0;
+        bool persistent = keep || s_registered.TryGetValue(path, out reg) && reg.persistence > 0;
         return LoadAsset(path, typeof(Shader), EResType.Shader, persistent) as Shader;
     }
 
-    public static void LoadShader(string shaderName, Action<Shader> callBack)
+    public static void LoadShader(string shaderName, Action<Shader> callBack, bool persistent = false)
     {
         Defer(() =>
         {
-            Shader shader = GetShader(shaderName);
+            Shader shader = GetShader(shaderName, persistent);
             if (callBack != null)
             {
                 callBack(shader);

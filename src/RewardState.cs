@@ -8,5 +8,6 @@ public enum RewardState
 {
     Full,
     Half,
-    Zero
+    Zero,
+    Normal = Full
 }

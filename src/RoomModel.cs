@@ -537,7 +537,7 @@ internal static class RoomModel
     /// A room id of 0 is treated as no room. It must be rejected here, because
     /// EnterRoomWithPassword uses roomId 0 to mean follow.
     /// </summary>
-    public static void JoinRoom(int channel, int roomId, bool needPassword, bool isView, string rule = null, BasePanel parent = null)
+    public static void JoinRoom(int channel, int roomId, bool needPassword, bool isView = false, string rule = null, BasePanel parent = null)
     {
         if (roomId == 0)
         {
@@ -563,7 +563,7 @@ internal static class RoomModel
     /// <summary>
     /// Only friends shown as in a room or in a fight can be followed.
     /// </summary>
-    public static void FollowFriend(long roleId, bool needPassword, bool isView, string rule = null, BasePanel parent = null)
+    public static void FollowFriend(long roleId, bool needPassword = false, bool isView = false, string rule = null, BasePanel parent = null)
     {
         FriendData info = PlayerFriendData.singleton.GetFriend(roleId);
         if (info == null)

@@ -140,7 +140,7 @@ public class SkillManager
         }
     }
 
-    public void OPUseWeaponAwakenSkill(int awakenId, int skillId, float[] pos, int[] target_ids, string skillParam)
+    public void OPUseWeaponAwakenSkill(int awakenId, int skillId, float[] pos, int[] target_ids, string skillParam = null)
     {
         TDWeaponAwakenProp prop = ConfigManager.GetConfig<ConfigWeaponAwakenProp>().GetLine(awakenId);
         if (prop != null)

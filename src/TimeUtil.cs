@@ -139,6 +139,11 @@ public static class TimeUtil
         return now - havePassTime;
     }
 
+    public static TimeSpan GetPassTime(uint startStamp)
+    {
+        return GetNowTime() - GetTime(startStamp);
+    }
+
     public static int GetRemainTimeType(uint deadlineStamp)
     {
         // A zero deadline means the item has no time limit.

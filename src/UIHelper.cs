@@ -64,6 +64,11 @@ public static class UIHelper
     /// <summary>
     /// Position of item's pivot in the local space of relativeTo.
     /// </summary>
+    public static Vector2 GetRelativeRectPos(GameObject item, RectTransform relativeTo)
+    {
+        return GetRelativeRectPos(item == null ? null : item.transform, relativeTo);
+    }
+
     public static Vector2 GetRelativeRectPos(Transform item, RectTransform relativeTo)
     {
         if (item == null || relativeTo == null)

@@ -40,6 +40,12 @@ public class UIImgNumText
         setStyle(name, atlas, align, gap, pos, fixed_bit);
     }
 
+    public UIImgNumText(Transform content, string resPathFormat, string folderName, int width, int height)
+        : this(content, resPathFormat, folderName)
+    {
+        if (width > 0 && height > 0) transform.sizeDelta = new Vector2(width, height);
+    }
+
     public int value
     {
         get

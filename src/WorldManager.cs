@@ -11,6 +11,8 @@ public class WorldManager
     public static string[] CAMP_NAME = new string[5] { "Свободно", "Коалиция", "Повстанцы", "Мутант", "Вещи" };
     public static string[] CAMP_COLOR = new string[5] { "#00d2ff", "#ff8a00", "#00d2ff", "#00d2ff", "#00d2ff" };
 
+    public const string GUIDE_LEVEL = "guide_level";
+
     public enum CAMP_DEFINE
     {
         ALONE = 0,//无阵营

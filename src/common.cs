@@ -329,7 +329,8 @@ public enum EnumPlatform
     ios,
     web,
     pc,
-    other
+    other,
+    common
 }
 
 public enum EnumSaveLog

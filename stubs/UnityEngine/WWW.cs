@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: WWW (files from disk, http only to the loopback address) and Ping.
+// Stand-in for the Unity engine: WWW (files from disk, a relative path under Application.dataPath; http only to the loopback address) and Ping.
 using System;
 using System.IO;
 using System.Net;
@@ -32,7 +32,7 @@ namespace UnityEngine
             }
             else if (m_url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) ReadFile(Uri.UnescapeDataString(m_url.Substring(7)));
             else if (m_url.Contains("://")) Finish(null, "Unsupported URL");
-            else ReadFile(m_url);
+            else ReadFile(Path.IsPathRooted(m_url) ? m_url : Path.Combine(Application.dataPath ?? "", m_url));
         }
 
         void ReadFile(string path)
