@@ -164,6 +164,7 @@ public abstract class BasePanel
         HidePanel();
         if (m_inited)
             OnDestroy();
+        NetLayer.RemoveHandler(this);
         foreach (var pair in m_listeners)
             GameDispatcher.RemoveListener(pair.Key, pair.Value);
         m_listeners.Clear();
@@ -245,6 +246,7 @@ public abstract class BasePanel
         ApplyMouseEvent();
         Init();
         InitEvent();
+        NetLayer.AddHandler(this);
         m_inited = true;
         return true;
     }

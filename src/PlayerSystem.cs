@@ -217,6 +217,9 @@ static class PlayerSystem
         string path = Application.persistentDataPath + "/dba-info";
         // Overwrites the file on each login, so it only ever holds the latest role id.
         System.IO.File.WriteAllText(path, roleId.ToString(), System.Text.Encoding.ASCII);
+
+        GameDispatcher.Dispatch("main_player_join", proto);
+        UIManager.PopRootPanel<PanelHall>();
     }
 
     /// <summary>

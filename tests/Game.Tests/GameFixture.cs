@@ -1,0 +1,88 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+[CollectionDefinition("game")]
+public class GameCollection : ICollectionFixture<GameFixture> { }
+
+/// <summary>
+/// The game as start/ starts it, on a copy of data/ whose server list names a free loopback port;
+/// the server stand-in is started on that port by the tests that need it.
+/// </summary>
+public class GameFixture : IDisposable
+{
+    public readonly int Port;
+    public GameServer.Server Server;
+
+    public GameFixture()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        Port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+
+        string root = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        CopyDir(Repo.Data, Path.Combine(root, "data"));
+        string list = Path.Combine(root, "data", "serverlistTest");
+        File.WriteAllText(list, File.ReadAllText(list).Replace("\t9527\t", "\t" + Port + "\t"));
+        Engine.dataPath = Path.Combine(root, "data");
+        Engine.persistentDataPath = Path.Combine(root, "persistent");
+
+        new GameObject("Driver").AddComponent<Driver>();
+        Assert.True(Until(() => Ui("UIRoot/Content").Contains("PanelLogin/enter_btn")), "the login panel did not show");
+    }
+
+    public void StartServer()
+    {
+        if (Server == null) Server = GameServer.Server.Start(Port);
+    }
+
+    public string Ui(string path) { return Engine.Execute("ui " + path); }
+
+    public string Do(string command)
+    {
+        string output = Engine.Execute(command);
+        Engine.Frame();
+        return output;
+    }
+
+    /// <summary>Runs frames until the condition holds (at most ten seconds of real time).</summary>
+    public bool Until(Func<bool> condition, int seconds = 10)
+    {
+        var clock = Stopwatch.StartNew();
+        while (clock.Elapsed.TotalSeconds < seconds)
+        {
+            if (condition()) return true;
+            Engine.Frame();
+            Thread.Sleep(2);
+        }
+        return condition();
+    }
+
+    /// <summary>Runs frames until the server got a request of that name; its fields.</summary>
+    public CDict Request(string name)
+    {
+        CDict fields = null;
+        Until(() => (fields = Server.WaitFor(name, 0)) != null);
+        return fields;
+    }
+
+    static void CopyDir(string from, string to)
+    {
+        Directory.CreateDirectory(to);
+        foreach (string file in Directory.GetFiles(from)) File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+        foreach (string dir in Directory.GetDirectories(from)) CopyDir(dir, Path.Combine(to, Path.GetFileName(dir)));
+    }
+
+    public void Dispose()
+    {
+        if (Server != null) Server.Stop();
+    }
+}

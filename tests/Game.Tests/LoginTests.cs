@@ -1,0 +1,35 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[Collection("game")]
+[TestCaseOrderer("ByNameOrderer", "Game.Tests")]
+public class LoginTests
+{
+    const string Login = "UIRoot/Content/PanelLogin";
+    readonly GameFixture game;
+
+    public LoginTests(GameFixture game) { this.game = game; }
+
+    [Fact]
+    public void A_ServerThatCannotBeReachedGetsTheLoginPanelsTipAndEnterStaysUsable()
+    {
+        game.Do("type " + Login + "/inputAccount tester1");
+        game.Do("click " + Login + "/enter_btn");
+        Assert.True(game.Until(() => game.Ui("UIRoot/Tip").Contains("Ошибка подключения")));
+        Assert.True(GameObject.Find(Login + "/enter_btn").GetComponent<Button>().interactable);
+        game.Do("click UIRoot/Tip/PanelTip/background/btnOk");
+    }
+
+    [Fact]
+    public void B_LogInReachesTheHallShowingThePlayersName()
+    {
+        game.StartServer();
+        game.Do("type " + Login + "/inputAccount tester1");
+        game.Do("click " + Login + "/enter_btn");
+        Assert.Equal("tester1", game.Request("tos_login_verify").Str("account"));
+        Assert.True(game.Until(() => game.Ui("UIRoot/Content").Contains("PanelHallBattle")), "the hall did not open");
+        Assert.Contains("playerinfo/name text=\"tester1\"", game.Ui("UIRoot/Root/PanelHall"));
+        Assert.NotNull(game.Request("tos_player_signin_data"));
+    }
+}
