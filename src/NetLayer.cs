@@ -672,6 +672,10 @@ internal static class NetLayer {
 		}
 	}
 
+	static void Toc_player_err_msg(toc_player_err_msg proto) {
+		TryLaunchErrorCallBack(proto);
+	}
+
 	public static void TryLaunchErrorCallBack(toc_player_err_msg proto)
 	{
 		for (int i = 0; i < mErrorMsgCallBackList.Count; ++i) {

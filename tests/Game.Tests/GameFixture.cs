@@ -20,6 +20,7 @@ public class GameFixture : IDisposable
 {
     public readonly int Port;
     public GameServer.Server Server;
+    readonly System.Collections.Generic.List<string> requests = new System.Collections.Generic.List<string>();
 
     public GameFixture()
     {
@@ -41,7 +42,10 @@ public class GameFixture : IDisposable
 
     public void StartServer()
     {
-        if (Server == null) Server = GameServer.Server.Start(Port);
+        if (Server != null) return;
+        Server = GameServer.Server.Start(Port);
+        Server.Out = TextWriter.Null;
+        Server.Received += (name, fields) => { lock (requests) requests.Add(name); };
     }
 
     public string Ui(string path) { return Engine.Execute("ui " + path); }
@@ -72,6 +76,19 @@ public class GameFixture : IDisposable
         CDict fields = null;
         Until(() => (fields = Server.WaitFor(name, 0)) != null);
         return fields;
+    }
+
+    /// <summary>Forgets the requests the server got so far.</summary>
+    public void Drain()
+    {
+        lock (requests) requests.Clear();
+    }
+
+    /// <summary>Runs a few frames; how many requests of that name the server got since the last Drain.</summary>
+    public int Count(string name, int frames = 30)
+    {
+        for (int i = 0; i < frames; i++) { Engine.Frame(); Thread.Sleep(2); }
+        lock (requests) return requests.FindAll(r => r == name).Count;
     }
 
     static void CopyDir(string from, string to)

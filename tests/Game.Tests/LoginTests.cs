@@ -2,14 +2,15 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
+/// <summary>The jobs, in the order a user reaches them; each file of this class holds a part.</summary>
 [Collection("game")]
 [TestCaseOrderer("ByNameOrderer", "Game.Tests")]
-public class LoginTests
+public partial class JobTests
 {
     const string Login = "UIRoot/Content/PanelLogin";
     readonly GameFixture game;
 
-    public LoginTests(GameFixture game) { this.game = game; }
+    public JobTests(GameFixture game) { this.game = game; }
 
     [Fact]
     public void A_ServerThatCannotBeReachedGetsTheLoginPanelsTipAndEnterStaysUsable()
