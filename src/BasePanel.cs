@@ -159,9 +159,17 @@ public abstract class BasePanel
             m_goMask.SetActive(false);
     }
 
+    /// <summary>
+    /// Destroying is not closing: OnHide does not run (a room panel cleared by a fight's scene
+    /// change keeps the seat, which RoomModel.ShowBattleEndPanel relies on).
+    /// </summary>
     public void DestroyPanel()
     {
-        HidePanel();
+        if (m_isOpen)
+        {
+            m_isOpen = false;
+            UIManager.OnPanelHidden(this);
+        }
         if (m_inited)
             OnDestroy();
         NetLayer.RemoveHandler(this);

@@ -58,6 +58,7 @@ public class PanelHall : BasePanel
         UGUIClickHandler.Get(m_btgDepot.gameObject).onPointerClick += OnClickDepot;
         UGUIClickHandler.Get(m_btgMission.gameObject).onPointerClick += OnClickMission;
         UGUIClickHandler.Get(m_goBackRoom).onPointerClick += OnClickBackRoom;
+        UGUIClickHandler.Get(m_tran.Find("btnBack")).onPointerClick += OnClickBack;
         AddEventListener("mainplayer_info_change", UpdateInfo);
     }
 
@@ -150,6 +151,14 @@ public class PanelHall : BasePanel
         RewardState state = AntiAddictionManager.Instance.rewardState;
         hall.m_goAntiHalf.TrySetActive(state == RewardState.Half);
         hall.m_goAntiZero.TrySetActive(state == RewardState.Zero);
+    }
+
+    /// <summary>
+    /// The frame's back button: the page on show decides where back leads (its OnBack).
+    /// </summary>
+    private void OnClickBack(GameObject target, PointerEventData eventData)
+    {
+        UIManager.BackPanel();
     }
 
     private void OnClickBattle(GameObject target, PointerEventData eventData)

@@ -19,6 +19,7 @@ public class GameCollection : ICollectionFixture<GameFixture> { }
 public class GameFixture : IDisposable
 {
     public readonly int Port;
+    readonly string root;
     public GameServer.Server Server;
     readonly System.Collections.Generic.List<string> requests = new System.Collections.Generic.List<string>();
 
@@ -29,7 +30,7 @@ public class GameFixture : IDisposable
         Port = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
 
-        string root = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        root = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         CopyDir(Repo.Data, Path.Combine(root, "data"));
         string list = Path.Combine(root, "data", "serverlistTest");
         File.WriteAllText(list, File.ReadAllText(list).Replace("\t9527\t", "\t" + Port + "\t"));
@@ -101,5 +102,6 @@ public class GameFixture : IDisposable
     public void Dispose()
     {
         if (Server != null) Server.Stop();
+        try { Directory.Delete(root, true); } catch (IOException) { }
     }
 }

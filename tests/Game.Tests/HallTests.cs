@@ -11,6 +11,7 @@ public partial class JobTests
         game.Do("click " + Hall + "/tabbar/depot");
         Assert.True(game.Until(() => UIManager.IsOpen<PanelDepot>()));
         Assert.False(UIManager.IsOpen<PanelHallBattle>());
+        Assert.False(CorpsDataManager.IsOpenByHallBattlePanel);
 
         game.Do("click " + Hall + "/tabbar/battle");
         Assert.True(game.Until(() => UIManager.IsOpen<PanelHallBattle>()));

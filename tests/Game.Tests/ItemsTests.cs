@@ -1,0 +1,74 @@
+using Xunit;
+
+/// <summary>The hall's item jobs: depot, strengthen, lottery, recharge.</summary>
+public partial class JobTests
+{
+    const string Depot = "UIRoot/Content/PanelDepot2";
+
+    [Fact]
+    public void F1_DepotListsTheServersItemsAndEquipSendsItsRequest()
+    {
+        game.Drain();
+        game.Do("click " + Hall + "/tabbar/depot");
+        Assert.True(game.Until(() => UIManager.IsOpen<PanelDepot>()));
+        Assert.NotNull(game.Request("tos_player_item_equip_data"));
+        game.Server.Push("send toc_player_item_equip_data {\"item_bag\":[{\"uid\":7,\"item_id\":1001,\"item_cnt\":1,\"durability\":100}],"
+            + "\"equip_groups\":[{\"group_id\":1,\"equip_list\":{},\"decorations\":[]}]}");
+        Assert.True(game.Until(() => game.Ui(Depot + "/right/ScrollDataGrid/content").Contains("AK-47")), game.Ui(Depot));
+        game.Do("click " + Depot + "/right/ScrollDataGrid/content/ItemDepotRender_0/Button");
+        CDict equip = game.Request("tos_player_equip_item");
+        Assert.Equal(7, equip.Int("uid"));
+        Assert.Equal(1, equip.Int("group"));
+        Assert.True(game.Until(() => game.Ui("UIRoot/Tip/TipsManager").Contains("tip text=\"Надето\"")));
+        BackToHall();
+    }
+
+    [Fact]
+    public void F2_EnhanceIconOpensWeaponStrengthening()
+    {
+        game.Do("click UIRoot/Content/PanelHallBattle/icon/imgEnhance");
+        Assert.True(game.Until(() => UIManager.IsOpen<PanelStrengthen>()));
+        Assert.Contains("UIRoot/Content/PanelStrengthen", game.Ui("UIRoot/Content"));
+        Assert.False(UIManager.IsOpen<PanelHallBattle>());
+        BackToHall();
+    }
+
+    [Fact]
+    public void F3_LotteryAsksForItsStateADrawSendsItsRequestAndTheRewardShows()
+    {
+        const string Prizes = "UIRoot/Content/PanelLotteryNew/frame/FrameGrid/TopSprize/Sprize_1";
+        game.Drain();
+        game.Do("click UIRoot/Content/PanelHallBattle/icon/imgLottery");
+        Assert.True(game.Until(() => UIManager.IsOpen<PanelLotteryNew>()));
+        CDict state = game.Request("tos_player_new_lottery");
+        Assert.Equal(1, state.Int("lottery_type"));
+        Assert.Equal(0, state.Int("time"));
+        Assert.DoesNotContain("tabbar", game.Ui(Hall));
+
+        game.Server.Push("send toc_player_new_lottery {\"lottery_type\":1,\"time\":0,\"buy_cnt\":3}");
+        Assert.True(game.Until(() => game.Ui(Prizes).Contains("buy_cnt text=\"3/99\"")));
+        game.Drain();
+        game.Do("click " + Prizes + "/BtnBuyOne");
+        CDict draw = null;
+        Assert.True(game.Until(() => (draw = game.Server.WaitFor("tos_player_new_lottery", 0)) != null && draw.Int("time") == 1));
+        Assert.Equal(1, draw.Int("lottery_type"));
+
+        game.Server.Push("send toc_player_new_lottery {\"lottery_type\":1,\"time\":1,\"buy_cnt\":4,\"items\":[{\"ID\":1001,\"cnt\":1,\"day\":-1}],\"exists\":[false]}");
+        Assert.True(game.Until(() => UIManager.IsOpen<PanelGetItem>()));
+        Assert.Contains("buy_cnt text=\"4/99\"", game.Ui(Prizes));
+        UIManager.HidePanel<PanelGetItem>();
+        // The hall's frame hides its tab bar while the lottery shows; back leads to the battle page.
+        game.Do("click " + Hall + "/btnBack");
+        Assert.True(game.Until(() => UIManager.IsOpen<PanelHallBattle>()));
+        Assert.Contains("tabbar/battle", game.Ui(Hall));
+    }
+
+    /// <summary>Closes a tip box left open and goes back to the battle page.</summary>
+    void BackToHall()
+    {
+        if (game.Ui("UIRoot/Tip").Contains("PanelTip/background/btnOk"))
+            game.Do("click UIRoot/Tip/PanelTip/background/btnOk");
+        game.Do("click " + Hall + "/tabbar/battle");
+        Assert.True(game.Until(() => UIManager.IsOpen<PanelHallBattle>()));
+    }
+}
