@@ -375,13 +375,24 @@ namespace GameServer
                 fields = (CDict)Codec.ToJson(msg);
             }
             Out.WriteLine("recv {0} {1}{2}", name, CJsonHelper.Save(fields), udp != null ? " (udp)" : "");
-            lock (m_received)
+            // Told after the reply is on its way, so a message pushed after a request arrives after its reply.
+            try
             {
-                m_received.Add(new KeyValuePair<string, CDict>(name, fields));
-                Monitor.PulseAll(m_received);
+                Reply(link, udp, type, msg, fields);
             }
-            if (Received != null) Received(name, fields);
+            finally
+            {
+                lock (m_received)
+                {
+                    m_received.Add(new KeyValuePair<string, CDict>(name, fields));
+                    Monitor.PulseAll(m_received);
+                }
+                if (Received != null) Received(name, fields);
+            }
+        }
 
+        void Reply(Link link, IPEndPoint udp, Type type, object msg, CDict fields)
+        {
             object reply = null;
             Type twin = type == null ? null : m_catalog.Twin(type);
             lock (m_lock)
