@@ -91,6 +91,23 @@ public static class UIManager
             m_layers[(int)type] = layer;
         }
         m_guideLayer = m_layers[(int)LayerType.Guide];
+
+        GameDispatcher.AddEventListener("game_battle_scene_loaded", () => ShowPanel<PanelBattle>());
+        GameDispatcher.AddEventListener("game_hall_scene_loaded", OnHallSceneLoaded);
+        GameDispatcher.AddEventListener("ui_settle_end", RoomModel.ShowBattleEndPanel);
+    }
+
+    /// <summary>
+    /// Back from a fight: the hall, then the waiting result (its close leads on through
+    /// ui_settle_end) or the room the player is still in.
+    /// </summary>
+    private static void OnHallSceneLoaded()
+    {
+        PopRootPanel<PanelHall>();
+        if (PanelSettle.isShowSerttle)
+            ShowPanel<PanelSettle>();
+        else
+            RoomModel.ShowBattleEndPanel();
     }
 
     /// <summary>

@@ -95,18 +95,15 @@ public partial class JobTests
         Assert.True(WorldManager.singleton.fightEntered);
         Assert.True(RoomModel.IsInRoom);
         Assert.Equal(0, game.Count("tos_room_leave"));
+        game.Server.Push("send toc_fight_total_scene_items {\"list\":[]}");
+        Assert.True(game.Until(() => UIManager.IsOpen<PanelBattle>()));
 
-        // The fight's end: nothing in the code reopens the hall after the scene is left (no opener of
-        // PanelSettle), so the test puts the hall back and the server drops the seat.
+        // Leaving the scene brings back the hall and, under it, the room the player still sits in.
         game.Server.Push("json {\"typ\":\"player\",\"key\":\"leave_scene\",\"val\":{}}");
         Assert.True(game.Until(() => !WorldManager.singleton.fightEntered));
-        game.Server.Push("send toc_room_leave_room {\"reason\":\"finished\"}");
-        Assert.True(game.Until(() => !RoomModel.IsInRoom));
-        UIManager.PopRootPanel<PanelHall>();
-        Assert.True(game.Until(() => UIManager.IsOpen<PanelHallBattle>()));
-        Assert.NotNull(game.Request("tos_corpsmatch_score_info"));
-        game.Count("none");
-        game.Do("click " + Hall + "/tabbar/battle");
-        Assert.True(game.Until(() => UIManager.IsOpen<PanelHallBattle>()));
+        Assert.True(game.Until(() => game.Ui(Room).Contains("btnStart/Text text=\"Начать\"")));
+        Assert.True(UIManager.IsOpen<PanelHall>());
+        Assert.False(UIManager.IsOpen<PanelBattle>());
+        LeaveMinimisedRoom();
     }
 }
