@@ -31,6 +31,8 @@ public class PanelSetting : BasePanel {
         m_BtnSet = m_tran.Find("tabBtn/TabBtnSet").gameObject;
         m_btnKeySet = m_tran.Find("tabBtn/TabKeySet").gameObject;
         m_btnShot = m_tran.Find("tabBtn/TabShotSet").gameObject;
+        m_goQuit = m_tran.Find("quit").gameObject;
+        m_goReturn = m_tran.Find("return").gameObject;
 
         // The key-binding tab starts hidden; OnShow re-enables it only on pc and web platforms.
         ExtendFuncHelper.TrySetActive(m_btnKeySet, false);
@@ -42,6 +44,8 @@ public class PanelSetting : BasePanel {
         UGUIClickHandler.Get(m_BtnSet).onPointerClick += onClickBtnSetHandler;
         UGUIClickHandler.Get(m_btnKeySet).onPointerClick += onClickBtnKeySetHandler;
         UGUIClickHandler.Get(m_btnShot).onPointerClick += onClickBtnShotSetHandler;
+        UGUIClickHandler.Get(m_goQuit).onPointerClick += OnClickQuitBattle;
+        UGUIClickHandler.Get(m_goReturn).onPointerClick += OnClickBackBattle;
     }
 
     /// <summary>

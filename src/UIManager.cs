@@ -98,11 +98,12 @@ public static class UIManager
     }
 
     /// <summary>
-    /// Back from a fight: the hall, then the waiting result (its close leads on through
+    /// Back from a fight: the fight's pop-ups close, the hall, then the waiting result (its close leads on through
     /// ui_settle_end) or the room the player is still in.
     /// </summary>
     private static void OnHallSceneLoaded()
     {
+        HidePopPanelExcept(null);
         PopRootPanel<PanelHall>();
         if (PanelSettle.isShowSerttle)
             ShowPanel<PanelSettle>();

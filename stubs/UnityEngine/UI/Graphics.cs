@@ -3,6 +3,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
+    [RequireComponent(typeof(RectTransform))]
     public partial class Graphic : UIBehaviour
     {
         static Material s_DefaultMaterial;
