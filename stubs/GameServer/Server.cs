@@ -84,6 +84,12 @@ namespace GameServer
             }
         }
 
+        /// <summary>Forgets the requests that no WaitFor took yet.</summary>
+        public void Forget()
+        {
+            lock (m_received) m_received.Clear();
+        }
+
         /// <summary>
         /// Waits for the next request of that name that no earlier call took; its fields, or null
         /// after timeoutMs.

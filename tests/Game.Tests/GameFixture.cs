@@ -83,6 +83,7 @@ public class GameFixture : IDisposable
     public void Drain()
     {
         lock (requests) requests.Clear();
+        Server.Forget();
     }
 
     /// <summary>Runs a few frames; how many requests of that name the server got since the last Drain.</summary>
