@@ -7,7 +7,7 @@ public partial class JobTests
     [Fact]
     public void G1_CorpsButtonOpensTheCorpsEntryAndAPlayerWithNoCorpsGetsTheCorpsList()
     {
-        game.Server.Push("json {\"typ\":\"player\",\"key\":\"attribute\",\"val\":{\"key\":\"level_up\",\"val\":10}}");
+        game.Push("json {\"typ\":\"player\",\"key\":\"attribute\",\"val\":{\"key\":\"level_up\",\"val\":10}}");
         Assert.True(game.Until(() => PlayerSystem.roleData.level == 10));
         UIManager.HidePanel<PanelRoleLevelup>();
 
@@ -19,7 +19,7 @@ public partial class JobTests
         game.Do("click UIRoot/Content/PanelCorpsEnter/frame_battlefield/lvl");
         Assert.True(game.Until(() => UIManager.IsOpen<PanelCorpsList>()));
         Assert.Equal(1, game.Request("tos_corps_get_list").Int("page"));
-        game.Server.Push("send toc_corps_get_list {\"page\":1,\"pages\":1,\"start\":0,\"list\":[{\"corps_id\":77,\"corps_name\":\"Wolves\",\"leader_name\":\"Ann\",\"member_cnt\":3,\"level\":2,\"max_member\":30}]}");
+        game.Push("send toc_corps_get_list {\"page\":1,\"pages\":1,\"start\":0,\"list\":[{\"corps_id\":77,\"corps_name\":\"Wolves\",\"leader_name\":\"Ann\",\"member_cnt\":3,\"level\":2,\"max_member\":30}]}");
         Assert.True(game.Until(() => game.Ui("UIRoot/Content/PanelCorpsList").Contains("name text=\"Wolves\"")));
 
         game.Do("click " + Hall + "/tabbar/battle");
@@ -32,12 +32,12 @@ public partial class JobTests
         game.Do("click " + HallPage + "/icon/imgTalent");
         Assert.True(game.Until(() => UIManager.IsOpen<PanelTalent>()));
         Assert.NotNull(game.Request("tos_player_talent_data"));
-        game.Server.Push("send toc_player_talent_data {\"used_talent\":1,\"talent_ids\":[{\"floor\":1,\"index\":1,\"level\":1}]}");
+        game.Push("send toc_player_talent_data {\"used_talent\":1,\"talent_ids\":[{\"floor\":1,\"index\":1,\"level\":1}]}");
         const string Info = "UIRoot/Content/PanelTalent/Right";
         Assert.True(game.Until(() => game.Ui(Info).Contains("NowEffect text=\"Текущ.ур   +5 health\"")));
         Assert.Contains("TalentInfo/Name text=\"Tough\"", game.Ui(Info));
 
-        game.Server.Push("json {\"typ\":\"player\",\"key\":\"attribute\",\"val\":{\"key\":\"add_money\",\"typ\":\"talent\",\"val\":5}}");
+        game.Push("json {\"typ\":\"player\",\"key\":\"attribute\",\"val\":{\"key\":\"add_money\",\"typ\":\"talent\",\"val\":5}}");
         Assert.True(game.Until(() => game.Ui(Info).Contains("TalentPoint/Val text=\"5\"")));
         game.Do("click " + Info + "/UpgradeBtn");
         Assert.Equal(10102, game.Request("tos_player_learn_talent").Int("id"));
@@ -49,7 +49,7 @@ public partial class JobTests
     [Fact]
     public void G3_SevenDaySignInIconShowsWhileDaysAreLeftAndOpensTheSignInRewards()
     {
-        game.Server.Push("send toc_player_signin_data {\"day_signin\":{\"signined_times\":2},\"monthly_signin\":{},\"cumulate_signin_new\":{}}");
+        game.Push("send toc_player_signin_data {\"day_signin\":{\"signined_times\":2},\"monthly_signin\":{},\"cumulate_signin_new\":{}}");
         Assert.True(game.Until(() => game.Ui(HallPage + "/icon2").Contains("imgSevenDay")));
         game.Count("none");
         game.Drain();
@@ -58,7 +58,7 @@ public partial class JobTests
         Assert.Equal(1, game.Count("tos_player_signin_data"));
         UIManager.HidePanel<PanelSevenDayReward>();
 
-        game.Server.Push("send toc_player_signin_data {\"day_signin\":{\"signined_times\":7},\"monthly_signin\":{},\"cumulate_signin_new\":{}}");
+        game.Push("send toc_player_signin_data {\"day_signin\":{\"signined_times\":7},\"monthly_signin\":{},\"cumulate_signin_new\":{}}");
         Assert.True(game.Until(() => !game.Ui(HallPage + "/icon2").Contains("imgSevenDay")));
     }
 
@@ -67,7 +67,7 @@ public partial class JobTests
     {
         game.Do("click " + HallPage + "/icon/imgRankList");
         Assert.True(game.Until(() => UIManager.IsOpen<PanelRankList>()));
-        game.Server.Push("send toc_player_rank_list {\"name\":\"level\",\"page\":1,\"start\":0,\"size\":1,\"list\":[{\"id\":4242,\"name\":\"Boris\",\"val\":30}]}");
+        game.Push("send toc_player_rank_list {\"name\":\"level\",\"page\":1,\"start\":0,\"size\":1,\"list\":[{\"id\":4242,\"name\":\"Boris\",\"val\":30}]}");
         const string Row = "UIRoot/Content/PanelRankList/Frame/Right/MiddleList/ScrollDataGrid/content/ItemRankListInfo_0";
         Assert.True(game.Until(() => game.Ui(Row).Contains("name text=\"Boris\"")));
 
@@ -75,7 +75,7 @@ public partial class JobTests
         game.Do("click UIRoot/Content/PanelRankList/Frame/Right/Operate/AddFriend");
         Assert.Equal(4242, game.Request("tos_player_add_friend").Int("val"));
 
-        game.Server.Push("send toc_player_friend_msg {\"type\":\"friend\",\"friend_data\":{\"id\":4242,\"name\":\"Boris\",\"level\":30}}");
+        game.Push("send toc_player_friend_msg {\"type\":\"friend\",\"friend_data\":{\"id\":4242,\"name\":\"Boris\",\"level\":30}}");
         Assert.True(game.Until(() => PlayerFriendData.singleton.isFriend(4242)));
         game.Drain();
         game.Do("click UIRoot/Content/PanelRankList/Frame/Right/Operate/AddFriend");

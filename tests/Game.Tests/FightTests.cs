@@ -11,14 +11,14 @@ public partial class JobTests
         game.Do("click UIRoot/Content/PanelHallBattle/btnPVP");
         Assert.True(game.Until(() => UIManager.IsOpen<PanelPvpRoomList>()));
         game.Do("click UIRoot/Content/PanelPvpRoomList/btnCreate");
-        game.Server.Push(RoomInfo(true));
+        game.Push(RoomInfo(true));
         Assert.True(game.Until(() => game.Ui(Room).Contains("btnStart/Text text=\"Начать\"")));
         game.Do("click " + Room + "/optionframe/btnStart");
         Assert.NotNull(game.Request("tos_room_start_game"));
-        game.Server.Push("send toc_fight_enter {\"server_addr\":\"127.0.0.1\",\"server_port\":" + game.Port
+        game.Push("send toc_fight_enter {\"server_addr\":\"127.0.0.1\",\"server_port\":" + game.Port
             + ",\"map\":1,\"rule\":\"team\",\"type\":\"pvp\",\"myid\":1,\"rhd\":5,\"rid\":6}");
         Assert.True(game.Until(() => UnityEngine.GameObject.Find("map_1_prefab(Clone)/Scene/Building") != null));
-        game.Server.Push("send toc_fight_total_scene_items {\"list\":[]}");
+        game.Push("send toc_fight_total_scene_items {\"list\":[]}");
         Assert.True(game.Until(() => UIManager.IsOpen<PanelBattle>()));
     }
 
@@ -36,11 +36,11 @@ public partial class JobTests
         EnterFight();
         UnityEngine.Canvas hud = UnityEngine.GameObject.Find(Battle).GetComponent<UnityEngine.Canvas>();
         Assert.False(hud.enabled);
-        game.Server.Push(GameInfo(87));
+        game.Push(GameInfo(87));
         Assert.True(game.Until(() => game.Ui(Battle + "/SubInfo").Contains("HpProcessBar/Text text=\"87\"")));
         Assert.True(game.Until(() => hud.enabled));
 
-        game.Server.Push("json {\"typ\":\"player\",\"key\":\"leave_scene\",\"val\":{}}");
+        game.Push("json {\"typ\":\"player\",\"key\":\"leave_scene\",\"val\":{}}");
         Assert.True(game.Until(() => game.Ui(Room).Contains("btnStart/Text text=\"Начать\"")));
         Assert.False(UIManager.IsOpen<PanelBattle>());
         LeaveMinimisedRoom();
@@ -50,15 +50,15 @@ public partial class JobTests
     public void M3_AGameResultShowsTheSettlePanelAfterTheFightWhoseNextButtonReturnsToTheRoom()
     {
         EnterFight();
-        game.Server.Push(GameInfo(100));
+        game.Push(GameInfo(100));
         Assert.True(game.Until(() => MainPlayer.singleton != null));
-        game.Server.Push("send toc_fight_game_result {\"players\":[{\"actor_id\":1,\"player_id\":" + PlayerSystem.roleId
+        game.Push("send toc_fight_game_result {\"players\":[{\"actor_id\":1,\"player_id\":" + PlayerSystem.roleId
             + ",\"name\":\"tester1\",\"camp\":1,\"level\":1,\"kill\":7,\"death\":2,\"score\":70,\"honor\":12,\"item_list\":[],\"area\":\"\"}],"
             + "\"win_camp\":1,\"mvp\":1,\"scene_type\":\"pvp\",\"scene_subtype\":\"\",\"game_type\":\"team\",\"camp_info\":[],\"titles\":[],"
             + "\"win_type\":\"\",\"game_round\":1,\"game_time\":300}");
         Assert.True(game.Until(() => PanelSettle.isShowSerttle));
 
-        game.Server.Push("json {\"typ\":\"player\",\"key\":\"leave_scene\",\"val\":{}}");
+        game.Push("json {\"typ\":\"player\",\"key\":\"leave_scene\",\"val\":{}}");
         Assert.True(game.Until(() => UIManager.IsOpen<PanelSettle>()));
         string settle = game.Ui("UIRoot/Content/PanelSettle");
         Assert.Contains("result_img sprite=win_ico", settle);

@@ -22,6 +22,7 @@ public class GameFixture : IDisposable
     readonly string root;
     public GameServer.Server Server;
     readonly System.Collections.Generic.List<string> requests = new System.Collections.Generic.List<string>();
+    DateTime lastRequest;
 
     public GameFixture()
     {
@@ -46,7 +47,7 @@ public class GameFixture : IDisposable
         if (Server != null) return;
         Server = GameServer.Server.Start(Port);
         Server.Out = TextWriter.Null;
-        Server.Received += (name, fields) => { lock (requests) requests.Add(name); };
+        Server.Received += (name, fields) => { lock (requests) { requests.Add(name); lastRequest = DateTime.UtcNow; } };
     }
 
     public string Ui(string path) { return Engine.Execute("ui " + path); }
@@ -77,6 +78,22 @@ public class GameFixture : IDisposable
         CDict fields = null;
         Until(() => (fields = Server.WaitFor(name, 0)) != null);
         return fields;
+    }
+
+    /// <summary>
+    /// Pushes a message from the server's console once the client has gone quiet (no request for 150 ms), so
+    /// the server's answers to earlier requests don't arrive after it.
+    /// </summary>
+    public string Push(string line)
+    {
+        var clock = Stopwatch.StartNew();
+        while (clock.Elapsed.TotalSeconds < 3)
+        {
+            Engine.Frame();
+            Thread.Sleep(2);
+            lock (requests) if ((DateTime.UtcNow - lastRequest).TotalMilliseconds > 150) break;
+        }
+        return Server.Push(line);
     }
 
     /// <summary>Forgets the requests the server got so far.</summary>

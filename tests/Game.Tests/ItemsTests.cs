@@ -12,7 +12,7 @@ public partial class JobTests
         game.Do("click " + Hall + "/tabbar/depot");
         Assert.True(game.Until(() => UIManager.IsOpen<PanelDepot>()));
         Assert.NotNull(game.Request("tos_player_item_equip_data"));
-        game.Server.Push("send toc_player_item_equip_data {\"item_bag\":[{\"uid\":7,\"item_id\":1001,\"item_cnt\":1,\"durability\":100}],"
+        game.Push("send toc_player_item_equip_data {\"item_bag\":[{\"uid\":7,\"item_id\":1001,\"item_cnt\":1,\"durability\":100}],"
             + "\"equip_groups\":[{\"group_id\":1,\"equip_list\":{},\"decorations\":[]}]}");
         Assert.True(game.Until(() => game.Ui(Depot + "/right/ScrollDataGrid/content").Contains("AK-47")), game.Ui(Depot));
         game.Do("click " + Depot + "/right/ScrollDataGrid/content/ItemDepotRender_0/Button");
@@ -45,7 +45,7 @@ public partial class JobTests
         Assert.Equal(0, state.Int("time"));
         Assert.DoesNotContain("tabbar", game.Ui(Hall));
 
-        game.Server.Push("send toc_player_new_lottery {\"lottery_type\":1,\"time\":0,\"buy_cnt\":3}");
+        game.Push("send toc_player_new_lottery {\"lottery_type\":1,\"time\":0,\"buy_cnt\":3}");
         Assert.True(game.Until(() => game.Ui(Prizes).Contains("buy_cnt text=\"3/99\"")));
         game.Drain();
         game.Do("click " + Prizes + "/BtnBuyOne");
@@ -53,7 +53,7 @@ public partial class JobTests
         Assert.True(game.Until(() => (draw = game.Server.WaitFor("tos_player_new_lottery", 0)) != null && draw.Int("time") == 1));
         Assert.Equal(1, draw.Int("lottery_type"));
 
-        game.Server.Push("send toc_player_new_lottery {\"lottery_type\":1,\"time\":1,\"buy_cnt\":4,\"items\":[{\"ID\":1001,\"cnt\":1,\"day\":-1}],\"exists\":[false]}");
+        game.Push("send toc_player_new_lottery {\"lottery_type\":1,\"time\":1,\"buy_cnt\":4,\"items\":[{\"ID\":1001,\"cnt\":1,\"day\":-1}],\"exists\":[false]}");
         Assert.True(game.Until(() => UIManager.IsOpen<PanelGetItem>()));
         Assert.Contains("buy_cnt text=\"4/99\"", game.Ui(Prizes));
         UIManager.HidePanel<PanelGetItem>();

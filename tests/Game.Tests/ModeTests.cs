@@ -10,23 +10,23 @@ public partial class JobTests
         game.Do("click UIRoot/Content/PanelHallBattle/btnPVP");
         Assert.True(game.Until(() => UIManager.IsOpen<PanelPvpRoomList>()));
         game.Do("click UIRoot/Content/PanelPvpRoomList/btnCreate");
-        game.Server.Push(RoomInfo(true));
+        game.Push(RoomInfo(true));
         Assert.True(game.Until(() => game.Ui(Room).Contains("btnStart/Text text=\"Начать\"")));
         game.Do("click " + Room + "/optionframe/btnStart");
         Assert.NotNull(game.Request("tos_room_start_game"));
-        game.Server.Push("send toc_fight_enter {\"server_addr\":\"127.0.0.1\",\"server_port\":" + game.Port
+        game.Push("send toc_fight_enter {\"server_addr\":\"127.0.0.1\",\"server_port\":" + game.Port
             + ",\"map\":1,\"rule\":\"" + rule + "\",\"type\":\"pvp\",\"myid\":1,\"rhd\":5,\"rid\":6}");
         Assert.True(game.Until(() => GameObject.Find("map_1_prefab(Clone)/Scene/Building") != null));
-        game.Server.Push(GameInfo(100));
+        game.Push(GameInfo(100));
         Assert.True(game.Until(() => MainPlayer.singleton != null));
-        game.Server.Push("send toc_fight_total_scene_items {\"list\":[]}");
+        game.Push("send toc_fight_total_scene_items {\"list\":[]}");
         Assert.True(game.Until(() => UIManager.IsOpen<PanelBattle>()));
     }
 
     /// <summary>The scene is left: the mode's script goes with it and the room comes back; then the room is left for the hall.</summary>
     void LeaveModeFight()
     {
-        game.Server.Push("json {\"typ\":\"player\",\"key\":\"leave_scene\",\"val\":{}}");
+        game.Push("json {\"typ\":\"player\",\"key\":\"leave_scene\",\"val\":{}}");
         Assert.True(game.Until(() => game.Ui(Room).Contains("btnStart/Text text=\"Начать\"")));
         Assert.Null(GameObject.Find("Driver/BattleModeScript"));
         Assert.False(UIManager.IsOpen<PanelBattle>());
@@ -41,7 +41,7 @@ public partial class JobTests
         Assert.NotNull(script);
         Assert.NotNull(script.GetComponent<ZombieBehaviour>());
 
-        game.Server.Push("send toc_fight_state {\"state\":{\"state\":2,\"round\":1,\"last_win\":0,\"final_win\":0}}");
+        game.Push("send toc_fight_state {\"state\":{\"state\":2,\"round\":1,\"last_win\":0,\"final_win\":0}}");
         Assert.True(game.Until(() => game.Ui(Battle).Contains("zombie_cd_tips")));
 
         LeaveModeFight();
@@ -57,7 +57,7 @@ public partial class JobTests
         Assert.Contains("energy_bar_bg/score1 text=\"0\"", panel);
         Assert.Contains("count_tips/count text=\"0/0\"", panel);
 
-        game.Server.Push("send toc_fight_final_time {\"final_time\":240}");
+        game.Push("send toc_fight_final_time {\"final_time\":240}");
         Assert.True(game.Until(() => game.Ui(Battle).Contains("last_time_befall")));
         Assert.True(BigHeadBehavior.singleton.isFinalStage);
 
@@ -72,7 +72,7 @@ public partial class JobTests
         Assert.NotNull(GameObject.Find("Driver/BattleModeScript").GetComponent<SurvivalEradicateBehavior>());
         Assert.True(game.Until(() => UIManager.IsOpen<PanelBattleSurvival>() && UIManager.IsOpen<PanelBattleSurvivalScore>()));
 
-        game.Server.Push("send toc_fight_survival_state {\"revivecoin\":3,\"supplypoint\":150,\"survival_buff\":0,\"total_box\":4,"
+        game.Push("send toc_fight_survival_state {\"revivecoin\":3,\"supplypoint\":150,\"survival_buff\":0,\"total_box\":4,"
             + "\"remain_box\":2,\"total_round\":5,\"stage_level\":1}");
         string score = "UIRoot/POP/PanelBattleSurvivalScore/info";
         Assert.True(game.Until(() => game.Ui(score).Contains("revivecoin/value text=\"3\"")));

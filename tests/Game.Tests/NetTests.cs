@@ -5,14 +5,14 @@ public partial class JobTests
     [Fact]
     public void N1_PushedMessageReachesItsPrivateHandler()
     {
-        game.Server.Push("send toc_player_rename {\"name\":\"Renamed\"}");
+        game.Push("send toc_player_rename {\"name\":\"Renamed\"}");
         Assert.True(game.Until(() => game.Ui(Hall + "/playerinfo").Contains("name text=\"Renamed\"")));
     }
 
     [Fact]
     public void N2_JsonMessageReachesItsHandler()
     {
-        game.Server.Push("json {\"typ\":\"player\",\"key\":\"attribute\",\"val\":{\"key\":\"add_money\",\"typ\":\"coin\",\"val\":500}}");
+        game.Push("json {\"typ\":\"player\",\"key\":\"attribute\",\"val\":{\"key\":\"add_money\",\"typ\":\"coin\",\"val\":500}}");
         Assert.True(game.Until(() => game.Ui(Hall + "/money").Contains("coin text=\"500\"")));
     }
 
@@ -22,10 +22,10 @@ public partial class JobTests
         int failed = 0;
         var request = new tos_player_rename { name = "x" };
         NetLayer.Send(request, e => failed = e.err_code);
-        game.Server.Push("send toc_player_err_msg {\"err_code\":7,\"sid\":" + (request.sid + 1) + "}");
+        game.Push("send toc_player_err_msg {\"err_code\":7,\"sid\":" + (request.sid + 1) + "}");
         game.Count("none");
         Assert.Equal(0, failed);
-        game.Server.Push("send toc_player_err_msg {\"err_code\":7,\"sid\":" + request.sid + "}");
+        game.Push("send toc_player_err_msg {\"err_code\":7,\"sid\":" + request.sid + "}");
         Assert.True(game.Until(() => failed == 7));
     }
 }

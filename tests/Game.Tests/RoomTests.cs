@@ -26,7 +26,7 @@ public partial class JobTests
         Assert.True(game.Until(() => game.Ui("UIRoot/Tip").Contains("Уже в лобби, покинуть его?")));
         game.Do("click UIRoot/Tip/PanelTip/background/btnOk");
         Assert.NotNull(game.Request("tos_room_leave"));
-        game.Server.Push("send toc_room_leave_room {\"reason\":\"quit\"}");
+        game.Push("send toc_room_leave_room {\"reason\":\"quit\"}");
         Assert.True(game.Until(() => !RoomModel.IsInRoom));
         game.Do("click " + Hall + "/tabbar/battle");
         Assert.True(game.Until(() => UIManager.IsOpen<PanelHallBattle>()));
@@ -44,7 +44,7 @@ public partial class JobTests
 
         game.Do("click UIRoot/Content/PanelPvpRoomList/btnCreate");
         Assert.NotNull(game.Request("tos_joinroom_create"));
-        game.Server.Push(RoomInfo(true));
+        game.Push(RoomInfo(true));
         Assert.True(game.Until(() => game.Ui(Room).Contains("btnStart/Text text=\"Начать\"")));
         string room = game.Ui(Room);
         Assert.Contains("txtName text=\"tester1\"", room);
@@ -60,13 +60,13 @@ public partial class JobTests
         game.Drain();
         game.Do("click UIRoot/Content/PanelHallBattle/btnQuickStart");
         Assert.NotNull(game.Request("tos_player_quick_join_action"));
-        game.Server.Push(RoomInfo(false));
+        game.Push(RoomInfo(false));
         Assert.True(game.Until(() => game.Ui(Room).Contains("btnStart/Text text=\"Готово\"")));
         Assert.Contains("txtName text=\"Host\"", game.Ui(Room));
 
         game.Do("click " + Room + "/optionframe/btnStart");
         Assert.True(game.Request("tos_room_ready").Bool("ready"));
-        game.Server.Push(RoomInfo(false, true));
+        game.Push(RoomInfo(false, true));
         Assert.True(game.Until(() => game.Ui(Room).Contains("btnStart/Text text=\"Отмена\"")));
 
         // PanelQuickStart has nothing that closes it (as in C_).
@@ -83,23 +83,23 @@ public partial class JobTests
         Assert.True(game.Until(() => UIManager.IsOpen<PanelPvpRoomList>()));
         game.Do("click UIRoot/Content/PanelPvpRoomList/btnCreate");
         Assert.NotNull(game.Request("tos_joinroom_create"));
-        game.Server.Push(RoomInfo(true));
+        game.Push(RoomInfo(true));
         Assert.True(game.Until(() => game.Ui(Room).Contains("btnStart/Text text=\"Начать\"")));
 
         game.Do("click " + Room + "/optionframe/btnStart");
         Assert.NotNull(game.Request("tos_room_start_game"));
-        game.Server.Push("send toc_fight_enter {\"server_addr\":\"127.0.0.1\",\"server_port\":" + game.Port
+        game.Push("send toc_fight_enter {\"server_addr\":\"127.0.0.1\",\"server_port\":" + game.Port
             + ",\"map\":1,\"rule\":\"team\",\"type\":\"pvp\",\"myid\":1,\"rhd\":5,\"rid\":6}");
         Assert.True(game.Until(() => UnityEngine.GameObject.Find("map_1_prefab(Clone)/Scene/Building") != null));
         Assert.Equal(PlayerSystem.roleId, System.Convert.ToInt64(game.Request("tos_fight_spectate").Get("player_id")));
         Assert.True(WorldManager.singleton.fightEntered);
         Assert.True(RoomModel.IsInRoom);
         Assert.Equal(0, game.Count("tos_room_leave"));
-        game.Server.Push("send toc_fight_total_scene_items {\"list\":[]}");
+        game.Push("send toc_fight_total_scene_items {\"list\":[]}");
         Assert.True(game.Until(() => UIManager.IsOpen<PanelBattle>()));
 
         // Leaving the scene brings back the hall and, under it, the room the player still sits in.
-        game.Server.Push("json {\"typ\":\"player\",\"key\":\"leave_scene\",\"val\":{}}");
+        game.Push("json {\"typ\":\"player\",\"key\":\"leave_scene\",\"val\":{}}");
         Assert.True(game.Until(() => !WorldManager.singleton.fightEntered));
         Assert.True(game.Until(() => game.Ui(Room).Contains("btnStart/Text text=\"Начать\"")));
         Assert.True(UIManager.IsOpen<PanelHall>());

@@ -5,7 +5,7 @@ public partial class JobTests
     /// <summary>Back from the fight to the hall, leaving the room the fight kept.</summary>
     void LeaveFight()
     {
-        game.Server.Push("json {\"typ\":\"player\",\"key\":\"leave_scene\",\"val\":{}}");
+        game.Push("json {\"typ\":\"player\",\"key\":\"leave_scene\",\"val\":{}}");
         Assert.True(game.Until(() => game.Ui(Room).Contains("btnStart/Text text=\"Начать\"")));
         Assert.False(UIManager.IsOpen<PanelBattle>());
         LeaveMinimisedRoom();
@@ -22,7 +22,7 @@ public partial class JobTests
     {
         const string Param = "UIRoot/POP/PanelParamSetting/basic/CrossType";
         EnterFight();
-        game.Server.Push(GameInfo(100));
+        game.Push(GameInfo(100));
         Assert.True(game.Until(() => MainPlayer.singleton != null));
         Assert.False(Cross("circle"));
 
@@ -57,7 +57,7 @@ public partial class JobTests
     public void P2_TheBattleChatSendsTheTypedLineAndShowsAPushedMessageWithItsSender()
     {
         EnterFight();
-        game.Server.Push(GameInfo(100));
+        game.Push(GameInfo(100));
         Assert.True(game.Until(() => MainPlayer.singleton != null));
 
         game.Do("type " + Battle + "/Chat/ChatInput hello all");
@@ -65,7 +65,7 @@ public partial class JobTests
         Assert.Equal("hello all", sent.Str("msg"));
         Assert.Equal(0, sent.Int("type"));
 
-        game.Server.Push("send toc_fight_chat {\"from\":" + PlayerSystem.roleId + ",\"type\":1,\"msg\":\"go B\",\"command_id\":0,"
+        game.Push("send toc_fight_chat {\"from\":" + PlayerSystem.roleId + ",\"type\":1,\"msg\":\"go B\",\"command_id\":0,"
             + "\"audio_chat\":{\"audio_id\":0,\"duration\":0,\"content\":[]}}");
         Assert.True(game.Until(() => game.Ui(Battle + "/Chat/list/content").Contains("name text=\"<color='#EAFFFF'>tester1</color>: go B\"")));
         Assert.Contains("channel/Text text=\"Отряд\"", game.Ui(Battle + "/Chat/list/content"));
