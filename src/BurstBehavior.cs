@@ -27,7 +27,7 @@ public class BurstBehavior : MonoBehaviour
     float m_fDelBombTime = 0;
 
     private float m_fBombBurstTime = 0;
-    private float m_fBombSetTime = 0;
+    private float m_fBombSetTime = -1;
 
     private GameObject m_goC4Bomb;
     private bool m_bIsPanelBattleInited = false;
@@ -74,6 +74,7 @@ public class BurstBehavior : MonoBehaviour
     /// </summary>
     protected virtual void Awake()
     {
+        singleton = this;
         GameDispatcher.AddEventListener("game_exit_battle_scene", OnBattleSceneDestory);
         GameDispatcher.AddEventListener("game_bomb_point", OnSetBombPos);
         GameDispatcher.AddEventListener<SBattleState>("proxy_player_fight_state", OnUpdateBattleState);
