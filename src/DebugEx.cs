@@ -10,7 +10,7 @@ public static class DebugEx
 
     public static void LogDebug(object message)
     {
-        Logger.Log(message == null ? "Null" : message.ToString());
+        Log(message);
     }
 
     public static void LogWarning(object message)

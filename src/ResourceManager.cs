@@ -30,7 +30,6 @@ public static class ResourceManager
     }
 
     private const int BATCH_ITEMS_PER_FRAME = 4;
-    private const string GAME_DEFINE_FILE = "GameDefine.txt";
 
     public static ELoadMode m_loadMode = ELoadMode.Resources;
     public static readonly Dictionary<string, DownloadAssetsInfo> DownloadProgressDic = new Dictionary<string, DownloadAssetsInfo>();
@@ -670,19 +669,7 @@ public static class ResourceManager
         {
             if (s_updateUrl == null)
             {
-                s_updateUrl = "http://127.0.0.1/";
-                string file = Path.Combine(Application.dataPath, GAME_DEFINE_FILE);
-                if (File.Exists(file))
-                {
-                    foreach (string line in File.ReadAllLines(file))
-                    {
-                        int eq = line.IndexOf('=');
-                        if (eq > 0 && line.Substring(0, eq).Trim() == "UpdateUrl")
-                        {
-                            s_updateUrl = line.Substring(eq + 1).Trim();
-                        }
-                    }
-                }
+                s_updateUrl = Global.Dic.GetValue("UpdateUrl", "http://127.0.0.1/").ToString();
                 if (!s_updateUrl.EndsWith("/"))
                 {
                     s_updateUrl += "/";
