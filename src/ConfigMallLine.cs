@@ -5,7 +5,7 @@ public class ConfigMallLine
 {
     public string Lang;
     public int ID;
-    public int Discount;
+    public float Discount;
     public int DiscountEndTime;
     public int DiscountStartTime;
     public int HotEndTime;
