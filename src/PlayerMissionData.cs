@@ -245,6 +245,16 @@ public class PlayerMissionData
         NetLayer.Send(msg);
     }
     //toc
+    static void Toc_player_get_mission_reward(toc_player_get_mission_reward data)
+    {
+        // The reward taken is the mission's reward line; its state arrives by toc_player_modify_mission.
+        ConfigRewardLine reward = ConfigManager.GetConfig<ConfigReward>().GetLine(singleton.GetMissionRewardId(data.mission_id));
+        if (reward != null)
+        {
+            UIManager.PopPanel<PanelMissionComplete>(reward.ItemList);
+        }
+    }
+
     static void Toc_player_mission_data(toc_player_mission_data data)
     {
         // A full sync rebuilds the new-hand list and recounts both reward totals from zero. The

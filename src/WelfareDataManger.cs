@@ -1,6 +1,7 @@
 /// <summary>
 /// Welfare figures shared between panels: the sign-in vouchers this month's sign-in reward gives
-/// (signVoucher) and how many of them are already taken today (signVoucherGet).
+/// (signVoucher) and how many of them are already taken today (signVoucherGet); the online-time
+/// rewards' state goes to the hall's clock and the open PanelOnlineReward.
 /// </summary>
 public class WelfareDataManger
 {
@@ -19,5 +20,32 @@ public class WelfareDataManger
             }
             return s_singleton;
         }
+    }
+
+    static void Toc_player_welfare_data(toc_player_welfare_data proto)
+    {
+        PanelHallBattle hall = UIManager.GetPanel<PanelHallBattle>();
+        if (hall != null)
+        {
+            hall.UpdateOnlineReward(proto.data);
+        }
+        PanelOnlineReward panel = UIManager.GetPanel<PanelOnlineReward>();
+        if (panel != null && panel.IsOpen())
+        {
+            panel.UpdateView(proto.data);
+        }
+
+        // An online reward that is reached but not taken yet lights the hall's welfare badge.
+        bool canGet = false;
+        ConfigWelfareReward config = ConfigManager.GetConfig<ConfigWelfareReward>();
+        for (int i = 0; i < proto.data.welfare_list.Length; i++)
+        {
+            ConfigWelfareRewardLine line = config.GetLine(i + 1);
+            if (line != null && line.RewardCond == "online" && proto.data.welfare_list[i] == (int)PanelSubWelfare.WelfareState.Complete)
+            {
+                canGet = true;
+            }
+        }
+        BubbleManager.SetBubble("WelfareOnlineReward", canGet);
     }
 }

@@ -1,11 +1,17 @@
-// Listed in NetLayer's table only: no client code reads a field of it, so it carries none.
+/// <summary>An achievement whose state changed.</summary>
 internal class toc_player_achieve_update : toc_base {
+    public p_achievement data;
+
     public override string Typ { get { return "player"; } }
     public override string Key { get { return "achieve_update"; } }
     public override string Name { get { return "toc_player_achieve_update"; } }
     public override int Id { get { return 131171; } }
 
     public override void Load(System.IO.BinaryReader br) {
+        p_achievement __data1 = new p_achievement();
+        __data1.id = br.ReadInt32();
+        __data1.stat = br.ReadInt32();
+        data = __data1;
         sid = br.ReadUInt32();
     }
 }
