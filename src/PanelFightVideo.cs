@@ -43,6 +43,8 @@ public class PanelFightVideo : BasePanel
 
     public override void OnHide()
     {
+        // The team info is popped with no parent: entering the replay's fight destroys the panels,
+        // and a parent's destruction would hide it, whose OnHide ends the replay (isPlayFight).
         PanelFightVideoTeamInfo teamInfo = UIManager.GetPanel<PanelFightVideoTeamInfo>();
         if (teamInfo != null && teamInfo.IsOpen())
         {
@@ -99,7 +101,7 @@ public class PanelFightVideo : BasePanel
             return;
         }
         FightVideoManager.m_curFightId = record.id;
-        UIManager.PopPanel<PanelFightVideoTeamInfo>(new object[] { GetModeName(record.game_type), record.map, record.id, record.teams }, true, this);
+        UIManager.PopPanel<PanelFightVideoTeamInfo>(new object[] { GetModeName(record.game_type), record.map, record.id, record.teams }, true, null);
     }
 
     static string GetModeName(string gameType)

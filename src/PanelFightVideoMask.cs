@@ -51,6 +51,8 @@ public class PanelFightVideoMask : BasePanel
 
     public void onExitHandle(GameObject target, PointerEventData eventData)
     {
+        // Leaving ends the replay, so the next fight is not taken for one.
+        FightVideoManager.isPlayFight = false;
         // With no params the callback stays null and exit only hides the panel.
         if (_callback != null)
         {

@@ -56,7 +56,19 @@ public partial class JobTests
         game.Do("click " + HallPage + "/icon2/imgSevenDay");
         Assert.True(game.Until(() => UIManager.IsOpen<PanelSevenDayReward>()));
         Assert.Equal(1, game.Count("tos_player_signin_data"));
-        UIManager.HidePanel<PanelSevenDayReward>();
+        game.Push("send toc_player_signin_data {\"day_signin\":{\"signined_times\":2},\"monthly_signin\":{},\"cumulate_signin_new\":{}}");
+        const string Days = "UIRoot/POP/PanelSevenDayReward/frame/daylist/content";
+        Assert.True(game.Until(() => game.Ui(Days).Contains("item_2/state text=\"Взять\"")));
+        Assert.Contains("item_1/state text=\"Уже получено\"", game.Ui(Days));
+        game.Drain();
+        game.Do("click UIRoot/POP/PanelSevenDayReward/frame/btnTake");
+        Assert.Equal(2, game.Request("tos_player_sign_in").Int("type"));
+        game.Push("send toc_player_sign_in {\"type\":2,\"data\":{\"signined_times\":3,\"last_sginin_time\":" + TimeUtil.GetNowTimeStamp() + "}}");
+        Assert.True(game.Until(() => game.Ui("UIRoot/POP/PanelRewardItemTipsWithEffect").Contains("count text=\"x1500\"")));
+        Assert.Contains("item_2/state text=\"Уже получено\"", game.Ui(Days));
+        game.Do("click UIRoot/POP/PanelRewardItemTipsWithEffect/close");
+        game.Do("click UIRoot/POP/PanelSevenDayReward/frame/close");
+        Assert.False(UIManager.IsOpen<PanelSevenDayReward>());
 
         game.Push("send toc_player_signin_data {\"day_signin\":{\"signined_times\":7},\"monthly_signin\":{},\"cumulate_signin_new\":{}}");
         Assert.True(game.Until(() => !game.Ui(HallPage + "/icon2").Contains("imgSevenDay")));
