@@ -673,20 +673,24 @@ internal static class NetLayer {
 	}
 
 	static void Toc_player_err_msg(toc_player_err_msg proto) {
-		TryLaunchErrorCallBack(proto);
+		if (!TryLaunchErrorCallBack(proto))
+			TipsManager.Instance.showTips(Util.GetErrMsg(proto.err_code, proto.err_msg));
 	}
 
-	public static void TryLaunchErrorCallBack(toc_player_err_msg proto)
+	public static bool TryLaunchErrorCallBack(toc_player_err_msg proto)
 	{
+		bool taken = false;
 		for (int i = 0; i < mErrorMsgCallBackList.Count; ++i) {
 			if (mErrorMsgCallBackList[i].sid == proto.sid) {
 				var action = mErrorMsgCallBackList[i].action;
 				mErrorMsgCallBackList[i].action = null;
 				if (action != null) {
 					action(proto);
+					taken = true;
 				}
 			}
 		}
+		return taken;
 	}
 
 	static void MaskBuf(byte[] buf1, byte[] buf2, uint id, int size, int off1 = 0, int off2 = 0) {

@@ -2,13 +2,15 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 
 /// <summary>
-/// The full chat screen; a chat line's "private" option turns it to a private chat with the
-/// sender while it is open.
+/// The full chat screen that the small chat window opens: the world channel, new lines added as
+/// they come; a chat line's "private" option turns it to a private chat with the sender while it
+/// is open.
 /// </summary>
 public class PanelChatBig : BasePanel
 {
     ChatView m_chatView;
     Text m_txtTitle;
+    long m_targetId;
 
     public PanelChatBig()
     {
@@ -24,11 +26,33 @@ public class PanelChatBig : BasePanel
         m_txtTitle = m_tran.Find("title").GetComponent<Text>();
     }
 
+    public override void InitEvent()
+    {
+        UGUIClickHandler.Get(m_tran.Find("close")).onPointerClick += (target, data) => HidePanel();
+        AddEventListener<ChatRecord>("ui_new_chat_msg", OnNewChatMsg);
+    }
+
+    public override void OnShow()
+    {
+        m_targetId = 0;
+        m_txtTitle.text = "";
+        m_chatView.ReShowAllItems(NetChatData.m_lstLocalServerChatRcds.ToArray());
+    }
+
+    void OnNewChatMsg(ChatRecord record)
+    {
+        bool shown = m_targetId == 0 ? record.m_eChannel == CHAT_CHANNEL.CC_LOCALSERVER
+            : record.m_eChannel == CHAT_CHANNEL.CC_PRIVATE && (record.m_iPlayerId == m_targetId || record.m_isMyself);
+        if (shown)
+            m_chatView.AddItem(record);
+    }
+
     public void SwitchPersonChat(PlayerRecord rcd)
     {
         if (rcd == null || m_chatView == null)
             return;
         NetChatData.AddGuest(rcd);
+        m_targetId = rcd.m_iPlayerId;
         m_txtTitle.text = rcd.m_strName;
         List<ChatRecord> records = NetChatData.GetPersonChatRcds(rcd.m_iPlayerId);
         m_chatView.ReShowAllItems(records.ToArray());

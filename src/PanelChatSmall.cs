@@ -4,8 +4,8 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// The small chat window that the room and team screens pop: the world channel, or a private
-/// chat with the player the ChatMsgTips param names. New messages of the channel on show are
+/// The small chat window that the hall, room and team screens pop: the world channel, or a private
+/// chat with the player the ChatMsgTips param names; "big" turns it into the full chat screen. New messages of the channel on show are
 /// added as they come.
 /// </summary>
 public class PanelChatSmall : BasePanel
@@ -35,6 +35,7 @@ public class PanelChatSmall : BasePanel
     {
         UGUIClickHandler.Get(m_tran.Find("send")).onPointerClick += OnClickSend;
         UGUIClickHandler.Get(m_tran.Find("close")).onPointerClick += (target, data) => HidePanel();
+        UGUIClickHandler.Get(m_tran.Find("big")).onPointerClick += OnClickBig;
         AddEventListener<ChatRecord>("ui_new_chat_msg", OnNewChatMsg);
     }
 
@@ -85,6 +86,15 @@ public class PanelChatSmall : BasePanel
         if (m_channel == CHAT_CHANNEL.CC_PRIVATE && (m_target == null || (record.m_iPlayerId != m_target.m_iPlayerId && !record.m_isMyself)))
             return;
         m_chatView.AddItem(record);
+    }
+
+    /// <summary>
+    /// The full chat screen takes the small window's place.
+    /// </summary>
+    void OnClickBig(GameObject target, PointerEventData eventData)
+    {
+        HidePanel();
+        UIManager.PopChatPanel<PanelChatBig>(null, true, m_parentPanel);
     }
 
     void OnClickSend(GameObject target, PointerEventData eventData)

@@ -4,7 +4,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// List of corps to join; PanelCorpsEnter shows it. It asks the server for the first page
-/// (toc_corps_get_list) and each row's button asks to join that corps.
+/// (toc_corps_get_list) and each row's button asks to join that corps; a player with no corps
+/// creates one from here (PanelCorpsCreate).
 /// </summary>
 public class PanelCorpsList : BasePanel
 {
@@ -22,6 +23,11 @@ public class PanelCorpsList : BasePanel
         m_grid.SetItemRender(m_tran.Find("list/content/item").gameObject, typeof(ItemCorpsInfo));
         m_grid.autoSelectFirst = false;
         m_grid.useClickEvent = false;
+    }
+
+    public override void InitEvent()
+    {
+        UGUIClickHandler.Get(m_tran.Find("btnCreate")).onPointerClick += (target, data) => UIManager.PopPanel<PanelCorpsCreate>(null, true, this);
     }
 
     public override void OnShow()
@@ -78,7 +84,6 @@ public class PanelCorpsList : BasePanel
                 return;
             }
             NetLayer.Send(new tos_corps_apply_enter() { corps_id = m_data.corps_id });
-            TipsManager.Instance.showTips("Запрос отправлен!");
         }
     }
 }

@@ -4,8 +4,9 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The hall's frame on the root layer, under the hall pages: the player's name and money, the tab
-/// bar (battle, depot, missions) that shows the pages, the button back to a room left minimised,
-/// and the anti-addiction mark. Leaving a room page through a tab keeps the seat (the room is
+/// bar (battle, depot, missions) that shows the pages, the social hub and friends pages, the world
+/// chat, the button back to a room left minimised, and the anti-addiction mark; the player's model
+/// (PanelModel) opens with it. Leaving a room page through a tab keeps the seat (the room is
 /// minimised); the room's own leave takes the frame back to normal.
 /// </summary>
 public class PanelHall : BasePanel
@@ -59,6 +60,9 @@ public class PanelHall : BasePanel
         UGUIClickHandler.Get(m_btgMission.gameObject).onPointerClick += OnClickMission;
         UGUIClickHandler.Get(m_goBackRoom).onPointerClick += OnClickBackRoom;
         UGUIClickHandler.Get(m_tran.Find("btnBack")).onPointerClick += OnClickBack;
+        UGUIClickHandler.Get(m_tran.Find("btnSocity")).onPointerClick += (target, data) => ShowPage<PanelSocity>(null);
+        UGUIClickHandler.Get(m_tran.Find("btnFriend")).onPointerClick += (target, data) => ShowPage<PanelFriend>(null);
+        UGUIClickHandler.Get(m_tran.Find("btnChat")).onPointerClick += (target, data) => UIManager.PopChatPanel<PanelChatSmall>(null, false, this);
         AddEventListener("mainplayer_info_change", UpdateInfo);
     }
 
@@ -69,9 +73,15 @@ public class PanelHall : BasePanel
         if (!UISystem.isMinimizeRoom)
             SetNormalBack();
         TryUpdateAntiAddiction();
+        if (!UIManager.IsOpen<PanelModel>())
+            UIManager.PopPanel<PanelModel>(null, false, this, LayerType.Root, 0f);
         if (m_firstTimeLoad || UIManager.CurContentPanel == null)
         {
             m_firstTimeLoad = false;
+            // The login page is no page to go back to: the first page starts the way back.
+            if (UIManager.CurContentPanel != null)
+                UIManager.CurContentPanel.HidePanel();
+            UIManager.CurContentPanel = null;
             UIManager.ShowPanel<PanelHallBattle>();
         }
     }

@@ -869,7 +869,7 @@ public class PanelHallBattle : BasePanel
 
 
         ExtendFuncHelper.TrySetActive(m_newPlayerAward, ActivityFrameDataManager.IsNewPlayer());
-        ExtendFuncHelper.TrySetActive(m_oldPlayerAward, UISystem.m_isOldPlayer && IsOldPlayActOpen());
+        ExtendFuncHelper.TrySetActive(m_oldPlayerAward, ActivityFrameDataManager.oldPlayerInfo_isOld && IsOldPlayActOpen());
 
         UpdateBubble();
 

@@ -19,6 +19,4 @@ public static class UISystem
     /// The room was left by the idle timer rather than by the player.
     /// </summary>
     public static bool isNormalBack;
-
-    public static bool m_isOldPlayer;
 }
