@@ -7,7 +7,7 @@ using UnityEngine;
 /// shows PanelActivityFrameList for that theme (the tab is named by the theme id); the other
 /// themes' tabs are named by their PageType, a view panel of the event screen (PanelHalloween1,
 /// PanelItemDropDouble, PanelActivityFrameOneDollar), the seven-happy-days view (PanelLoginSevenDay
-/// and its days' rows) or the red-star exchange rows, given the theme's first open event. Opened
+/// and its days' rows) or the red-star exchange rows, given the theme's first event. Opened
 /// with 1 or 2 it goes to the new-player or the old-player theme.
 /// </summary>
 public class PanelEvent : BasePanel
@@ -108,7 +108,7 @@ public class PanelEvent : BasePanel
                 if (!ActivityFrameDataManager.isEventOpen(eventId))
                     continue;
                 string name = ViewName(theme);
-                m_titles.Add(new EventTitleData() { id = name == theme.Id.ToString() ? theme.Id : eventId, name = name, title = "", state = 0 });
+                m_titles.Add(new EventTitleData() { id = name == theme.Id.ToString() ? theme.Id : theme.EventList[0], name = name, title = "", state = 0 });
                 break;
             }
         }
