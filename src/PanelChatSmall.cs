@@ -5,8 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The small chat window that the hall, room and team screens pop: the world channel, or a private
-/// chat with the player the ChatMsgTips param names; "big" turns it into the full chat screen. New messages of the channel on show are
-/// added as they come.
+/// chat with the player the ChatMsgTips param names; "big" turns it into the full chat screen. New
+/// messages of the channel on show are added as they come.
 /// </summary>
 public class PanelChatSmall : BasePanel
 {

@@ -5,7 +5,7 @@ public partial class JobTests
     const string Socity = "UIRoot/Content/PanelSocity";
 
     [Fact]
-    public void H1_TheSocialHubReachesTheCorpsMembersAndTheFamily()
+    public void H1_TheSocialHubReachesTheCorpsMembersAndTheFamilyAndBackEndsOnTheHallsFirstPage()
     {
         game.Push("send toc_corps_data {\"data\":{\"corps_id\":5,\"name\":\"Wolves\",\"max_member\":30,\"member_list\":[{\"id\":1,\"name\":\"tester1\"},{\"id\":2,\"name\":\"Ann\"}]}}");
         game.Push("send toc_family_family_list {\"max_family_cnt\":2,\"family_list\":[{\"relative\":\"\",\"data\":{\"id\":9,\"name\":\"Oleg\"},\"value\":1}]}");
@@ -27,6 +27,9 @@ public partial class JobTests
         Assert.True(game.Until(() => UIManager.IsOpen<PanelSocity>()));
         game.Do("click " + Hall + "/btnBack");
         Assert.True(game.Until(() => UIManager.IsOpen<PanelHallBattle>()));
+        game.Do("click " + Hall + "/btnBack");
+        Assert.True(UIManager.IsOpen<PanelHallBattle>());
+        Assert.False(UIManager.IsOpen<PanelLogin>());
         game.Push("send toc_corps_quit {}");
         Assert.True(game.Until(() => !CorpsDataManager.IsJoinCorps()));
     }
