@@ -504,10 +504,19 @@ internal static class RoomModel
         // The server chooses the channel, and that choice replaces m_channel before the list
         // opens.
         m_channel = data.channel;
+        m_roomList = data.list;
         if (m_gamerule == null)
             UIManager.ShowPanel<PanelPvpRoomList>();//打开房间列表
         else
             UIManager.ShowPanel<PanelPvpRoomList>(new string[] { m_gamerule });
+    }
+    /// <summary>The rooms of the last room list the server sent, of channel m_channel.</summary>
+    public static p_room_info[] m_roomList = new p_room_info[0];
+
+    static void Toc_player_room_list(toc_player_room_list data)
+    {
+        m_channel = data.channel;
+        m_roomList = data.list;
     }
     public static List<ConfigJokeModeGroupLine> m_rankmodeSelect = new List<ConfigJokeModeGroupLine>();
 

@@ -21,6 +21,12 @@ internal class toc_player_subtype_room_list : toc_base {
     /// </summary>
     public override void Load(BinaryReader br) {
         channel = br.ReadInt32();
+        this.list = LoadRooms(br);
+        sid = br.ReadUInt32();
+    }
+
+    /// <summary>The room list as toc_player_room_list reads it too: a ushort count, then the rooms.</summary>
+    internal static p_room_info[] LoadRooms(BinaryReader br) {
         int ary4c2 = br.ReadUInt16();
         p_room_info[] ary4 = new p_room_info[ary4c2];
         for (int idx2 = 0; idx2 < ary4c2; idx2++) {
@@ -51,7 +57,6 @@ internal class toc_player_subtype_room_list : toc_base {
             // field.
             ary4[idx2] = e3;
         }
-        this.list = ary4;
-        sid = br.ReadUInt32();
+        return ary4;
     }
 }
