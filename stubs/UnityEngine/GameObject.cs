@@ -155,6 +155,8 @@ namespace UnityEngine
         {
             var l = new List<Component>();
             CollectInChildren(type, includeInactive, l, true);
+            if (l.Count == 0 && m_placeholder && Addable(type))
+                return m_transform.AddPlaceholderChild(type.Name).m_go.AddComponent(type);
             return l.Count > 0 ? l[0] : null;
         }
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
