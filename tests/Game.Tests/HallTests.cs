@@ -21,7 +21,7 @@ public partial class JobTests
         game.Do("click UIRoot/Content/PanelHallBattle/btnQuickStart");
         Assert.Equal(1, game.Count("tos_player_quick_join_action"));
         Assert.True(UIManager.IsOpen<PanelQuickStart>());
-        UIManager.HidePanel<PanelQuickStart>();
+        game.Do("click UIRoot/POP/PanelQuickStart/btnClose");
         Assert.False(UIManager.IsOpen<PanelQuickStart>());
     }
 

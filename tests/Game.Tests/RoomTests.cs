@@ -69,8 +69,7 @@ public partial class JobTests
         game.Push(RoomInfo(false, true));
         Assert.True(game.Until(() => game.Ui(Room).Contains("btnStart/Text text=\"Отмена\"")));
 
-        // PanelQuickStart has nothing that closes it (as in C_).
-        UIManager.HidePanel<PanelQuickStart>();
+        game.Do("click UIRoot/POP/PanelQuickStart/btnClose");
         game.Drain();
         LeaveMinimisedRoom();
     }
