@@ -65,6 +65,7 @@ public partial class JobTests
         game.Do("click UIRoot/Content/PanelPVE/frame_lvl/lvl");
         const string Stages = "UIRoot/Content/PanelLvlPass/stages";
         Assert.True(game.Until(() => game.Ui(Stages).Contains("item_1 sprite=mission_status_2")));
+        Assert.Contains("item_2 sprite=mission_status_0", game.Ui(Stages));
         // Stage 2 is beyond the next one: nothing is asked.
         game.Do("click " + Stages + "/item_2");
         Assert.Equal(0, game.Count("tos_joinroom_create"));
