@@ -4,6 +4,18 @@ public partial class JobTests
 {
     const string RoomList = "UIRoot/Content/PanelPvpRoomList/roomlist/content";
 
+    /// <summary>The PvP button's list creates a room, which the server makes with the player as host.</summary>
+    void HostRoomFromHall()
+    {
+        game.Drain();
+        game.Do("click UIRoot/Content/PanelHallBattle/btnPVP");
+        Assert.True(game.Until(() => UIManager.IsOpen<PanelPvpRoomList>()));
+        game.Do("click UIRoot/Content/PanelPvpRoomList/btnCreate");
+        Assert.NotNull(game.Request("tos_joinroom_create"));
+        game.Push(RoomInfo(true));
+        Assert.True(game.Until(() => game.Ui(Room).Contains("btnStart/Text text=\"Начать\"")));
+    }
+
     [Fact]
     public void J1_APushedRoomListShowsTheRoomsAndARowJoinsItsRoom()
     {
@@ -82,13 +94,7 @@ public partial class JobTests
     [Fact]
     public void J4_TheRoomsInviteButtonListsThePushedFriends()
     {
-        game.Drain();
-        game.Do("click UIRoot/Content/PanelHallBattle/btnPVP");
-        Assert.True(game.Until(() => UIManager.IsOpen<PanelPvpRoomList>()));
-        game.Do("click UIRoot/Content/PanelPvpRoomList/btnCreate");
-        Assert.NotNull(game.Request("tos_joinroom_create"));
-        game.Push(RoomInfo(true));
-        Assert.True(game.Until(() => game.Ui(Room).Contains("btnStart/Text text=\"Начать\"")));
+        HostRoomFromHall();
 
         game.Drain();
         game.Do("click " + Room + "/optionframe/btnInviteFriend");

@@ -77,13 +77,7 @@ public partial class JobTests
     [Fact]
     public void M1_HostStartsTheGameAndTheFightLoadsItsMapKeepingTheSeat()
     {
-        game.Drain();
-        game.Do("click UIRoot/Content/PanelHallBattle/btnPVP");
-        Assert.True(game.Until(() => UIManager.IsOpen<PanelPvpRoomList>()));
-        game.Do("click UIRoot/Content/PanelPvpRoomList/btnCreate");
-        Assert.NotNull(game.Request("tos_joinroom_create"));
-        game.Push(RoomInfo(true));
-        Assert.True(game.Until(() => game.Ui(Room).Contains("btnStart/Text text=\"Начать\"")));
+        HostRoomFromHall();
 
         game.Do("click " + Room + "/optionframe/btnStart");
         Assert.NotNull(game.Request("tos_room_start_game"));
