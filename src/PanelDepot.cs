@@ -1693,7 +1693,7 @@ public class PanelDepot : BasePanel
         m_dataGrid.UpdateView();
     }
 
-    private void Toc_corps_change_name()
+    private void Toc_corps_change_name(toc_corps_change_name proto)
     {
         TipsManager.Instance.showTips("Имя отряда успешно изменено");
     }

@@ -1,11 +1,16 @@
-// Listed in NetLayer's table only: no client code reads a field of it, so it carries none.
+/// <summary>A donation was made: the money it was paid in (as asked) and the corps coins it earned.</summary>
 internal class toc_corps_donate_tribute : toc_base {
+    public int money_type;
+    public int corps_coin;
+
     public override string Typ { get { return "corps"; } }
     public override string Key { get { return "donate_tribute"; } }
     public override string Name { get { return "toc_corps_donate_tribute"; } }
     public override int Id { get { return 458774; } }
 
     public override void Load(System.IO.BinaryReader br) {
+        money_type = br.ReadInt32();
+        corps_coin = br.ReadInt32();
         sid = br.ReadUInt32();
     }
 }
