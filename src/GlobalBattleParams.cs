@@ -54,6 +54,13 @@ public class GlobalBattleParams
         return GetDefaultPcKey(inputKey);
     }
 
+    /// <summary>Binds an input to a KeyCode name (PanelPCKeySetting); GetPcKeyParam returns it from then on.</summary>
+    public void SetPcKeyParam(string inputKey, string keyName)
+    {
+        PlayerPrefs.SetString(PC_KEY_PREFS + inputKey, keyName);
+        PlayerPrefs.Save();
+    }
+
     /// <summary>True while the input still has its default key, which the battle's key pictures show.</summary>
     public bool IsPcKeyAutoDefine(string inputKey)
     {
