@@ -59,6 +59,7 @@ public class PanelLegionMap : BasePanel
     public override void InitEvent()
     {
         m_mapDataGrid.onItemSelected = OnSelectTerritory;
+        UGUIClickHandler.Get(m_tran.Find("close").gameObject).onPointerClick += (target, eventData) => HidePanel();
         UGUIClickHandler.Get(m_tran.Find("fight").gameObject).onPointerClick += (target, eventData) => NetLayer.Send(new tos_legionwar_start_match());
         UGUIClickHandler.Get(m_tran.Find("reward").gameObject).onPointerClick += (target, eventData) => NetLayer.Send(new tos_legionwar_get_reward());
         UGUIClickHandler.Get(m_tran.Find("tabs/fighter_ranks").gameObject).onPointerClick += (target, eventData) => NetLayer.Send(new tos_legionwar_fighter_ranks { page = 1 });
