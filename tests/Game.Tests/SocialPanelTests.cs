@@ -68,6 +68,7 @@ public partial class JobTests
         Assert.True(game.Until(() => UIManager.IsOpen<PanelDepot>()));
         game.Push("send toc_player_item_equip_data {\"item_bag\":[{\"uid\":9,\"item_id\":5201,\"item_cnt\":1}],"
             + "\"equip_groups\":[{\"group_id\":1,\"equip_list\":{},\"decorations\":[]}]}");
+        Assert.True(game.Until(() => ItemDataManager.GetDepotItemByUid(9) != null));
         game.Do("click " + Depot + "/right/tabbar/tabOther");
         const string Card = Depot + "/right/ScrollDataGrid/content/ItemDepotRender_0";
         Assert.True(game.Until(() => game.Ui(Card).Contains("Карта смены имени")));
@@ -84,5 +85,66 @@ public partial class JobTests
         Assert.Contains("playerinfo/name text=\"Сокол\"", game.Ui(Hall));
         game.Push("send toc_player_rename {\"name\":\"tester1\"}");
         Assert.True(game.Until(() => PlayerSystem.roleData.name == "tester1"));
+    }
+
+    [Fact]
+    public void L4_TheLegionButtonShowsTheWarMapAndTheIntroOnceUntilClosed()
+    {
+        game.Push("send toc_player_tag_list {\"tag_list\":[]}");
+        game.Drain();
+        game.Do("click UIRoot/Content/PanelHallBattle/btnLegion");
+        Assert.NotNull(game.Request("tos_legionwar_data"));
+        game.Push("send toc_legionwar_data {\"legion_list\":[{\"id\":1,\"battle\":5,\"win\":3}],\"territory_list\":[{\"id\":11,\"owner\":1,\"legions\":[1]}],\"cur_season\":3}");
+        const string Map = "UIRoot/POP/PanelLegionMap";
+        Assert.True(game.Until(() => game.Ui(Map).Contains("map/content/ItemLegionWarLine_0/text text=\"Территория 11: Кровавый рассвет\"")));
+        Assert.Contains("season text=\"Сезон 3\"", game.Ui(Map));
+        Assert.True(UIManager.IsOpen<PanelLegionFirst>());
+
+        game.Do("click UIRoot/POP/PanelLegionFirst/close");
+        CDict tag = game.Request("tos_player_update_tag");
+        Assert.Equal((int)EN_TagId.first, tag.Int("tag_id"));
+        Assert.Equal(1, tag.Int("value"));
+        Assert.True(game.Until(() => PlayerSystem.m_tagList.Count == 1));
+        game.Push("send toc_legionwar_data {\"cur_season\":4}");
+        Assert.True(game.Until(() => game.Ui(Map).Contains("season text=\"Сезон 4\"")));
+        Assert.False(UIManager.IsOpen<PanelLegionFirst>());
+
+        game.Do("click " + Map + "/close");
+        Assert.False(UIManager.IsOpen<PanelLegionMap>());
+        Assert.True(UIManager.IsOpen<PanelHallBattle>());
+    }
+
+    [Fact]
+    public void L5_ACorpsRenameCardSendsTheNewNameAndFlagAndTheReplyIsTaken()
+    {
+        game.Push("send toc_corps_data {\"data\":{\"corps_id\":77,\"name\":\"Wolves\",\"leader_id\":" + PlayerSystem.roleId + ",\"logo_pannel\":1,\"logo_icon\":4,\"logo_color\":2}}");
+        Assert.True(game.Until(() => CorpsDataManager.IsLeader()));
+        game.Do("click " + Hall + "/tabbar/depot");
+        Assert.True(game.Until(() => UIManager.IsOpen<PanelDepot>()));
+        game.Push("send toc_player_item_equip_data {\"item_bag\":[{\"uid\":10,\"item_id\":5202,\"item_cnt\":1}],"
+            + "\"equip_groups\":[{\"group_id\":1,\"equip_list\":{},\"decorations\":[]}]}");
+        Assert.True(game.Until(() => ItemDataManager.GetDepotItemByUid(10) != null));
+        game.Do("click " + Depot + "/right/tabbar/tabOther");
+        const string Card = Depot + "/right/ScrollDataGrid/content/ItemDepotRender_0";
+        Assert.True(game.Until(() => game.Ui(Card).Contains("Карта смены названия клана")));
+        game.Do("click " + Card + "/Button");
+        const string Motify = "UIRoot/POP/PanelCorpsMotify";
+        Assert.True(game.Until(() => game.Ui(Motify).Contains("name_input input=\"Wolves\"")));
+
+        game.Do("type " + Motify + "/name_input Волки");
+        game.Do("click " + Motify + "/color_sel");
+        game.Drain();
+        game.Do("click " + Motify + "/ok");
+        CDict rename = game.Request("tos_corps_change_name");
+        Assert.Equal("Волки", rename.Str("corps_name"));
+        Assert.Equal(3, rename.Int("color"));
+        Assert.Equal(4, rename.Int("icon"));
+        // PanelDepot and the form both take the reply: a tip, and the form closes.
+        Assert.True(game.Until(() => game.Ui("UIRoot/Tip/TipsManager").Contains("Имя отряда успешно изменено")));
+        Assert.False(UIManager.IsOpen<PanelCorpsMotify>());
+
+        game.Push("send toc_corps_data {}");
+        game.Do("click " + Hall + "/tabbar/battle");
+        Assert.True(game.Until(() => UIManager.IsOpen<PanelHallBattle>()));
     }
 }
