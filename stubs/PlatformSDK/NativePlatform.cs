@@ -1,7 +1,8 @@
-// Stand-in for the phone's native platform SDK: sign-in answers with the account typed on the login
-// screen; payment always answers unpaid (only a test's own call may set it paid); share and voice
-// answer "not available". It plays the generic Android SDK: its answers are the messages that SDK sends
-// to the game's receiver object (AndroidLoginComplete, AndroidSdkInitSupprotFunction, ...).
+// Stand-in for the phone's native platform SDK: sign-in answers with the account typed in its sign-in
+// window (src/PlatformAPI.cs) or saved by the last login; payment always answers unpaid (only a test's own
+// call may set it paid); share and voice answer "not available". It plays the generic Android SDK: its answers are the
+// messages that SDK sends to the game's receiver object (AndroidLoginComplete, AndroidSdkInitSupprotFunction, ...); the Russian
+// SDK's payment (ssjjPayment) answers RusPaySuccess / RusPayFailure.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -50,9 +51,13 @@ namespace PlatformSDK
                 case "logout":
                     Send("AndroidLoginOutSuccess", "");
                     return "";
+                case "ssjjPayment":
+                    // The Russian SDK's payment answers under its own names.
+                    if (s_paid) Send("RusPaySuccess", args.Length > 0 && args[args.Length - 1] != null ? args[args.Length - 1].ToString() : "");
+                    else Send("RusPayFailure", "not paid");
+                    return "";
                 case "pay":
                 case "Pay":
-                case "ssjjPayment":
                     if (s_paid) Send("AndroidSdkPaySuccess", args.Length > 0 && args[args.Length - 1] != null ? args[args.Length - 1].ToString() : "");
                     else Send("AndroidSdkPayFail", "not paid");
                     return "";
