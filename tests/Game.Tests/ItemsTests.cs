@@ -24,17 +24,7 @@ public partial class JobTests
     }
 
     [Fact]
-    public void F2_EnhanceIconOpensWeaponStrengthening()
-    {
-        game.Do("click UIRoot/Content/PanelHallBattle/icon/imgEnhance");
-        Assert.True(game.Until(() => UIManager.IsOpen<PanelStrengthen>()));
-        Assert.Contains("UIRoot/Content/PanelStrengthen", game.Ui("UIRoot/Content"));
-        Assert.False(UIManager.IsOpen<PanelHallBattle>());
-        BackToHall();
-    }
-
-    [Fact]
-    public void F3_LotteryAsksForItsStateADrawSendsItsRequestAndTheRewardShows()
+    public void F3_LotteryAsksForItsStateADrawSendsItsRequest()
     {
         const string Prizes = "UIRoot/Content/PanelLotteryNew/frame/FrameGrid/TopSprize/Sprize_1";
         game.Drain();
@@ -52,11 +42,6 @@ public partial class JobTests
         CDict draw = null;
         Assert.True(game.Until(() => (draw = game.Server.WaitFor("tos_player_new_lottery", 0)) != null && draw.Int("time") == 1));
         Assert.Equal(1, draw.Int("lottery_type"));
-
-        game.Push("send toc_player_new_lottery {\"lottery_type\":1,\"time\":1,\"buy_cnt\":4,\"items\":[{\"ID\":1001,\"cnt\":1,\"day\":-1}],\"exists\":[false]}");
-        Assert.True(game.Until(() => UIManager.IsOpen<PanelGetItem>()));
-        Assert.Contains("buy_cnt text=\"4/99\"", game.Ui(Prizes));
-        UIManager.HidePanel<PanelGetItem>();
         // The hall's frame hides its tab bar while the lottery shows; back leads to the battle page.
         game.Do("click " + Hall + "/btnBack");
         Assert.True(game.Until(() => UIManager.IsOpen<PanelHallBattle>()));

@@ -15,7 +15,11 @@ public partial class JobTests
     [Fact]
     public void A_ServerThatCannotBeReachedGetsTheLoginPanelsTipAndEnterStaysUsable()
     {
-        game.Do("type " + Login + "/inputAccount tester1");
+        // The platform SDK signs in first, with the account typed in its window.
+        Assert.True(game.Until(() => game.Ui("PlatformSDK").Contains("PlatformSDK/signin")));
+        game.Do("type PlatformSDK/account tester1");
+        game.Do("click PlatformSDK/signin");
+        Assert.True(game.Until(() => SdkManager.IsSdkLoginSuccess()));
         game.Do("click " + Login + "/enter_btn");
         Assert.True(game.Until(() => game.Ui("UIRoot/Tip").Contains("Ошибка подключения")));
         Assert.True(GameObject.Find(Login + "/enter_btn").GetComponent<Button>().interactable);
@@ -26,7 +30,6 @@ public partial class JobTests
     public void B_LogInReachesTheHallShowingThePlayersName()
     {
         game.StartServer();
-        game.Do("type " + Login + "/inputAccount tester1");
         game.Do("click " + Login + "/enter_btn");
         Assert.Equal("tester1", game.Request("tos_login_verify").Str("account"));
         Assert.True(game.Until(() => game.Ui("UIRoot/Content").Contains("PanelHallBattle")), "the hall did not open");
