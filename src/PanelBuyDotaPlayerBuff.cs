@@ -45,26 +45,34 @@ class PanelBuyDotaPlayerBuff : BasePanel
         if (m_grids[0] == null)
             return;
         DotaBehavior behavior = DotaBehavior.singleton;
-        ConfigBuff buffConfig = ConfigManager.GetConfig<ConfigBuff>();
         for (int row = 0; row < SHOP_TYPES.Length; row++)
         {
-            List<ConfigGameShopLine> lines = ConfigManager.GetConfig<ConfigGameShop>().GetGameShopList(WorldManager.singleton.gameRule, SHOP_TYPES[row], 0);
-            int boughtTier = behavior != null ? HeldTier(behavior, row) : -1;
-            List<ItemBuyInfo> infos = new List<ItemBuyInfo>();
-            for (int i = 0; i < lines.Count; i++)
-            {
-                TDBuffInfo buff = buffConfig.GetLine(lines[i].Param);
-                infos.Add(new ItemBuyInfo()
-                {
-                    index = i,
-                    item_id = lines[i].ShopId,
-                    price = lines[i].Costs,
-                    number = buff != null ? Mathf.RoundToInt(buff.DamageRate * 100) : 0,
-                    addRule = i <= boughtTier ? (int)GameConst.EnumItemTime.BaseTime : 0,
-                });
-            }
-            m_grids[row].Data = infos.ToArray();
+            m_grids[row].Data = TierInfos(SHOP_TYPES[row], behavior != null ? HeldTier(behavior, row) : -1);
         }
+    }
+
+    /// <summary>
+    /// The tiers of a game shop type of the current rule, with their bonus; those up to boughtTier
+    /// are marked as held.
+    /// </summary>
+    public static ItemBuyInfo[] TierInfos(int shopType, int boughtTier)
+    {
+        ConfigBuff buffConfig = ConfigManager.GetConfig<ConfigBuff>();
+        List<ConfigGameShopLine> lines = ConfigManager.GetConfig<ConfigGameShop>().GetGameShopList(WorldManager.singleton.gameRule, shopType, 0);
+        List<ItemBuyInfo> infos = new List<ItemBuyInfo>();
+        for (int i = 0; i < lines.Count; i++)
+        {
+            TDBuffInfo buff = buffConfig.GetLine(lines[i].Param);
+            infos.Add(new ItemBuyInfo()
+            {
+                index = i,
+                item_id = lines[i].ShopId,
+                price = lines[i].Costs,
+                number = buff != null ? Mathf.RoundToInt(buff.DamageRate * 100) : 0,
+                addRule = i <= boughtTier ? (int)GameConst.EnumItemTime.BaseTime : 0,
+            });
+        }
+        return infos.ToArray();
     }
 
     /// <summary>
