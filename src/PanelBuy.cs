@@ -56,22 +56,8 @@ public class PanelBuy : BasePanel
         bool renewal = m_params.Length > 1 && (m_params[1] as string) == "continue";
         m_titleTxt.text = renewal ? "Продлить" : "Купить";
         ShowMallItem(m_line, m_itemImg, m_nameTxt, m_moneyImg);
-        ConfigItemLine item = ItemDataManager.GetItem(m_line.ItemId);
-        List<ItemBuyInfo> options = new List<ItemBuyInfo>();
-        for (int i = 0; i < m_line.Price.Length; i++)
-        {
-            options.Add(new ItemBuyInfo()
-            {
-                index = i,
-                item_id = m_line.ItemId,
-                price = ItemDataManager.GetPrice(m_line, m_line.Price[i].price),
-                priceType = m_line.MoneyType,
-                number = m_line.Price[i].time,
-                addRule = item != null ? item.AddRule : 0,
-            });
-        }
         m_priceTxt.text = "";
-        m_priceGrid.Data = options.ToArray();
+        m_priceGrid.Data = PriceOptions(m_line);
     }
 
     private void OnPriceSelected(object renderData)
@@ -96,6 +82,26 @@ public class PanelBuy : BasePanel
         ExtendFuncHelper.SetSprite(itemImg, item != null ? ResourceManager.LoadIcon(item.Icon) : null, item != null ? item.SubType : "");
         nameTxt.text = !string.IsNullOrEmpty(line.Name) ? line.Name : (item != null ? item.DispName : "");
         ExtendFuncHelper.SetSprite(moneyImg, ResourceManager.LoadMoneyIcon(line.MoneyType));
+    }
+
+    /// <summary>The line's prices as purchase options (the time or count each buys, discount applied).</summary>
+    public static ItemBuyInfo[] PriceOptions(ConfigMallLine line)
+    {
+        ConfigItemLine item = ItemDataManager.GetItem(line.ItemId);
+        List<ItemBuyInfo> options = new List<ItemBuyInfo>();
+        for (int i = 0; i < line.Price.Length; i++)
+        {
+            options.Add(new ItemBuyInfo()
+            {
+                index = i,
+                item_id = line.ItemId,
+                price = ItemDataManager.GetPrice(line, line.Price[i].price),
+                priceType = line.MoneyType,
+                number = line.Price[i].time,
+                addRule = item != null ? item.AddRule : 0,
+            });
+        }
+        return options.ToArray();
     }
 
     /// <summary>

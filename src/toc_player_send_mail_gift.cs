@@ -1,4 +1,4 @@
-// Listed in NetLayer's table only: no client code reads a field of it, so it carries none.
+/// <summary>The friend got the mall gift (PanelMallSend closes).</summary>
 internal class toc_player_send_mail_gift : toc_base {
     public override string Typ { get { return "player"; } }
     public override string Key { get { return "send_mail_gift"; } }
