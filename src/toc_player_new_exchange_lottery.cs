@@ -1,4 +1,4 @@
-// Listed in NetLayer's table only: no client code reads a field of it, so it carries none.
+/// <summary>The stones were exchanged (PanelLotteryExchange closes); the counts arrive in the role's attributes.</summary>
 internal class toc_player_new_exchange_lottery : toc_base {
     public override string Typ { get { return "player"; } }
     public override string Key { get { return "new_exchange_lottery"; } }
