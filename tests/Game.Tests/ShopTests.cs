@@ -54,6 +54,7 @@ public partial class JobTests
     public void K3_RenewingAnExpiredWeaponSendsTheBuyRequestWithTheMallLinesId()
     {
         game.Push("json {\"typ\":\"player\",\"key\":\"attribute\",\"val\":{\"key\":\"add_money\",\"typ\":\"diamond\",\"val\":1000}}");
+        Assert.True(game.Until(() => PlayerSystem.roleData.diamond == 1000));
         OpenRenewalOfExpiredAk47();
         Assert.Contains("title_txt text=\"Продлить\"", game.Ui(Buy));
         game.Do("click " + Buy + "/group/ItemBuyRender_1");
@@ -73,6 +74,7 @@ public partial class JobTests
     {
         game.Push("json {\"typ\":\"player\",\"key\":\"server_value\",\"val\":{\"recharge_open_android\":true}}");
         game.Push("json {\"typ\":\"player\",\"key\":\"attribute\",\"val\":{\"key\":\"add_money\",\"typ\":\"diamond\",\"val\":0}}");
+        Assert.True(game.Until(() => PlayerSystem.roleData.diamond == 0 && GlobalConfig.serverValue.recharge_open_android));
         OpenRenewalOfExpiredAk47();
         game.Drain();
         game.Do("click " + Buy + "/btnBuy");
@@ -100,7 +102,7 @@ public partial class JobTests
         Assert.True(game.Until(() => UIManager.IsOpen<PanelDepot>()));
         game.Push("send toc_player_item_equip_data {\"item_bag\":[{\"uid\":7,\"item_id\":1001,\"item_cnt\":1,\"durability\":100,"
             + "\"create_time\":10,\"time_limit\":1000}],\"equip_groups\":[{\"group_id\":1,\"equip_list\":{},\"decorations\":[]}]}");
-        Assert.True(game.Until(() => game.Ui(Depot + "/right/ScrollDataGrid/content").Contains("AK-47")));
+        Assert.True(game.Until(() => ItemDataManager.GetDepotItem(1001) != null && ItemDataManager.GetDepotItem(1001).time_limit == 1000));
         game.Do("click " + Depot + "/right/ScrollDataGrid/content/ItemDepotRender_0/Button");
         Assert.True(game.Until(() => UIManager.IsOpen<PanelBuy>()));
     }
