@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using PlatformSDK;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// The bridge to the device's native platform SDK (stubs/PlatformSDK here): calls go out by name, and
@@ -20,52 +19,14 @@ public static class PlatformAPI
         NativePlatform.MessageToUnity += OnNativeMessage;
     }
 
-    /// <summary>
-    /// Calls the native method; returns its immediate answer ("" when it has none). Sign-in answers at
-    /// once with the account saved by the last login; with none (or on a switch of user) the stand-in's
-    /// sign-in window asks for the account first.
-    /// </summary>
+    /// <summary>Calls the native method; returns its immediate answer ("" when it has none).</summary>
     public static string Call(string method, params object[] args)
     {
         if (method == "login" || method == "switchUser")
         {
             NativePlatform.Account = PlayerPrefs.GetString(PanelLogin.AccountKey);
-            if (method == "switchUser" || NativePlatform.Account == "")
-            {
-                ShowSignInWindow(method, args);
-                return "";
-            }
         }
         return NativePlatform.Call(method, args ?? new object[0]);
-    }
-
-    /// <summary>
-    /// The stand-in for the native sign-in screen: a root object "PlatformSDK" with the field "account"
-    /// and the button "signin", which signs in with the typed account.
-    /// </summary>
-    private static void ShowSignInWindow(string method, object[] args)
-    {
-        if (GameObject.Find("PlatformSDK") != null)
-        {
-            return;
-        }
-        GameObject window = new GameObject("PlatformSDK");
-        Object.DontDestroyOnLoad(window);
-        GameObject accountGo = new GameObject("account");
-        accountGo.transform.SetParent(window.transform, false);
-        InputField account = accountGo.AddComponent<InputField>();
-        GameObject signIn = new GameObject("signin");
-        signIn.transform.SetParent(window.transform, false);
-        UGUIClickHandler.Get(signIn).onPointerClick += delegate
-        {
-            if (account.text == "")
-            {
-                return;
-            }
-            NativePlatform.Account = account.text;
-            Object.Destroy(window);
-            NativePlatform.Call(method, args ?? new object[0]);
-        };
     }
 
     /// <summary>

@@ -1,5 +1,5 @@
-// Stand-in for the phone's native platform SDK: sign-in answers with the account typed in its sign-in
-// window (src/PlatformAPI.cs) or saved by the last login; payment always answers unpaid (only a test's own
+// Stand-in for the phone's native platform SDK: sign-in answers with the account saved by the last login,
+// else (and on a switch of user) with the account typed in its sign-in window, the root object "PlatformSDK"; payment always answers unpaid (only a test's own
 // call may set it paid); share and voice answer "not available". It plays the generic Android SDK: its answers are the
 // messages that SDK sends to the game's receiver object (AndroidLoginComplete, AndroidSdkInitSupprotFunction, ...); the Russian
 // SDK's payment (ssjjPayment) answers RusPaySuccess / RusPayFailure.
@@ -8,6 +8,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Text.Json;
+using UnityEngine;
+using UnityEngine.UI;
 
 namespace PlatformSDK
 {
@@ -18,7 +20,7 @@ namespace PlatformSDK
         /// <summary>An answer to the game: receiver object name, method, message text.</summary>
         public static event Action<string, string, string> MessageToUnity;
 
-        /// <summary>The account that sign-in answers with (the game's bridge sets it); a new one when empty.</summary>
+        /// <summary>The account that sign-in answers with (the game's bridge sets it); asked in the sign-in window when empty.</summary>
         public static string Account = "";
 
         static string s_receiver = "SdkManager";
@@ -43,10 +45,11 @@ namespace PlatformSDK
                     Send("AndroidSdkInitSupprotFunction", SupportList());
                     return "";
                 case "login":
-                    Send("AndroidLoginComplete", SignIn());
+                    if (Account == "") AskAccount("AndroidLoginComplete");
+                    else Send("AndroidLoginComplete", SignIn());
                     return "";
                 case "switchUser":
-                    Send("AndroidSwitchUserSuccess", SignIn());
+                    AskAccount("AndroidSwitchUserSuccess");
                     return "";
                 case "logout":
                     Send("AndroidLoginOutSuccess", "");
@@ -120,9 +123,28 @@ namespace PlatformSDK
             return new[] { Process.GetCurrentProcess().ProcessName };
         }
 
+        /// <summary>The native sign-in screen: the field "account" and the button "signin", which answers with the typed account.</summary>
+        static void AskAccount(string answer)
+        {
+            if (GameObject.Find("PlatformSDK") != null) return;
+            var window = new GameObject("PlatformSDK");
+            UnityEngine.Object.DontDestroyOnLoad(window);
+            var account = new GameObject("account").AddComponent<InputField>();
+            account.transform.SetParent(window.transform, false);
+            var signIn = new GameObject("signin").AddComponent<Button>();
+            signIn.transform.SetParent(window.transform, false);
+            signIn.onClick.AddListener(() =>
+            {
+                if (account.text == "") return;
+                Account = account.text;
+                UnityEngine.Object.Destroy(window);
+                Send(answer, SignIn());
+            });
+        }
+
         static string SignIn()
         {
-            string account = string.IsNullOrEmpty(Account) ? Guid.NewGuid().ToString() : Account;
+            string account = Account;
             string ext = JsonSerializer.Serialize(new Dictionary<string, object> { { "fnpid", 0 }, { "fnpidraw", 0 }, { "fngid", "" } });
             return JsonSerializer.Serialize(new Dictionary<string, object> { { "name", account }, { "uid", account }, { "ext", ext } });
         }
