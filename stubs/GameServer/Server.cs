@@ -1,6 +1,7 @@
 // Stand-in for the game server: TCP and UDP on 127.0.0.1, one port. A request whose toc_* twin has
 // the same Id gets the twin, built from the request's fields of the same name, then from what the
-// client told it before (Memory), sid echoed; everything else comes from Push (the console).
+// client told it before (Memory), sid echoed; or, once that twin was pushed from the console, the
+// last push of it with the request's sid. Everything else comes from Push (the console).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -33,6 +34,7 @@ namespace GameServer
         readonly List<Link> m_links = new List<Link>();
         readonly Dictionary<string, Memory> m_memory = new Dictionary<string, Memory>();
         readonly List<KeyValuePair<string, CDict>> m_received = new List<KeyValuePair<string, CDict>>();
+        readonly Dictionary<string, CDict> m_pushed = new Dictionary<string, CDict>();
         TcpListener m_listener;
         UdpClient m_udp;
         uint m_udpSendCount;
@@ -117,7 +119,8 @@ namespace GameServer
 
         /// <summary>
         /// One console command: `send toc_NAME {json}` or `json {...}`, pushed to every connected
-        /// client. Returns what to print.
+        /// client; a `send` is kept as the answer to the later requests whose twin it is. Returns what
+        /// to print.
         /// </summary>
         public string Push(string line)
         {
@@ -136,6 +139,7 @@ namespace GameServer
                     object json = space < 0 ? new CDict() : CJsonHelper.Load(rest.Substring(space + 1));
                     if (!(json is CDict)) return "fields must be a JSON object";
                     object msg = Codec.Fill(type, new[] { json });
+                    lock (m_lock) m_pushed[name] = (CDict)json;
                     return Broadcast(Payload(type, msg)) + " " + name + " " + CJsonHelper.Save(Codec.ToJson(msg));
                 }
                 if (cmd == "json")
@@ -407,7 +411,12 @@ namespace GameServer
                 link = link ?? m_lastLink;
                 if (link != null && fields.Str("account", "") != "") link.Account = fields.Str("account");
                 Memory memory = MemoryOf(link == null ? "" : link.Account);
-                if (twin != null)
+                CDict pushed;
+                if (twin != null && m_pushed.TryGetValue(m_catalog.Name(twin), out pushed))
+                {
+                    reply = Codec.Fill(twin, new object[] { CDict.Single("sid", fields["sid"]), pushed });
+                }
+                else if (twin != null)
                 {
                     string typ = ((tos_base)msg).Typ ?? "", key = ((tos_base)msg).Key ?? "";
                     CDict record = key.StartsWith("create") ? memory.Create(typ, fields) : memory.Selected(typ, fields);

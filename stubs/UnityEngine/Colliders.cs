@@ -87,6 +87,7 @@ namespace UnityEngine
             return v.sqrMagnitude <= r * r ? p : c + v.normalized * r;
         }
         internal override Vector3 SurfaceNormal(Vector3 p) { return (p - WorldCenter).normalized; }
+        internal override void Capsule(out Vector3 a, out Vector3 b, out float r) { a = b = WorldCenter; r = WorldRadius; }
     }
 
     // Shared by CapsuleCollider and CharacterController: a segment a-b swept by radius r, in world space.
@@ -169,12 +170,27 @@ namespace UnityEngine
         public Vector3 velocity { get; private set; }
         public CollisionFlags collisionFlags { get; private set; }
 
-        // No scene geometry: the motion is applied whole, and a move that does not rise counts as standing on ground.
+        // No walls: the sideways motion is applied whole, and so is a rise. Otherwise the foot sphere, lifted by
+        // stepOffset, is swept down by the fall: it stops a hair above the first solid collider it meets (the
+        // level's ground), which counts as standing on ground; a foot a little inside the ground steps out onto it.
         public CollisionFlags Move(Vector3 motion)
         {
-            transform.position = transform.position + motion;
-            velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero;
-            isGrounded = motion.y <= 0f;
+            Vector3 start = transform.position;
+            transform.position = start + new Vector3(motion.x, Mathf.Max(motion.y, 0f), motion.z);
+            isGrounded = false;
+            if (motion.y <= 0f)
+            {
+                Vector3 a, b; float r, t;
+                Capsule(out a, out b, out r);
+                float lift = Mathf.Max(stepOffset, 0f), dy = motion.y;
+                if (Physics.SweepSolid(this, a + Vector3.up * lift, r, Vector3.down, lift - motion.y + 2f * Physics.ContactGap, out t))
+                {
+                    dy = lift + Physics.ContactGap - t;
+                    isGrounded = true;
+                }
+                transform.position = transform.position + Vector3.up * dy;
+            }
+            velocity = Time.deltaTime > 0f ? (transform.position - start) / Time.deltaTime : Vector3.zero;
             collisionFlags = isGrounded ? CollisionFlags.Below : CollisionFlags.None;
             return collisionFlags;
         }

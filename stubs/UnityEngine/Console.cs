@@ -32,6 +32,7 @@ namespace UnityEngine
                 case "type": return TypeText(rest);
                 case "key": return Key(rest);
                 case "axis": return Axis(rest);
+                case "touch": return TouchCommand(rest);
                 case "wait":
                     if (!int.TryParse(rest, out var n) || n < 0) return "error: wait needs a frame count";
                     RunFrames(n);
@@ -218,6 +219,18 @@ namespace UnityEngine
             if (sp < 0 || !float.TryParse(rest.Substring(sp + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out var v))
                 return "error: axis NAME VALUE";
             Input.SetAxis(rest.Substring(0, sp).Trim(), v);
+            return "";
+        }
+
+        static string TouchCommand(string rest)
+        {
+            var parts = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length != 4 || !int.TryParse(parts[0], out var id) || !Enum.TryParse<TouchPhase>(parts[1], true, out var phase)
+                || phase == TouchPhase.Canceled || int.TryParse(parts[1], out _)
+                || !float.TryParse(parts[2], NumberStyles.Float, CultureInfo.InvariantCulture, out var x)
+                || !float.TryParse(parts[3], NumberStyles.Float, CultureInfo.InvariantCulture, out var y))
+                return "error: touch ID began|moved|stationary|ended X Y";
+            Input.SetTouch(id, phase, new Vector2(x, y));
             return "";
         }
 

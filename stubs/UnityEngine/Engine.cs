@@ -371,6 +371,7 @@ namespace UnityEngine
                 s_fixedAccum -= Time.fixedDeltaTime;
                 Time.s_inFixed = true;
                 RunLoop(m => m.FixedUpdate);
+                Physics.SendTriggers();
                 Time.s_inFixed = false;
             }
             if (s_fixedAccum > Time.fixedDeltaTime) s_fixedAccum = 0f;

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: Input, set by the console's `key NAME down|up` and `axis NAME VALUE`; Touch.
+// Stand-in for the Unity engine: Input, set by the console's `key NAME down|up`, `axis NAME VALUE` and
+// `touch ID began|moved|stationary|ended X Y`; Touch.
 using System;
 using System.Collections.Generic;
 
@@ -13,7 +14,9 @@ namespace UnityEngine
         static HashSet<string> s_buttonsDown = new HashSet<string>(StringComparer.OrdinalIgnoreCase), s_buttonsUp = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         static HashSet<string> s_pendingButtonsDown = new HashSet<string>(StringComparer.OrdinalIgnoreCase), s_pendingButtonsUp = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
-        static readonly Touch[] s_touches = new Touch[0];
+        static Touch[] s_touches = new Touch[0];
+        // Fingers told by the console since the last frame: id -> (phase, position).
+        static readonly Dictionary<int, KeyValuePair<TouchPhase, Vector2>> s_pendingTouches = new Dictionary<int, KeyValuePair<TouchPhase, Vector2>>();
         static readonly Dictionary<string, KeyCode> s_buttonKeys = new Dictionary<string, KeyCode>(StringComparer.OrdinalIgnoreCase)
         {
             { "Jump", KeyCode.Space }, { "Fire1", KeyCode.Mouse0 }, { "Fire2", KeyCode.Mouse1 }, { "Submit", KeyCode.Return }, { "Cancel", KeyCode.Escape },
@@ -67,6 +70,34 @@ namespace UnityEngine
             else if (s_buttons.Remove(name)) s_pendingButtonsUp.Add(name);
         }
         internal static void SetAxis(string name, float value) { s_axes[name] = value; }
+        internal static void SetTouch(int fingerId, TouchPhase phase, Vector2 position) { s_pendingTouches[fingerId] = new KeyValuePair<TouchPhase, Vector2>(phase, position); }
+
+        // As Unity: a new finger begins; a told finger takes its phase and moves by deltaPosition; a kept finger
+        // turns stationary; an ended finger is gone on the next frame.
+        static void NextTouches()
+        {
+            var list = new List<Touch>();
+            foreach (var t in s_touches)
+            {
+                var n = t;
+                if (s_pendingTouches.TryGetValue(t.fingerId, out var p))
+                {
+                    s_pendingTouches.Remove(t.fingerId);
+                    n.phase = p.Key == TouchPhase.Began ? TouchPhase.Moved : p.Key;
+                    n.deltaPosition = p.Value - t.position;
+                    n.position = p.Value;
+                    n.deltaTime = Time.time - t.m_changed;
+                    n.m_changed = Time.time;
+                }
+                else if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) continue;
+                else { n.phase = TouchPhase.Stationary; n.deltaPosition = Vector2.zero; }
+                list.Add(n);
+            }
+            foreach (var p in s_pendingTouches)
+                list.Add(new Touch { fingerId = p.Key, phase = TouchPhase.Began, position = p.Value.Value, tapCount = 1, m_changed = Time.time });
+            s_pendingTouches.Clear();
+            s_touches = list.ToArray();
+        }
 
         internal static void BeginFrame()
         {
@@ -74,6 +105,7 @@ namespace UnityEngine
             s_up = s_pendingUp; s_pendingUp = new HashSet<KeyCode>();
             s_buttonsDown = s_pendingButtonsDown; s_pendingButtonsDown = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             s_buttonsUp = s_pendingButtonsUp; s_pendingButtonsUp = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+            NextTouches();
         }
 
         internal static void Reset()
@@ -81,6 +113,7 @@ namespace UnityEngine
             s_held.Clear(); s_down.Clear(); s_up.Clear(); s_pendingDown.Clear(); s_pendingUp.Clear();
             s_buttons.Clear(); s_buttonsDown.Clear(); s_buttonsUp.Clear(); s_pendingButtonsDown.Clear(); s_pendingButtonsUp.Clear();
             s_axes.Clear();
+            s_touches = new Touch[0]; s_pendingTouches.Clear();
             mousePosition = Vector3.zero;
         }
     }
@@ -93,6 +126,7 @@ namespace UnityEngine
         public float deltaTime { get; set; }
         public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
+        internal float m_changed;
     }
 
     public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }

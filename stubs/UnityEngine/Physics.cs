@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: Physics queries against the colliders that exist (no scene geometry), RaycastHit, Collision and the physics enums.
+// Stand-in for the Unity engine: Physics queries against the colliders that exist (the level's ground is the only scene geometry),
+// trigger messages, RaycastHit, Collision and the physics enums.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -56,8 +57,7 @@ namespace UnityEngine
 
         public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
         {
-            int a = collider1.GetInstanceID(), b = collider2.GetInstanceID();
-            long key = ((long)System.Math.Min(a, b) << 32) | (uint)System.Math.Max(a, b);
+            long key = PairKey(collider1, collider2);
             if (ignore) s_IgnoredPairs.Add(key); else s_IgnoredPairs.Remove(key);
         }
 
@@ -130,6 +130,96 @@ namespace UnityEngine
         {
             return c != null && c.enabled && c.gameObject.activeInHierarchy && ((1 << c.gameObject.layer) & layerMask) != 0
                 && (queriesHitTriggers || !c.isTrigger);
+        }
+
+        static long PairKey(Collider a, Collider b)
+        {
+            int x = a.GetInstanceID(), y = b.GetInstanceID();
+            return ((long)System.Math.Min(x, y) << 32) | (uint)System.Math.Max(x, y);
+        }
+        static bool Ignored(Collider a, Collider b)
+        {
+            return s_IgnoredLayers[a.gameObject.layer, b.gameObject.layer] || s_IgnoredPairs.Contains(PairKey(a, b));
+        }
+
+        // How far a controller stays above what it stands on.
+        internal const float ContactGap = 0.005f;
+
+        // A sphere swept by a moving controller: the nearest solid collider that it may touch (not a trigger, not
+        // itself, not ignored), within maxDistance.
+        internal static bool SweepSolid(Collider self, Vector3 origin, float radius, Vector3 direction, float maxDistance, out float distance)
+        {
+            distance = maxDistance;
+            bool hit = false;
+            foreach (Collider c in Object.FindObjectsOfType<Collider>())
+            {
+                float t;
+                if (c == self || c.isTrigger || !Usable(c, AllLayers) || Ignored(self, c)) continue;
+                if ((c.Closest(origin) - origin).sqrMagnitude <= radius * radius || !c.Cast(origin, direction, radius, out t)) continue;
+                if (t <= distance) { distance = t; hit = true; }
+            }
+            return hit;
+        }
+
+        // Trigger messages, sent after each physics step as Unity sends them: between a trigger and another collider
+        // that overlap, of two objects of which one moves (a Rigidbody or a CharacterController); OnTriggerEnter on the
+        // first step, OnTriggerStay on each, OnTriggerExit when they part (none when one is disabled or gone, as in Unity 5).
+        static Dictionary<long, KeyValuePair<Collider, Collider>> s_Touching = new Dictionary<long, KeyValuePair<Collider, Collider>>();
+
+        internal static void SendTriggers()
+        {
+            var all = Object.FindObjectsOfType<Collider>();
+            var touching = new Dictionary<long, KeyValuePair<Collider, Collider>>();
+            for (int i = 0; i < all.Length; i++)
+                for (int j = i + 1; j < all.Length; j++)
+                {
+                    Collider a = (Collider)all[i], b = (Collider)all[j];
+                    if ((!a.isTrigger && !b.isTrigger) || (!Moves(a) && !Moves(b)) || a.gameObject == b.gameObject) continue;
+                    if (a.enabled && b.enabled && !Ignored(a, b) && Overlap(a, b)) touching[PairKey(a, b)] = new KeyValuePair<Collider, Collider>(a, b);
+                }
+            var before = s_Touching;
+            s_Touching = touching;
+            foreach (var p in touching) Tell(p.Value, before.ContainsKey(p.Key) ? "OnTriggerStay" : "OnTriggerEnter");
+            foreach (var p in before)
+                if (!touching.ContainsKey(p.Key) && Alive(p.Value.Key) && Alive(p.Value.Value)) Tell(p.Value, "OnTriggerExit");
+        }
+
+        static bool Alive(Collider c) { return c != null && c.enabled && c.gameObject.activeInHierarchy; }
+
+        static bool Moves(Collider c)
+        {
+            if (c is CharacterController) return true;
+            for (var t = c.transform; t != null; t = t.parent)
+                if (t.gameObject.FindComponent(typeof(Rigidbody)) != null) return true;
+            return false;
+        }
+
+        // Boxes by their bounds; else the nearest points of a sphere's centre or a capsule's segment and the other solid.
+        static bool Overlap(Collider a, Collider b)
+        {
+            if (a is BoxCollider) { var s = a; a = b; b = s; }
+            if (a is BoxCollider) return a.bounds.Intersects(b.bounds);
+            Vector3 p0, p1; float r;
+            a.Capsule(out p0, out p1, out r);
+            Vector3 p = (p0 + p1) * 0.5f;
+            for (int i = 0; i < 4; i++) p = ClosestOnSegment(b.Closest(p), p0, p1);
+            return (b.Closest(p) - p).sqrMagnitude < r * r;
+        }
+
+        static void Tell(KeyValuePair<Collider, Collider> pair, string message)
+        {
+            Tell(pair.Key, pair.Value, message);
+            Tell(pair.Value, pair.Key, message);
+        }
+        static void Tell(Collider to, Collider other, string message)
+        {
+            if (to == null || other == null) return;
+            object[] args = { other };
+            foreach (var c in to.gameObject.GetComponents<MonoBehaviour>())
+            {
+                var m = Engine.FindMethod(c.GetType(), message, 1);
+                if (m != null && !c.m_destroyed) Engine.Call(c, m, args);
+            }
         }
 
         static bool First(List<RaycastHit> hits, out RaycastHit hitInfo)

@@ -110,7 +110,17 @@ namespace UnityEngine.UI
         public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
         public OnValidateInput onValidateInput { get; set; }
-        public Text textComponent { get; set; }
+        Text m_TextComponent;
+        // A placeholder's InputField shows its text in its Text child, as Unity's prefab has it.
+        public Text textComponent
+        {
+            get
+            {
+                if (m_TextComponent == null && gameObject.IsPlaceholder) m_TextComponent = transform.Find("Text").GetComponent<Text>();
+                return m_TextComponent;
+            }
+            set { m_TextComponent = value; }
+        }
         public int characterLimit { get; set; }
         public ContentType contentType { get; set; }
 
