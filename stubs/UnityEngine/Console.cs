@@ -230,6 +230,9 @@ namespace UnityEngine
                 || !float.TryParse(parts[2], NumberStyles.Float, CultureInfo.InvariantCulture, out var x)
                 || !float.TryParse(parts[3], NumberStyles.Float, CultureInfo.InvariantCulture, out var y))
                 return "error: touch ID began|moved|stationary|ended X Y";
+            // A finger put on the screen lands on no control (controls are clicked by path), so, as Unity's input module
+            // does for a press on no selectable, it clears the selection.
+            if (phase == TouchPhase.Began) EventSystem.current.SetSelectedGameObject(null);
             Input.SetTouch(id, phase, new Vector2(x, y));
             return "";
         }
