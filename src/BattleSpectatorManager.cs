@@ -17,8 +17,8 @@ public class BattleSpectatorManager : MonoBehaviour
         GameDispatcher.AddEventListener<long>("spectator_join", OnSpectatorJoin);
 		GameDispatcher.AddEventListener<long>("spectator_leave", OnSpectatorLeave);
         m_bIsPanelBattleInited = false;
-        // If the battle panel already exists, the scene-loaded event runs Init; otherwise it waits
-        // for the panel creation event.
+        // If the battle panel already exists, the scene-loaded event runs Init (at once when the
+        // scene has already loaded); otherwise it waits for the panel creation event.
         if (UIManager.IsOpen<PanelBattle>())
         {
             PanelBattle panelBattle = UIManager.GetPanel<PanelBattle>();
@@ -31,6 +31,8 @@ public class BattleSpectatorManager : MonoBehaviour
         {
             GameDispatcher.AddEventListener("ui_create_panel_battle", OnCreateBattlePanel);
         }
+        if (SceneManager.singleton.battleSceneLoaded)
+            OnSceneLoaded();
 	}
 
 	void OnDestroy()

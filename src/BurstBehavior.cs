@@ -75,6 +75,7 @@ public class BurstBehavior : MonoBehaviour
     protected virtual void Awake()
     {
         singleton = this;
+        m_configMapList = ConfigManager.GetConfig<ConfigMapList>();
         GameDispatcher.AddEventListener("game_exit_battle_scene", OnBattleSceneDestory);
         GameDispatcher.AddEventListener("game_bomb_point", OnSetBombPos);
         GameDispatcher.AddEventListener<SBattleState>("proxy_player_fight_state", OnUpdateBattleState);

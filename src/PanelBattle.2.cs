@@ -569,6 +569,7 @@ public partial class PanelBattle : BasePanel
         UpdateBagView();
         UpdateRuleHide();
         UpdateChatData();
+        UpdateKillInfo();
         UpdateBombTip();
         UpdateBeHit();
         UpdateTouch();
@@ -835,6 +836,7 @@ public partial class PanelBattle : BasePanel
             if (itemTran != null)
             {
                 var item = itemTran.gameObject;
+                PanelUserDefine.AddCanDragElements(line.key, item);
                 var userLine = controlsUserSetPos.GetLine(line.key);
                 if (item != null)
                 {

@@ -24,6 +24,9 @@ public partial class PanelBattle : BasePanel
     private const float JOYSTICK_MOVE_FLOAT = 0.2f;
     private const float MUCH_KILL_SHOW_TIME = 3f;
     private const float FIGHT_AUDIO_GAP = 1.5f;
+    private const float KILL_MSG_SHOW_TIME = 5f;
+    private const int KILL_MSG_MAX = 4;
+    private const float TIP_INFO_SHOW_TIME = 3f;
 
     /// <summary>
     /// The last three chat lines, kept across panel instances (Toc_fight_chat is static).
@@ -41,6 +44,11 @@ public partial class PanelBattle : BasePanel
     private string m_progressBarKey = "";
     private int m_muchKillTimer = -1;
     private DropItem m_pickUpItem;
+    private DataGrid m_dataGridKill;
+    private List<toc_fight_actor_die> m_killMsgList = new List<toc_fight_actor_die>();
+    private List<float> m_killMsgTimeList = new List<float>();
+    private Text m_tipInfoText;
+    private float m_tipInfoTime;
 
     private partial class BeHitObj
     {
@@ -260,6 +268,17 @@ public partial class PanelBattle : BasePanel
         m_goBloodIcon = m_muchKillMsg.Find("blood").gameObject;
         m_muchKillMsg.gameObject.TrySetActive(false);
 
+        // The kill feed: the latest kills, and under them the latest line the battle tells.
+        GameObject killInfo = ResourceManager.LoadUI("UI/Battle/ViewKillInfo");
+        killInfo.name = "KillInfo";
+        killInfo.transform.SetParent(m_tran, false);
+        m_dataGridKill = killInfo.transform.Find("list/content").gameObject.AddMissingComponent<DataGrid>();
+        m_dataGridKill.SetItemRender(killInfo.transform.Find("list/content/item").gameObject, typeof(KillMsgItemRender));
+        m_dataGridKill.autoSelectFirst = false;
+        m_dataGridKill.useClickEvent = false;
+        m_tipInfoText = killInfo.transform.Find("tip").GetComponent<Text>();
+        m_tipInfoText.gameObject.TrySetActive(false);
+
         m_harmListTips = m_tran.Find("HarmList").gameObject;
         m_killerNameText = m_harmListTips.transform.Find("killer").GetComponent<Text>();
         m_beKillGunImg = m_harmListTips.transform.Find("gun").gameObject;
@@ -288,7 +307,7 @@ public partial class PanelBattle : BasePanel
         m_openDanMubtnText = m_fightVideoGo.transform.Find("btnOpenMsg/Text").GetComponent<Text>();
         m_fightVideoGo.TrySetActive(FightVideoManager.isPlayFight);
 
-        m_panelBattleRadar = UIManager.GetPanel<PanelBattleRadar>();
+        m_panelBattleRadar = UIManager.PopPanel<PanelBattleRadar>(null, false, this, LayerType.POP, 0f);
     }
 
     private void InitSkillAndTaunt()
@@ -1035,6 +1054,45 @@ public partial class PanelBattle : BasePanel
             if (m_muchKillMsg != null)
                 m_muchKillMsg.gameObject.TrySetActive(false);
         });
+    }
+
+    /// <summary>
+    /// A kill joins the feed for KILL_MSG_SHOW_TIME seconds; the oldest row goes when the feed is full.
+    /// </summary>
+    void OnKillMsg(BasePlayer killer, BasePlayer dier, toc_fight_actor_die proto)
+    {
+        m_killMsgList.Add(proto);
+        m_killMsgTimeList.Add(Time.realtimeSinceStartup);
+        if (m_killMsgList.Count > KILL_MSG_MAX)
+        {
+            m_killMsgList.RemoveAt(0);
+            m_killMsgTimeList.RemoveAt(0);
+        }
+        m_dataGridKill.Data = m_killMsgList.ToArray();
+    }
+
+    /// <summary>
+    /// A line the battle tells (a player joining, a round starting), under the feed for TIP_INFO_SHOW_TIME seconds.
+    /// </summary>
+    void OnTipInfo(string text, Color color, int fontSize)
+    {
+        m_tipInfoText.text = text;
+        m_tipInfoText.color = color;
+        m_tipInfoText.fontSize = fontSize;
+        m_tipInfoText.gameObject.TrySetActive(true);
+        m_tipInfoTime = Time.realtimeSinceStartup;
+    }
+
+    void UpdateKillInfo()
+    {
+        if (m_killMsgTimeList.Count > 0 && Time.realtimeSinceStartup - m_killMsgTimeList[0] >= KILL_MSG_SHOW_TIME)
+        {
+            m_killMsgList.RemoveAt(0);
+            m_killMsgTimeList.RemoveAt(0);
+            m_dataGridKill.Data = m_killMsgList.ToArray();
+        }
+        if (m_tipInfoText.gameObject.activeSelf && Time.realtimeSinceStartup - m_tipInfoTime >= TIP_INFO_SHOW_TIME)
+            m_tipInfoText.gameObject.TrySetActive(false);
     }
 
     /// <summary>

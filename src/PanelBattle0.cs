@@ -52,6 +52,15 @@ public partial class PanelBattle : BasePanel
         UGUIClickHandler.Get(m_LoadBullet).onPointerClick += delegate (GameObject target, PointerEventData eventData) {
             GameDispatcher.Dispatch("input_reload_ammo");
         };
+        m_Jump.AddMissingComponent<SquatAndJump>();
+        UGUIUpDownHandler.Get(m_Squat).onPointerDown += delegate (GameObject target, PointerEventData eventData) {
+            if (MainPlayer.singleton == null || MainPlayer.singleton.isGunDam) return;
+            GameDispatcher.Dispatch("input_crouch");
+        };
+        UGUIUpDownHandler.Get(m_Squat).onPointerUp += delegate (GameObject target, PointerEventData eventData) {
+            if (MainPlayer.singleton == null || MainPlayer.singleton.isGunDam) return;
+            GameDispatcher.Dispatch("input_stand");
+        };
 
         UGUIClickHandler.Get(m_bag.gameObject).onPointerClick += ShowBag;
         UGUIClickHandler.Get(m_btnChatType.gameObject).onPointerClick += OnBtnChatTypeClick;
@@ -102,6 +111,8 @@ public partial class PanelBattle : BasePanel
         AddEventListener<BasePlayer>("player_set_state", OnPlayerSetState);
 
         AddEventListener<BasePlayer, BasePlayer,int,int>("player_killed", OnPlayerDie);
+        AddEventListener<BasePlayer, BasePlayer, toc_fight_actor_die>("player_killed_ex", OnKillMsg);
+        AddEventListener<string, Color, int>("ui_tip_info", OnTipInfo);
         AddEventListener("mainplayer_game_start_die", OnPlayerStartDie);
         AddEventListener<string, BasePlayer>("player_revive", OnPlayerRevive);
         AddEventListener<BasePlayer, bool>("ui_show_aim_player_name", OnAimPlayer);

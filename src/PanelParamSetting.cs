@@ -9,6 +9,7 @@ public class PanelParamSetting : BasePanel
     UnityEngine.GameObject m_goBasic;
     UnityEngine.GameObject m_goSet;
     UnityEngine.GameObject m_goShot;
+    UnityEngine.GameObject m_goUserDefine;
 
     /// <summary>A setting on a tab: a row of toggles named 0, 1... one per value; the event the battle HUD listens to for it.</summary>
     class Choice
@@ -44,6 +45,7 @@ public class PanelParamSetting : BasePanel
         m_goBasic = m_tran.Find("basic").gameObject;
         m_goSet = m_tran.Find("set").gameObject;
         m_goShot = m_tran.Find("shot").gameObject;
+        m_goUserDefine = m_tran.Find("set/UserDefine").gameObject;
         foreach (Choice choice in m_choices)
         {
             UnityEngine.Transform row = m_tran.Find(choice.tab + "/" + choice.key);
@@ -59,6 +61,18 @@ public class PanelParamSetting : BasePanel
                 choice.toggles[i] = toggle;
             }
         }
+    }
+
+    public override void InitEvent()
+    {
+        UGUIClickHandler.Get(m_goUserDefine).onPointerClick += OnClickUserDefine;
+    }
+
+    /// <summary>The control layout editor takes this page's place; it comes back when the layout is saved or reset.</summary>
+    void OnClickUserDefine(UnityEngine.GameObject target, UnityEngine.EventSystems.PointerEventData eventData)
+    {
+        HidePanel();
+        UIManager.PopPanel<PanelUserDefine>(null, false, null, LayerType.POP);
     }
 
     /// <summary>Kept in the player's prefs; the HUD hears the setting's own event and the general update.</summary>
@@ -88,6 +102,8 @@ public class PanelParamSetting : BasePanel
     public override void OnShow()
     {
         ShowValues();
+        // The layout editor moves the battle HUD's controls, which exist only in a fight.
+        m_goUserDefine.TrySetActive(UIManager.IsBattle());
         bool basic = !HasParams() || (bool)m_params[0];
         if (m_params != null && m_params.Length > 1 && (int)m_params[1] == TAB_SHOT)
             ShowShotTab();

@@ -661,6 +661,7 @@ public class PlayerBattleModel : Singleton<PlayerBattleModel>
     #region toc_fight_state
     static void Toc_fight_state(toc_fight_state proto)
     {
+        int lastRound = Singleton<PlayerBattleModel>.Instance.battle_state.round;
         Singleton<PlayerBattleModel>.Instance.UpdateBattleState(proto.state);
         // In states 0 and 1 the bag selection survives only for the bow, survival, defend and
         // challenge modes when a bag is already selected; in every other case it is reset. The
@@ -686,6 +687,8 @@ public class PlayerBattleModel : Singleton<PlayerBattleModel>
             Singleton<PlayerBattleModel>.Instance.battle_info.round_time = 0;
         }
         GameDispatcher.Dispatch(GameEvent.PROXY_PLAYER_FIGHT_STATE, Singleton<PlayerBattleModel>.Instance.battle_state);
+        // A new round's story is played once, when the round number changes.
+        GameDispatcher.Dispatch<int, bool>("battle_round_update", proto.state.round, proto.state.round != lastRound);
         // Entering state 1 closes any open zombie selection panel in zombie-type modes.
         if (WorldManager.singleton.isZombieTypeModeOpen &&
             Singleton<PlayerBattleModel>.Instance.battle_state.state == 1 && UIManager.IsOpen<PanelZombieSelect>())

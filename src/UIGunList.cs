@@ -15,7 +15,7 @@ public class UIGunList : MonoBehaviour
     private Image imgBg;
     private List<int> m_curWeaponList = null;
     /// <summary>
-    /// Time of the last switch; nothing in this class updates it, so it stays 0.
+    /// Time of the last switch started from this widget.
     /// </summary>
     private float m_fLastSwitchTime = 0; //是否能换枪
 
@@ -89,9 +89,12 @@ public class UIGunList : MonoBehaviour
         // class.
         if (MainPlayer.singleton == null || MainPlayer.singleton.serverData.weaponList == null || MainPlayer.singleton.serverData.weaponList.Count == 0)
             return;
-        // Nothing is switched past the guards, so a click ends here with no effect.
         if (Time.time - m_fLastSwitchTime < SWITCH_GUN_INTERVAL)
             return;
+        m_fLastSwitchTime = Time.time;
+        string id = MainPlayer.singleton.GetNextWeaponID();
+        if (!string.IsNullOrEmpty(id))
+            GameDispatcher.Dispatch<string>("input_switch_weapon", id);
     }
 
     void onUIGunListClick(GameObject target, PointerEventData eventData)

@@ -2338,6 +2338,7 @@ public class WorldManager
         if (singleton.isDotaModeOpen)
         {
             go.AddMissingComponent<DotaBehavior>();
+            go.AddMissingComponent<DotaBigHeadBehavior>();
         }
 
         //生存诱饵
@@ -2460,6 +2461,7 @@ public class WorldManager
         
         go.AddMissingComponent<StoryManager>();
         go.AddMissingComponent<TargetGuideManager>();
+        go.AddMissingComponent<BattleTipsHandler>();
         go.AddMissingComponent<BattleSpectatorManager>();
         // A new notice manager is created on every run with true; teardown releases the current
         // instance.
