@@ -3,8 +3,8 @@ using Xunit;
 
 public partial class JobTests
 {
-    /// <summary>The player hosts a room and starts it; the server sends a fight of that rule on map 1, the game info and the scene's item totals.</summary>
-    void EnterModeFight(string rule)
+    /// <summary>The player hosts a room and starts it; the server sends a fight of that rule on map 1, the game info (then the mode's own state, if given) and the scene's item totals.</summary>
+    void EnterModeFight(string rule, string modeState = null)
     {
         game.Drain();
         game.Do("click UIRoot/Content/PanelHallBattle/btnPVP");
@@ -19,6 +19,8 @@ public partial class JobTests
         Assert.True(game.Until(() => GameObject.Find("map_1_prefab(Clone)/Scene/Building") != null));
         game.Push(GameInfo(100));
         Assert.True(game.Until(() => MainPlayer.singleton != null));
+        if (modeState != null)
+            game.Push(modeState);
         game.Push("send toc_fight_total_scene_items {\"list\":[]}");
         Assert.True(game.Until(() => UIManager.IsOpen<PanelBattle>()));
     }
