@@ -306,8 +306,6 @@ public partial class PanelBattle : BasePanel
         m_playSpeedText = m_fightVideoGo.transform.Find("btnMsgSpeed/Text").GetComponent<Text>();
         m_openDanMubtnText = m_fightVideoGo.transform.Find("btnOpenMsg/Text").GetComponent<Text>();
         m_fightVideoGo.TrySetActive(FightVideoManager.isPlayFight);
-
-        m_panelBattleRadar = UIManager.PopPanel<PanelBattleRadar>(null, false, this, LayerType.POP, 0f);
     }
 
     private void InitSkillAndTaunt()
@@ -352,6 +350,8 @@ public partial class PanelBattle : BasePanel
     {
         gameRuleLine = WorldManager.singleton.gameRuleLine;
         m_mode = BattleViewMode.MODE_NONE;
+        // The radar goes with the HUD (it is its child panel), so it comes back when the HUD does.
+        m_panelBattleRadar = UIManager.PopPanel<PanelBattleRadar>(null, false, this, LayerType.POP, 0f);
         if (WorldManager.singleton.isMyViewerLoaded)
         {
             doShow();

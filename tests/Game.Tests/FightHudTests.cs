@@ -76,6 +76,7 @@ public partial class JobTests
         Assert.Contains("Shoot%09-260%09240%09", PlayerPrefs.GetString("user_set_battle_ui_pos_03"));
         game.Do("click UIRoot/POP/PanelSetting/return");
         Assert.True(game.Until(() => UIManager.IsOpen<PanelBattle>()));
+        Assert.True(UIManager.IsOpen<PanelBattleRadar>());
         Assert.Equal(new Vector2(-260, 240), GameObject.Find(Battle + "/Shoot").GetComponent<RectTransform>().anchoredPosition);
 
         // The default layout back, for the fights after this one.
