@@ -69,8 +69,7 @@ public partial class JobTests
         game.Push(RoomInfo(false, true));
         Assert.True(game.Until(() => game.Ui(Room).Contains("btnStart/Text text=\"Отмена\"")));
 
-        // PanelQuickStart has nothing that closes it (as in C_).
-        UIManager.HidePanel<PanelQuickStart>();
+        game.Do("click UIRoot/POP/PanelQuickStart/btnClose");
         game.Drain();
         LeaveMinimisedRoom();
     }
@@ -78,13 +77,7 @@ public partial class JobTests
     [Fact]
     public void M1_HostStartsTheGameAndTheFightLoadsItsMapKeepingTheSeat()
     {
-        game.Drain();
-        game.Do("click UIRoot/Content/PanelHallBattle/btnPVP");
-        Assert.True(game.Until(() => UIManager.IsOpen<PanelPvpRoomList>()));
-        game.Do("click UIRoot/Content/PanelPvpRoomList/btnCreate");
-        Assert.NotNull(game.Request("tos_joinroom_create"));
-        game.Push(RoomInfo(true));
-        Assert.True(game.Until(() => game.Ui(Room).Contains("btnStart/Text text=\"Начать\"")));
+        HostRoomFromHall();
 
         game.Do("click " + Room + "/optionframe/btnStart");
         Assert.NotNull(game.Request("tos_room_start_game"));
