@@ -1,6 +1,5 @@
-/// <summary>A donation was made: the money it was paid in (as asked) and the corps coins it earned.</summary>
+/// <summary>A donation was made: the corps coins it earned.</summary>
 internal class toc_corps_donate_tribute : toc_base {
-    public int money_type;
     public int corps_coin;
 
     public override string Typ { get { return "corps"; } }
@@ -9,7 +8,6 @@ internal class toc_corps_donate_tribute : toc_base {
     public override int Id { get { return 458774; } }
 
     public override void Load(System.IO.BinaryReader br) {
-        money_type = br.ReadInt32();
         corps_coin = br.ReadInt32();
         sid = br.ReadUInt32();
     }

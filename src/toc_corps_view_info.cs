@@ -2,7 +2,6 @@
 internal class toc_corps_view_info : toc_base {
     public long corps_id;
     public string name;
-    public long leader_id;
     public string leader_name;
     public int member_cnt;
     public int level;
@@ -21,7 +20,6 @@ internal class toc_corps_view_info : toc_base {
     public override void Load(System.IO.BinaryReader br) {
         corps_id = br.ReadInt64();
         name = toc_base.LoadString(br);
-        leader_id = br.ReadInt64();
         leader_name = toc_base.LoadString(br);
         member_cnt = br.ReadInt32();
         level = br.ReadInt32();

@@ -1,8 +1,7 @@
-/// <summary>The player's own side in the legion war: his legion, contribution and officer post (as p_legionwar_fighter carries them).</summary>
+/// <summary>The player's own side in the legion war: his legion and contribution (as p_legionwar_fighter carries them).</summary>
 internal class toc_legionwar_my_info : toc_base {
     public int legion_id;
     public int contribution;
-    public int position;
 
     public override string Typ { get { return "legionwar"; } }
     public override string Key { get { return "my_info"; } }
@@ -12,7 +11,6 @@ internal class toc_legionwar_my_info : toc_base {
     public override void Load(System.IO.BinaryReader br) {
         legion_id = br.ReadInt32();
         contribution = br.ReadInt32();
-        position = br.ReadInt32();
         sid = br.ReadUInt32();
     }
 }
