@@ -83,10 +83,6 @@ public class PanelLegionMap : BasePanel
 
     private void UpdateView()
     {
-        if (!IsOpen())
-        {
-            return;
-        }
         m_txtMyInfo.text = m_myInfo == null ? "" : string.Format("{0}  Вклад: {1}", GetLegionName(m_myInfo.legion_id), m_myInfo.contribution);
         if (m_data == null)
         {
@@ -94,13 +90,13 @@ public class PanelLegionMap : BasePanel
         }
         m_txtSeason.text = "Сезон " + m_data.cur_season;
         List<string> legions = new List<string>();
-        foreach (p_legionwar_legion_info legion in m_data.legion_list ?? new p_legionwar_legion_info[0])
+        foreach (p_legionwar_legion_info legion in m_data.legion_list)
         {
             legions.Add(string.Format("{0}: боёв {1}, побед {2}, захвачено {3}, в бою {4}", GetLegionName(legion.id), legion.battle, legion.win, legion.capture, legion.cur_fighter));
         }
         m_legionDataGrid.Data = legions.ToArray();
         List<string> territories = new List<string>();
-        foreach (p_legionwar_territory territory in m_data.territory_list ?? new p_legionwar_territory[0])
+        foreach (p_legionwar_territory territory in m_data.territory_list)
         {
             territories.Add(string.Format("Территория {0}: {1}", territory.id, GetLegionName(territory.owner)));
         }
@@ -119,7 +115,7 @@ public class PanelLegionMap : BasePanel
     private void ShowLogs()
     {
         List<string> lines = new List<string>();
-        foreach (p_legionwar_log log in m_data != null && m_data.battle_logs != null ? m_data.battle_logs : new p_legionwar_log[0])
+        foreach (p_legionwar_log log in m_data != null ? m_data.battle_logs : new p_legionwar_log[0])
         {
             lines.Add(TimeUtil.GetTime(log.time).ToString("M-d HH:mm") + " " + log.name1 + " — " + log.name2);
         }
@@ -147,7 +143,7 @@ public class PanelLegionMap : BasePanel
     private void Toc_legionwar_territory_info(toc_legionwar_territory_info proto)
     {
         string text = string.Format("Территория {0}, владелец: {1}", proto.id, GetLegionName(proto.owner));
-        foreach (p_legionwar_territory_legion legion in proto.legions ?? new p_legionwar_territory_legion[0])
+        foreach (p_legionwar_territory_legion legion in proto.legions)
         {
             text += string.Format("\n{0}: захват {1}, боёв {2}, побед {3}", GetLegionName(legion.legion), legion.occupy, legion.battle, legion.win);
         }
@@ -161,16 +157,16 @@ public class PanelLegionMap : BasePanel
 
     private void Toc_legionwar_get_reward(toc_legionwar_get_reward proto)
     {
-        if (proto.item_list != null && proto.item_list.Length > 0)
+        if (proto.item_list.Length > 0)
         {
-            UIManager.PopPanel<PanelGetItem>(new object[] { proto.item_list }, true, this);
+            PanelRewardItemTipsWithEffect.DoShow(proto.item_list, false);
         }
     }
 
     private void Toc_legionwar_fighter_ranks(toc_legionwar_fighter_ranks proto)
     {
         List<string> lines = new List<string>();
-        for (int i = 0; proto.list != null && i < proto.list.Length; i++)
+        for (int i = 0; i < proto.list.Length; i++)
         {
             p_legionwar_fighter fighter = proto.list[i];
             lines.Add(string.Format("{0}. {1} ({2}, {3}) — {4}", proto.start + i + 1, fighter.name, fighter.corps_name, GetLegionName(fighter.legion_id), fighter.contribution));
@@ -181,7 +177,7 @@ public class PanelLegionMap : BasePanel
     private void Toc_legionwar_corps_ranks(toc_legionwar_corps_ranks proto)
     {
         List<string> lines = new List<string>();
-        for (int i = 0; proto.list != null && i < proto.list.Length; i++)
+        for (int i = 0; i < proto.list.Length; i++)
         {
             p_legionwar_corps corps = proto.list[i];
             lines.Add(string.Format("{0}. {1} ({2}, {3}) — {4}", proto.start + i + 1, corps.name, corps.leader, GetLegionName(corps.legion_id), corps.contribution));
@@ -192,7 +188,7 @@ public class PanelLegionMap : BasePanel
     private void Toc_legionwar_legion_officers(toc_legionwar_legion_officers proto)
     {
         List<string> lines = new List<string>();
-        foreach (p_legionwar_officer officer in proto.officers ?? new p_legionwar_officer[0])
+        foreach (p_legionwar_officer officer in proto.officers)
         {
             lines.Add(string.Format("{0} — {1}", officer.name, officer.contribution));
         }
@@ -202,7 +198,7 @@ public class PanelLegionMap : BasePanel
     private void Toc_legionwar_eminentors(toc_legionwar_eminentors proto)
     {
         List<string> lines = new List<string>();
-        foreach (p_legionwar_eminentor eminentor in proto.eminentors ?? new p_legionwar_eminentor[0])
+        foreach (p_legionwar_eminentor eminentor in proto.eminentors)
         {
             lines.Add(string.Format("{0} ({1}) — {2}", eminentor.name, eminentor.corps_name, eminentor.lead_times));
         }
