@@ -17,7 +17,7 @@ public class ItemCorpsMatchDay : ItemRender
     {
         p_corpsmatch_view view = data as p_corpsmatch_view;
         m_txtDay.text = "День " + view.day;
-        p_corpsmatch_team[] teams = (p_corpsmatch_team[])(view.teams ?? new p_corpsmatch_team[0]).Clone();
+        p_corpsmatch_team[] teams = (p_corpsmatch_team[])view.teams.Clone();
         System.Array.Sort(teams, (a, b) => a.pos.CompareTo(b.pos));
         StringBuilder text = new StringBuilder();
         for (int i = 0; i < teams.Length; i++)

@@ -17,7 +17,7 @@ public class ItemCorpsRoomRank : ItemRender
     protected override void OnSetData(object data)
     {
         toc_corps_get_hurt_list.p_hurt_info info = data as toc_corps_get_hurt_list.p_hurt_info;
-        m_txtRank.text = (m_owner != null ? System.Array.IndexOf(m_owner.Data, data) + 1 : 0).ToString();
+        m_txtRank.text = (System.Array.IndexOf(m_owner.Data, data) + 1).ToString();
         m_txtName.text = info.player_id.ToString();
         p_corps_member_toc[] members = CorpsDataManager.m_corpsData.member_list;
         for (int i = 0; members != null && i < members.Length; i++)

@@ -43,11 +43,11 @@ public class PanelCorpsLastMatch : BasePanel
 
     private void Toc_corpsmatch_last_record(toc_corpsmatch_last_record proto)
     {
-        m_dayDataGrid.Data = proto.records ?? new p_corpsmatch_view[0];
+        m_dayDataGrid.Data = proto.records;
     }
 
     private void Toc_corpsmatch_record(toc_corpsmatch_record proto)
     {
-        m_recordDataGrid.Data = proto.records ?? new p_corpsmatch_record[0];
+        m_recordDataGrid.Data = proto.records;
     }
 }

@@ -40,7 +40,7 @@ public class PanelCorpsRoomRank : BasePanel
 
     private void Toc_corps_get_hurt_list(toc_corps_get_hurt_list proto)
     {
-        List<toc_corps_get_hurt_list.p_hurt_info> list = new List<toc_corps_get_hurt_list.p_hurt_info>(proto.list ?? new toc_corps_get_hurt_list.p_hurt_info[0]);
+        List<toc_corps_get_hurt_list.p_hurt_info> list = new List<toc_corps_get_hurt_list.p_hurt_info>(proto.list);
         list.Sort((a, b) => b.hurt.CompareTo(a.hurt));
         m_rankDataGrid.Data = list.ToArray();
     }

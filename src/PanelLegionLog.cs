@@ -34,7 +34,7 @@ public class PanelLegionLog : BasePanel
         {
             return;
         }
-        List<p_legion_log_toc> logs = new List<p_legion_log_toc>(m_params[0] as List<p_legion_log_toc> ?? new List<p_legion_log_toc>());
+        List<p_legion_log_toc> logs = new List<p_legion_log_toc>((List<p_legion_log_toc>)m_params[0]);
         logs.Sort((a, b) => b.log_time.CompareTo(a.log_time));
         m_logDataGrid.Data = logs.ToArray();
     }

@@ -62,14 +62,11 @@ public class PanelLegionView : BasePanel
         ExtendFuncHelper.SetSprite(m_imgBadge, ResourceManager.LoadSprite("Legion", "badge_" + m_data.logo_icon), string.Empty);
         m_txtId.text = m_data.legion_id.ToString();
         m_txtLeader.text = "";
-        if (m_data.managers != null)
+        for (int i = 0; i < m_data.managers.Length; i++)
         {
-            for (int i = 0; i < m_data.managers.Length; i++)
+            if (m_data.managers[i].legion_post == (int)LEGION_MEMBER_TYPE.TYPE_LEADER)
             {
-                if (m_data.managers[i].legion_post == (int)LEGION_MEMBER_TYPE.TYPE_LEADER)
-                {
-                    m_txtLeader.text = m_data.managers[i].name;
-                }
+                m_txtLeader.text = m_data.managers[i].name;
             }
         }
         m_txtLvl.text = LegionManager.GetConfigLegionLevelLine(m_data.activeness).Disp;
@@ -77,7 +74,7 @@ public class PanelLegionView : BasePanel
         // As on PanelLegion's homepage: capacity counts corps, the maximum counts their players.
         m_txtCapacity.text = m_data.member_cnt + "/" + m_data.capacity * CorpsDataManager.CORPS_PLAYER_NUM;
         m_txtNotice.text = m_data.notice;
-        m_corpsDataGrid.Data = m_data.corps_list ?? new p_legion_corps_toc[0];
+        m_corpsDataGrid.Data = m_data.corps_list;
     }
 
     protected void OnClkApply(GameObject target, PointerEventData eventData)

@@ -63,7 +63,7 @@ public class PanelMainPlayerInfo : BasePanel
         ExtendFuncHelper.SetSprite(m_imgHead, ResourceManager.LoadRoleIconBig(m_data.icon, 0), string.Empty);
         m_txtCorps.text = string.IsNullOrEmpty(m_data.corps_name) ? "Нет отряда" : m_data.corps_name;
         m_txtVip.text = "VIP " + m_data.vip_level;
-        toc_player_view_player.FightStatdata stat = m_data.fight_stat ?? new toc_player_view_player.FightStatdata();
+        toc_player_view_player.FightStatdata stat = m_data.fight_stat;
         m_txtFight.text = stat.fight_cnt.ToString();
         m_txtWin.text = stat.win_cnt.ToString();
         m_txtKill.text = stat.kill_cnt.ToString();
