@@ -33,10 +33,7 @@ public class PanelCorpsNew : BasePanel
 
     public override void Update()
     {
-        if (m_txtRemain != null && IsOpen())
-        {
-            m_txtRemain.text = TimeUtil.GetRemainTimeString(m_startStamp);
-        }
+        m_txtRemain.text = TimeUtil.GetRemainTimeString(m_startStamp);
     }
 
     public override void OnBack()
