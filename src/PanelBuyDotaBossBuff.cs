@@ -21,11 +21,7 @@ class PanelBuyDotaBossBuff : BasePanel
     {
         for (int i = 0; i < SHOP_TYPES.Length; i++)
         {
-            string path = ROW_NAMES[i] + "/list/content";
-            m_grids[i] = m_tran.Find(path).gameObject.AddComponent<DataGrid>();
-            m_grids[i].SetItemRender(m_tran.Find(path + "/item").gameObject, typeof(ItemBuyBuffRender));
-            m_grids[i].autoSelectFirst = false;
-            m_grids[i].onItemSelected = OnBuffSelected;
+            m_grids[i] = PanelBuyDotaPlayerBuff.AddTierGrid(m_tran, ROW_NAMES[i]);
         }
     }
 
@@ -35,13 +31,5 @@ class PanelBuyDotaBossBuff : BasePanel
         p_dota_camp_info camp = behavior != null ? behavior.GetCampInfo() : null;
         m_grids[0].Data = PanelBuyDotaPlayerBuff.TierInfos(SHOP_TYPES[0], camp != null ? camp.boss_buff_level - 1 : -1);
         m_grids[1].Data = PanelBuyDotaPlayerBuff.TierInfos(SHOP_TYPES[1], -1);
-    }
-
-    void OnBuffSelected(object renderData)
-    {
-        ItemBuyInfo info = renderData as ItemBuyInfo;
-        if (info == null || info.addRule == (int)GameConst.EnumItemTime.BaseTime)
-            return;
-        NetLayer.Send(new tos_fight_game_shop() { shop_id = info.item_id });
     }
 }

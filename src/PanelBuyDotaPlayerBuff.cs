@@ -24,12 +24,19 @@ class PanelBuyDotaPlayerBuff : BasePanel
     {
         for (int i = 0; i < SHOP_TYPES.Length; i++)
         {
-            string path = ROW_NAMES[i] + "/list/content";
-            m_grids[i] = m_tran.Find(path).gameObject.AddComponent<DataGrid>();
-            m_grids[i].SetItemRender(m_tran.Find(path + "/item").gameObject, typeof(ItemBuyBuffRender));
-            m_grids[i].autoSelectFirst = false;
-            m_grids[i].onItemSelected = OnBuffSelected;
+            m_grids[i] = AddTierGrid(m_tran, ROW_NAMES[i]);
         }
+    }
+
+    /// <summary>The grid of a row of tiers; picking a tier buys it.</summary>
+    public static DataGrid AddTierGrid(Transform tran, string rowName)
+    {
+        string path = rowName + "/list/content";
+        DataGrid grid = tran.Find(path).gameObject.AddComponent<DataGrid>();
+        grid.SetItemRender(tran.Find(path + "/item").gameObject, typeof(ItemBuyBuffRender));
+        grid.autoSelectFirst = false;
+        grid.onItemSelected = OnBuffSelected;
+        return grid;
     }
 
     public override void OnShow()
@@ -91,7 +98,7 @@ class PanelBuyDotaPlayerBuff : BasePanel
         }
     }
 
-    void OnBuffSelected(object renderData)
+    static void OnBuffSelected(object renderData)
     {
         ItemBuyInfo info = renderData as ItemBuyInfo;
         if (info == null || info.addRule == (int)GameConst.EnumItemTime.BaseTime)
