@@ -29,7 +29,7 @@ public class ItemVkFriend : ItemRender
     /// <summary>The SDK invites; its AndroidInviteFriend callback tells the server.</summary>
     protected void OnClkInvite(GameObject target, PointerEventData eventData)
     {
-        if (m_data == null || m_data.hasInvite || SdkManager.CurrentSdk == null)
+        if (m_data.hasInvite)
             return;
         SdkManager.CurrentSdk.inviteToVK(m_data.friendid);
         m_data.hasInvite = true;

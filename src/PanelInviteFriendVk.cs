@@ -28,7 +28,7 @@ public class PanelInviteFriendVk : BasePanel
 
     public override void OnShow()
     {
-        m_friendDataGrid.Data = m_params ?? new object[0];
+        m_friendDataGrid.Data = m_params;
     }
 
     protected void OnClkClose(GameObject target, PointerEventData eventData)
