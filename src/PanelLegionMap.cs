@@ -14,7 +14,7 @@ using UnityEngine.UI;
 public class PanelLegionMap : BasePanel
 {
     /// <summary>Names of the war legions, indexed by LegionNameIdEnum minus 1.</summary>
-    public static string[] LEGION_NAMES = { "Кровавый рассвет", "Единая воля", "Свет небосвода" };
+    private static readonly string[] LEGION_NAMES = { "Кровавый рассвет", "Единая воля", "Свет небосвода" };
 
     private static toc_legionwar_data m_data;
     private static toc_legionwar_my_info m_myInfo;
@@ -33,7 +33,7 @@ public class PanelLegionMap : BasePanel
         AddPreLoadRes("UI/Legion/ItemLegionWarLine", EResType.UI);
     }
 
-    public static string GetLegionName(int legionId)
+    private static string GetLegionName(int legionId)
     {
         return legionId >= 1 && legionId <= LEGION_NAMES.Length ? LEGION_NAMES[legionId - 1] : "—";
     }
