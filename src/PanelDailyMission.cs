@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 /// <summary>
 /// Daily missions; PanelMissionEntry pops it as its daily tab. Lists the daily and event missions
