@@ -40,6 +40,7 @@ public class ItemMallRender : ItemRender
     private Image m_imgCoinOld;
     private Image m_imgRedline;
     private GameObject m_goBuyBtn;
+    private GameObject m_goTequanBtn;
     private Image m_tips_img;
     private Text m_limitBuyTip;
     private Image m_roleTag;
@@ -67,6 +68,9 @@ public class ItemMallRender : ItemRender
         m_imgRedline = curTrans.Find("imgRedline").GetComponent<Image>();
         m_goBuyBtn = curTrans.Find("Button").gameObject;
         UGUIClickHandler.Get(m_goBuyBtn).onPointerClick += OnBuyBtnClick;
+        UGUIClickHandler.Get(curTrans.Find("btnSend")).onPointerClick += onSendBtnClick;
+        m_goTequanBtn = curTrans.Find("btnTequan").gameObject;
+        UGUIClickHandler.Get(m_goTequanBtn).onPointerClick += onTequanBtnClick;
         m_tips_img = curTrans.Find("tips_img").GetComponent<Image>();
         m_limitBuyTip = curTrans.Find("limitBuyTip").GetComponent<Text>();
         m_roleTag = curTrans.Find("roleTag").GetComponent<Image>();
@@ -146,6 +150,7 @@ public class ItemMallRender : ItemRender
         {
             return;
         }
+        ExtendFuncHelper.TrySetActive(m_goTequanBtn, ConfigManager.GetConfig<ConfigWeaponSacredProp>().GetLine(m_data.ItemId) != null);
         ExtendFuncHelper.SetSprite(m_imgBg, ResourceManager.LoadSprite(AtlasName.Common, "itembg_" + ColorUtil.GetRareColorName(line.RareType)));
         ExtendFuncHelper.SetSprite(m_imgBgBar, ResourceManager.LoadSprite(AtlasName.Common, ColorUtil.GetRareColorName(line.RareType)+"_bg"));
         // NON_SALE items still render but hide the price, coin and buy button.

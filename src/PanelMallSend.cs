@@ -4,8 +4,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Sends a mall line to a friend (the mall's send button opens it with [ConfigMallLine line]): the
-/// line's item and prices, the player's friends and a message. Send checks the money for the picked
-/// price and sends tos_player_send_mail_gift; the answer closes it with a tip.
+/// line's item, its prices and the picked one's, the player's friends and a message. Send checks the
+/// money for the picked price and sends tos_player_send_mail_gift; the answer closes it with a tip.
 /// </summary>
 public class PanelMallSend : BasePanel
 {
@@ -14,6 +14,7 @@ public class PanelMallSend : BasePanel
     private DataGrid m_friendGrid;
     private Image m_itemImg;
     private Text m_nameTxt;
+    private Text m_priceTxt;
     private Image m_moneyImg;
     private InputField m_msgInput;
 
@@ -32,6 +33,8 @@ public class PanelMallSend : BasePanel
         m_msgInput = m_tran.Find("frame/msg_input").GetComponent<InputField>();
         m_priceGrid = m_tran.Find("frame/group").gameObject.AddComponent<DataGrid>();
         m_priceGrid.SetItemRender(ResourceManager.LoadUIRef("UI/Package/ItemBuyRender"), typeof(ItemBuyRender));
+        m_priceTxt = m_tran.Find("frame/price_txt").GetComponent<Text>();
+        m_priceGrid.onItemSelected = data => m_priceTxt.text = data is ItemBuyInfo ? ((ItemBuyInfo)data).price.ToString() : "";
         m_friendGrid = m_tran.Find("frame/friend_list/content").gameObject.AddComponent<DataGrid>();
         m_friendGrid.SetItemRender(m_tran.Find("frame/friend_list/content/item").gameObject, typeof(FriendListItemRender));
         m_friendGrid.autoSelectFirst = false;
@@ -52,6 +55,7 @@ public class PanelMallSend : BasePanel
             return;
         }
         PanelBuy.ShowMallItem(m_line, m_itemImg, m_nameTxt, m_moneyImg);
+        m_priceTxt.text = "";
         m_priceGrid.Data = PanelBuy.PriceOptions(m_line);
         m_friendGrid.Data = PlayerFriendData.singleton != null ? PlayerFriendData.singleton.friendList.ToArray() : new FriendData[0];
         m_msgInput.text = "";
