@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>The hall's shop jobs: strengthen list, lottery reward, mall purchase, recharge.</summary>
+/// <summary>The hall's shop jobs: strengthen list, lottery reward, mall purchase, recharge, a mall line sent to a friend.</summary>
 public partial class JobTests
 {
     const string Strengthen = "UIRoot/Content/PanelStrengthen/weapon_list/content";
@@ -92,6 +92,40 @@ public partial class JobTests
         Assert.True(game.Until(() => game.Ui("UIRoot/Tip/TipsManager").Contains("tip text=\"Не успешно пополнить\"")));
 
         game.Do("click " + Buy + "/btnClose");
+        BackToHall();
+    }
+
+    [Fact]
+    public void K5_AMallLinesSendButtonSendsItAtThePickedPriceToThePickedFriend()
+    {
+        const string Send = "UIRoot/POP/PanelMallSend/frame";
+        game.Push("json {\"typ\":\"player\",\"key\":\"attribute\",\"val\":{\"key\":\"level_up\",\"val\":10}}");
+        game.Push("json {\"typ\":\"player\",\"key\":\"attribute\",\"val\":{\"key\":\"add_money\",\"typ\":\"diamond\",\"val\":1000}}");
+        game.Push("send toc_player_friend_data {\"friend_list\":[{\"id\":2001,\"name\":\"Друг1\"},{\"id\":2002,\"name\":\"Друг2\"}]}");
+        game.Push("send toc_player_eventlist {\"list\":[{\"id\":121,\"open\":true},{\"id\":131,\"open\":true}]}");
+        Assert.True(game.Until(() => PlayerSystem.roleData.diamond == 1000 && PlayerSystem.roleData.level == 10
+            && PlayerFriendData.singleton.friendList.Count == 2 && ActivityFrameDataManager.isEventOpen(131)));
+        UIManager.HidePanel<PanelRoleLevelup>();
+        game.Do("click UIRoot/Content/PanelHallBattle/icon/imgEvent");
+        Assert.True(game.Until(() => UIManager.IsOpen<PanelEvent>()));
+        game.Do("click UIRoot/POP/PanelEvent/titles/content/PanelHalloween1");
+        Assert.True(game.Until(() => UIManager.IsOpen<PanelHalloween1>()));
+        game.Do("click UIRoot/POP/PanelHalloween1/btn_buy");
+        Assert.True(game.Until(() => UIManager.IsOpen<PanelMall>()));
+        game.Do("click UIRoot/Content/PanelMall/list/content/item_4/btnSend");
+        Assert.True(game.Until(() => UIManager.IsOpen<PanelMallSend>()));
+        Assert.Contains("name_txt text=\"AWM\"", game.Ui(Send));
+        game.Do("click " + Send + "/group/ItemBuyRender_1");
+        game.Do("click " + Send + "/friend_list/content/item_1");
+        Assert.Contains("price_txt text=\"360\"", game.Ui(Send));
+        game.Drain();
+        game.Do("click " + Send + "/btnSend");
+        CDict gift = game.Request("tos_player_send_mail_gift");
+        Assert.Equal(2002, gift.Int("friend_id"));
+        Assert.Equal(5, gift.Int("mall_id"));
+        Assert.Equal(1, gift.Int("price_index"));
+        Assert.True(game.Until(() => !UIManager.IsOpen<PanelMallSend>()));
+        Assert.Contains("tip text=\"Подарок отправлен\"", game.Ui("UIRoot/Tip/TipsManager"));
         BackToHall();
     }
 
