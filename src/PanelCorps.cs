@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// The player's corps: its name, level, leader, members and notice, with the corps lottery and,
+/// The player's corps: its name, level, leader, members (with their list) and notice, with the corps lottery and,
 /// for the leader, the list of join requests. m_strPosition names a member's rank by member_type.
 /// </summary>
 public class PanelCorps : BasePanel
@@ -17,6 +17,7 @@ public class PanelCorps : BasePanel
     Text m_txtMember;
     Text m_txtNotice;
     GameObject m_btnApply;
+    DataGrid m_memberGrid;
 
     public PanelCorps()
     {
@@ -33,6 +34,9 @@ public class PanelCorps : BasePanel
         m_txtMember = m_tran.Find("info/member").GetComponent<Text>();
         m_txtNotice = m_tran.Find("info/notice").GetComponent<Text>();
         m_btnApply = m_tran.Find("btnApply").gameObject;
+        m_memberGrid = m_tran.Find("members/content").gameObject.AddComponent<DataGrid>();
+        m_memberGrid.SetItemRender(m_tran.Find("members/content/item").gameObject, typeof(ItemCorpsMemberRender));
+        m_memberGrid.autoSelectFirst = false;
     }
 
     public override void InitEvent()
@@ -53,6 +57,7 @@ public class PanelCorps : BasePanel
         m_txtLeader.text = data.leader_name;
         m_txtMember.text = (data.member_list != null ? data.member_list.Length : 0) + "/" + data.max_member;
         m_txtNotice.text = data.notice;
+        m_memberGrid.Data = data.member_list ?? new p_corps_member_toc[0];
         m_btnApply.TrySetActive(CorpsDataManager.IsLeader());
     }
 
@@ -74,6 +79,23 @@ public class PanelCorps : BasePanel
     void OnClickApply(GameObject target, PointerEventData eventData)
     {
         NetLayer.Send(new tos_corps_apply_list() { page = 1 });
+    }
+
+    /// <summary>A member's row: name, rank, level and online state (else the last login), as the legion's rows show them.</summary>
+    class ItemCorpsMemberRender : ItemRender
+    {
+        public override void Awake()
+        {
+        }
+
+        protected override void OnSetData(object data)
+        {
+            p_corps_member_toc member = data as p_corps_member_toc;
+            transform.Find("name").GetComponent<Text>().text = member.name;
+            transform.Find("position").GetComponent<Text>().text = m_strPosition[member.member_type - 1];
+            transform.Find("lvl").GetComponent<Text>().text = string.Format("{0} ур", member.level);
+            transform.Find("last_login").GetComponent<Text>().text = member.handle == 0 ? TimeUtil.LastLoginString(member.logout_time) : "В сети";
+        }
     }
 
     /// <summary>

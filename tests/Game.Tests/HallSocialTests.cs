@@ -7,7 +7,7 @@ public partial class JobTests
     [Fact]
     public void H1_TheSocialHubReachesTheCorpsMembersAndTheFamilyAndBackEndsOnTheHallsFirstPage()
     {
-        game.Push("send toc_corps_data {\"data\":{\"corps_id\":5,\"name\":\"Wolves\",\"max_member\":30,\"member_list\":[{\"id\":1,\"name\":\"tester1\"},{\"id\":2,\"name\":\"Ann\"}]}}");
+        game.Push("send toc_corps_data {\"data\":{\"corps_id\":5,\"name\":\"Wolves\",\"max_member\":30,\"member_list\":[{\"id\":1,\"name\":\"tester1\",\"member_type\":1,\"handle\":1},{\"id\":2,\"name\":\"Ann\",\"level\":7,\"member_type\":3,\"handle\":1}]}}");
         game.Push("send toc_family_family_list {\"max_family_cnt\":2,\"family_list\":[{\"relative\":\"\",\"data\":{\"id\":9,\"name\":\"Oleg\"},\"value\":1}]}");
         Assert.True(game.Until(() => CorpsDataManager.IsJoinCorps() && FamilyDataManager.Instance.OpenSlotNum == 2));
 
@@ -16,6 +16,8 @@ public partial class JobTests
         game.Do("click " + Socity + "/corps");
         Assert.True(game.Until(() => UIManager.IsOpen<PanelCorps>()));
         Assert.Contains("info/member text=\"2/30\"", game.Ui("UIRoot/Content/PanelCorps"));
+        Assert.Contains("position text=\"Участник\"", game.Ui("UIRoot/Content/PanelCorps/members/content"));
+        Assert.Contains("lvl text=\"7 ур\"", game.Ui("UIRoot/Content/PanelCorps/members/content"));
 
         game.Do("click " + Hall + "/btnBack");
         Assert.True(game.Until(() => UIManager.IsOpen<PanelSocity>()));
