@@ -84,17 +84,27 @@ public class PanelCorps : BasePanel
     /// <summary>A member's row: name, rank, level and online state (else the last login), as the legion's rows show them.</summary>
     class ItemCorpsMemberRender : ItemRender
     {
+        Text m_txtName;
+        Text m_txtPos;
+        Text m_txtLvl;
+        Text m_txtLastLogin;
+
         public override void Awake()
         {
+            m_txtName = transform.Find("name").GetComponent<Text>();
+            m_txtPos = transform.Find("position").GetComponent<Text>();
+            m_txtLvl = transform.Find("lvl").GetComponent<Text>();
+            m_txtLastLogin = transform.Find("last_login").GetComponent<Text>();
         }
 
         protected override void OnSetData(object data)
         {
             p_corps_member_toc member = data as p_corps_member_toc;
-            transform.Find("name").GetComponent<Text>().text = member.name;
-            transform.Find("position").GetComponent<Text>().text = m_strPosition[member.member_type - 1];
-            transform.Find("lvl").GetComponent<Text>().text = string.Format("{0} ур", member.level);
-            transform.Find("last_login").GetComponent<Text>().text = member.handle == 0 ? TimeUtil.LastLoginString(member.logout_time) : "В сети";
+            m_txtName.text = member.name;
+            m_txtPos.text = m_strPosition[member.member_type - 1];
+            m_txtLvl.text = string.Format("{0} ур", member.level);
+            // A handle of 0 means offline: the row shows the last login.
+            m_txtLastLogin.text = member.handle == 0 ? TimeUtil.LastLoginString(member.logout_time) : "В сети";
         }
     }
 
