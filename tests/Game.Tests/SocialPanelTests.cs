@@ -41,7 +41,9 @@ public partial class JobTests
         game.Push("json {\"typ\":\"player\",\"key\":\"attribute\",\"val\":{\"key\":\"add_money\",\"typ\":\"coin\",\"val\":100000}}");
         Assert.True(game.Until(() => CorpsDataManager.IsLeader() && PlayerSystem.roleData.coin >= 100000));
 
-        UIManager.ShowPanel<PanelLegion>();
+        game.Do("click " + Hall + "/btnSocity");
+        Assert.True(game.Until(() => UIManager.IsOpen<PanelSocity>()));
+        game.Do("click UIRoot/Content/PanelSocity/legion");
         Assert.True(game.Until(() => game.Ui("UIRoot/Content/PanelLegion").Contains("my_legion/Text text=\"Создать Корпус\"")));
         game.Do("click UIRoot/Content/PanelLegion/frame_legion_list/operation/my_legion");
         const string Create = "UIRoot/POP/PanelLegionCreate";
