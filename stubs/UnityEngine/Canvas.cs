@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: Canvas, CanvasGroup, CanvasRenderer and RectTransformUtility (screen space = world space).
+// Stand-in for the Unity engine: Canvas, CanvasGroup, CanvasRenderer and RectTransformUtility (a screen point in pixels from the bottom-left, taken
+// through the canvas's camera onto the rect's plane; with no camera, as for an overlay canvas, screen space = world space).
 namespace UnityEngine
 {
     public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
@@ -28,7 +29,14 @@ namespace UnityEngine
     {
         public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
         {
-            Vector3 p = rect.InverseTransformPoint(new Vector3(screenPoint.x, screenPoint.y, rect.position.z));
+            Vector3 world = new Vector3(screenPoint.x, screenPoint.y, rect.position.z);
+            if (cam != null)
+            {
+                Ray ray = cam.ScreenPointToRay(screenPoint);
+                Vector3 normal = rect.rotation * Vector3.back;
+                world = ray.origin + ray.direction * (Vector3.Dot(rect.position - ray.origin, normal) / Vector3.Dot(ray.direction, normal));
+            }
+            Vector3 p = rect.InverseTransformPoint(world);
             localPoint = new Vector2(p.x, p.y);
             return true;
         }

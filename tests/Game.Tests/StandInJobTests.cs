@@ -10,12 +10,11 @@ public partial class JobTests
         return GameInfo(100).Replace("\"MaxHP\":100,", "\"MaxHP\":100,\"StandMoveSpeed\":5,");
     }
 
-    /// <summary>A finger put on the fight's joystick and pushed up, which walks the player forward.</summary>
+    /// <summary>A finger put on the fight's joystick (200,200 from the canvas's bottom-left, screen point 225,225 of 1280x720) and pushed up, which walks the player straight forward.</summary>
     void PushJoystickUp()
     {
-        Vector3 stick = GameObject.Find(Battle + "/Joyback").transform.position;
-        game.Do("touch 1 began " + stick.x + " " + stick.y);
-        game.Do("touch 1 moved " + stick.x + " " + (stick.y + 100));
+        game.Do("touch 1 began 225 225");
+        game.Do("touch 1 moved 225 325");
     }
 
     /// <summary>x, y, z in hundredths of the position that a tos_fight_move tells.</summary>
