@@ -155,6 +155,8 @@ namespace UnityEngine
         {
             var l = new List<Component>();
             CollectInChildren(type, includeInactive, l, true);
+            // A placeholder adds the child once: when it (or this object) is inactive, the one it added is given again.
+            if (l.Count == 0 && m_placeholder) CollectInChildren(type, true, l, true);
             if (l.Count == 0 && m_placeholder && Addable(type))
                 return m_transform.AddPlaceholderChild(type.Name).m_go.AddComponent(type);
             return l.Count > 0 ? l[0] : null;
