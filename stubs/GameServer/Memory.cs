@@ -1,6 +1,7 @@
 // Stand-in for the game server: what the client told it in this run, per account (the account is
 // the last "account" field a connection sent). Every request's fields are kept by name; a request
-// whose key starts with "create" (a role, a corps) adds a record to its typ group, with an id.
+// whose key starts with "create" (a role, a corps) adds a record to its typ group, with an id; a tag
+// that update_tag sets is an entry of the list tag_list.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -42,6 +43,19 @@ namespace GameServer
                 if (match != null) return match;
             }
             return records.LastOrDefault();
+        }
+
+        /// <summary>A request that sets one entry of a list (a tag by its tag_id) replaces the entry of the same id, else adds it.</summary>
+        public void Update(string list, string idField, CDict request)
+        {
+            var entry = new CDict();
+            entry.Merge(request);
+            entry.Remove("sid");
+            var records = Records(list);
+            string key = System.Convert.ToString(entry[idField], System.Globalization.CultureInfo.InvariantCulture);
+            int i = records.FindIndex(r => System.Convert.ToString(r[idField], System.Globalization.CultureInfo.InvariantCulture) == key);
+            if (i >= 0) records[i] = entry;
+            else records.Add(entry);
         }
 
         public void Remember(CDict request)

@@ -1,7 +1,9 @@
 // Stand-in for the game server: TCP and UDP on 127.0.0.1, one port. A request whose toc_* twin has
 // the same Id gets the twin, built from the request's fields of the same name, then from what the
 // client told it before (Memory), sid echoed; or, once that twin was pushed from the console, the
-// last push of it with the request's sid. Everything else comes from Push (the console).
+// last push of it with the request's sid; a request in its JSON form gets the twin of its typ and key.
+// After toc_login_select it pushes the tag list and the survival data from what the client told it.
+// Everything else comes from Push (the console).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -388,7 +390,7 @@ namespace GameServer
             // Told after the reply is on its way, so a message pushed after a request arrives after its reply.
             try
             {
-                Reply(link, udp, type, msg, fields);
+                Reply(link, udp, name, type, msg, fields);
             }
             finally
             {
@@ -401,16 +403,22 @@ namespace GameServer
             }
         }
 
-        void Reply(Link link, IPEndPoint udp, Type type, object msg, CDict fields)
+        /// <summary>What a real server pushes unasked once a role is in (after toc_login_select), built from what the client told it.</summary>
+        static readonly string[] s_loginPushes = { "toc_player_tag_list", "toc_player_survival_data" };
+
+        void Reply(Link link, IPEndPoint udp, string name, Type type, object msg, CDict fields)
         {
             object reply = null;
-            Type twin = type == null ? null : m_catalog.Twin(type);
+            // A request in its JSON form (no class) has the twin of its typ and key.
+            Type twin = type == null ? m_catalog.Message("toc_" + name.Substring(4)) : m_catalog.Twin(type);
+            Memory memory;
             lock (m_lock)
             {
                 if (link != null) m_lastLink = link;
                 link = link ?? m_lastLink;
                 if (link != null && fields.Str("account", "") != "") link.Account = fields.Str("account");
-                Memory memory = MemoryOf(link == null ? "" : link.Account);
+                memory = MemoryOf(link == null ? "" : link.Account);
+                if (name == "tos_player_update_tag") memory.Update("tag_list", "tag_id", fields);
                 CDict pushed;
                 if (twin != null && m_pushed.TryGetValue(m_catalog.Name(twin), out pushed))
                 {
@@ -418,7 +426,7 @@ namespace GameServer
                 }
                 else if (twin != null)
                 {
-                    string typ = ((tos_base)msg).Typ ?? "", key = ((tos_base)msg).Key ?? "";
+                    string typ = msg == null ? fields.Str("typ", "") : ((tos_base)msg).Typ ?? "", key = msg == null ? fields.Str("key", "") : ((tos_base)msg).Key ?? "";
                     CDict record = key.StartsWith("create") ? memory.Create(typ, fields) : memory.Selected(typ, fields);
                     var records = memory.Records(typ);
                     reply = Codec.Fill(twin, new object[] { fields, record ?? new CDict(), memory.Told }, f =>
@@ -436,11 +444,25 @@ namespace GameServer
             if (udp == null)
             {
                 Send(link, bytes);
+                if (name == "tos_login_select") PushAtLogin(link, memory);
                 return;
             }
             byte[] packet = Wire.UdpPacket(bytes, ++m_udpSendCount);
             if (packet.Length > Wire.MaxUdpDatagram) Out.WriteLine("udp reply too long: " + packet.Length);
             else m_udp.Send(packet, packet.Length, udp);
+        }
+
+        /// <summary>The login pushes: fields from what the client told, a list from the entries its requests set.</summary>
+        void PushAtLogin(Link link, Memory memory)
+        {
+            foreach (string push in s_loginPushes)
+            {
+                Type type = m_catalog.Message(push);
+                object msg;
+                lock (m_lock) msg = Codec.Fill(type, new object[] { memory.Told }, f => f.FieldType.IsArray ? memory.Records(f.Name).ToArray<object>() : null);
+                Out.WriteLine("sent {0} {1}", push, CJsonHelper.Save(Codec.ToJson(msg)));
+                Send(link, Payload(type, msg));
+            }
         }
 
         static bool IsRecordType(Type t)
