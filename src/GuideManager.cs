@@ -84,6 +84,7 @@ internal static class GuideManager
         GlobalConfig.clientValue.guideChapterName = chapter;
         GlobalConfig.SaveClientValue("guideChapterName");
         m_stepIndex = -1;
+        LuaHook.CheckHook(HookType.Guide_Start, 0, chapter);
         NextStep();
     }
 
@@ -131,6 +132,7 @@ internal static class GuideManager
             if (guide != null)
             {
                 m_current = guide;
+                LuaHook.CheckHook(HookType.Guide_DoNext, line.GuideId, line);
                 guide.Start(line);
                 return;
             }

@@ -3,7 +3,8 @@ using UnityEngine.EventSystems;
 
 /// <summary>
 /// Click events of a UI object for code. Get adds the handler once per object; a click plays the
-/// UI sound named in Get, if any, and calls onPointerClick.
+/// UI sound named in Get, if any, and calls onPointerClick; a Lua UI_Click_Before hook that
+/// returns true stops the click.
 /// </summary>
 public class UGUIClickHandler : MonoBehaviour, IPointerClickHandler
 {
@@ -40,11 +41,12 @@ public class UGUIClickHandler : MonoBehaviour, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        if (onPointerClick == null)
+        if (onPointerClick == null || LuaHook.CheckHook(HookType.UI_Click_Before, 0, gameObject))
             return;
         if (!string.IsNullOrEmpty(m_sound))
             AudioManager.PlayUISound(m_sound);
         onPointerClick(gameObject, eventData);
+        LuaHook.CheckHook(HookType.UI_Click_After, 0, gameObject);
     }
 
     public void RemoveAllHandler()

@@ -218,9 +218,12 @@ public static class UIManager
     {
         if (string.IsNullOrEmpty(page))
             return;
+        if (LuaHook.CheckHook(HookType.UI_Goto_Before, 0, page))
+            return;
         if (page == "battle")
         {
             RoomModel.SendChannelChoose();
+            LuaHook.CheckHook(HookType.UI_Goto_After, 0, page);
             return;
         }
         Type type = FindPanelType(page == "rank" ? "PanelTeamMode" : page);
@@ -230,6 +233,7 @@ public static class UIManager
             return;
         }
         ShowContentPanel(type, args, null, false, false);
+        LuaHook.CheckHook(HookType.UI_Goto_After, 0, page);
     }
 
     private static Type FindPanelType(string name)
@@ -363,6 +367,7 @@ public static class UIManager
     {
         if (!m_openPanels.Contains(panel))
             m_openPanels.Add(panel);
+        LuaHook.CheckHook(HookType.UI_Open, 0, panel);
     }
 
     internal static void OnPanelHidden(BasePanel panel)
