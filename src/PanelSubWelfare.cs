@@ -1,9 +1,11 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
 /// Welfare rewards: the states and tags the reward lines use, and the row render that
-/// PanelOnlineReward lists its online-time rewards with.
+/// PanelOnlineReward lists its online-time rewards with. As the welfare hub's page it lists the
+/// level rewards (Tag Level) with the state the server's welfare list gives them.
 /// </summary>
 public class PanelSubWelfare : BasePanel
 {
@@ -24,6 +26,7 @@ public class PanelSubWelfare : BasePanel
     {
         None = 0,
         Online = 1,
+        Level = 2,
     }
 
     public class ItemWelfareInfo
@@ -33,7 +36,7 @@ public class PanelSubWelfare : BasePanel
     }
 
     /// <summary>
-    /// One reward: the online minutes it needs and its state.
+    /// One reward: the online minutes (or the level) it needs and its state.
     /// </summary>
     public class ItemWelfareRender : ItemRender
     {
@@ -53,7 +56,7 @@ public class PanelSubWelfare : BasePanel
             ItemWelfareInfo info = data as ItemWelfareInfo;
             if (info == null || info.m_config == null)
                 return;
-            m_txtCond.text = TimeUtil.FormatTime(info.m_config.CondParam, 0);
+            m_txtCond.text = info.m_config.Tag == WelfareTag.Level ? "Ур." + info.m_config.CondParam : TimeUtil.FormatTime(info.m_config.CondParam, 0);
             m_goDone.TrySetActive(info.m_state == WelfareState.Reward);
             switch (info.m_state)
             {
@@ -74,5 +77,38 @@ public class PanelSubWelfare : BasePanel
     {
         SetPanelPrefabPath("UI/Activity/PanelSubWelfare");
         AddPreLoadRes("UI/Activity/PanelSubWelfare", EResType.UI);
+    }
+
+    DataGrid m_dataGrid;
+
+    public override void Init()
+    {
+        m_dataGrid = m_tran.Find("frame/itemlist/content").gameObject.AddComponent<DataGrid>();
+        m_dataGrid.SetItemRender(m_tran.Find("frame/itemlist/content/item").gameObject, typeof(ItemWelfareRender));
+        m_dataGrid.autoSelectFirst = false;
+        m_dataGrid.useClickEvent = false;
+    }
+
+    public override void OnShow()
+    {
+        NetLayer.Send(new tos_player_welfare_data());
+    }
+
+    /// <summary>
+    /// The welfare list is indexed in step with the table's lines (line i + 1 for entry i).
+    /// </summary>
+    public void UpdateView(p_welfare_data_toc data)
+    {
+        List<ItemWelfareInfo> rewards = new List<ItemWelfareInfo>();
+        ConfigWelfareReward config = ConfigManager.GetConfig<ConfigWelfareReward>();
+        for (int i = 0; i < data.welfare_list.Length; i++)
+        {
+            ConfigWelfareRewardLine line = config.GetLine(i + 1);
+            if (line != null && line.Tag == WelfareTag.Level)
+            {
+                rewards.Add(new ItemWelfareInfo() { m_config = line, m_state = (WelfareState)data.welfare_list[i] });
+            }
+        }
+        m_dataGrid.Data = rewards.ToArray();
     }
 }

@@ -1,7 +1,8 @@
 /// <summary>
 /// Welfare figures shared between panels: the sign-in vouchers this month's sign-in reward gives
 /// (signVoucher) and how many of them are already taken today (signVoucherGet); the online-time
-/// rewards' state goes to the hall's clock and the open PanelOnlineReward.
+/// rewards' state goes to the hall's clock and the open PanelOnlineReward, the level rewards' to the
+/// open PanelSubWelfare.
 /// </summary>
 public class WelfareDataManger
 {
@@ -34,9 +35,15 @@ public class WelfareDataManger
         {
             panel.UpdateView(proto.data);
         }
+        PanelSubWelfare page = UIManager.GetPanel<PanelSubWelfare>();
+        if (page != null && page.IsOpen())
+        {
+            page.UpdateView(proto.data);
+        }
 
-        // An online reward that is reached but not taken yet lights the hall's welfare badge.
+        // An online (or level) reward that is reached but not taken yet lights the hall's welfare badge.
         bool canGet = false;
+        bool levelCanGet = false;
         ConfigWelfareReward config = ConfigManager.GetConfig<ConfigWelfareReward>();
         for (int i = 0; i < proto.data.welfare_list.Length; i++)
         {
@@ -45,7 +52,12 @@ public class WelfareDataManger
             {
                 canGet = true;
             }
+            if (line != null && line.Tag == PanelSubWelfare.WelfareTag.Level && proto.data.welfare_list[i] == (int)PanelSubWelfare.WelfareState.Complete)
+            {
+                levelCanGet = true;
+            }
         }
         BubbleManager.SetBubble("WelfareOnlineReward", canGet);
+        BubbleManager.SetBubble("WelfareLevelReward", levelCanGet);
     }
 }
