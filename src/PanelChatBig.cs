@@ -1,15 +1,18 @@
 using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
 /// The full chat screen that the small chat window opens: the world channel, new lines added as
 /// they come; a chat line's "private" option turns it to a private chat with the sender while it
-/// is open.
+/// is open. Its input sends to the channel on show, as the small window's does.
 /// </summary>
 public class PanelChatBig : BasePanel
 {
     ChatView m_chatView;
     Text m_txtTitle;
+    InputField m_input;
     long m_targetId;
 
     public PanelChatBig()
@@ -24,10 +27,12 @@ public class PanelChatBig : BasePanel
     {
         m_chatView = m_tran.Find("list/content").gameObject.AddMissingComponent<ChatView>();
         m_txtTitle = m_tran.Find("title").GetComponent<Text>();
+        m_input = m_tran.Find("input").GetComponent<InputField>();
     }
 
     public override void InitEvent()
     {
+        UGUIClickHandler.Get(m_tran.Find("send")).onPointerClick += OnClickSend;
         UGUIClickHandler.Get(m_tran.Find("close")).onPointerClick += (target, data) => HidePanel();
         AddEventListener<ChatRecord>("ui_new_chat_msg", OnNewChatMsg);
     }
@@ -56,5 +61,12 @@ public class PanelChatBig : BasePanel
         m_txtTitle.text = rcd.m_strName;
         List<ChatRecord> records = NetChatData.GetPersonChatRcds(rcd.m_iPlayerId);
         m_chatView.ReShowAllItems(records.ToArray());
+    }
+
+    void OnClickSend(GameObject target, PointerEventData eventData)
+    {
+        CHAT_CHANNEL channel = m_targetId == 0 ? CHAT_CHANNEL.CC_LOCALSERVER : CHAT_CHANNEL.CC_PRIVATE;
+        if (NetChatData.SndChatInfo((int)channel, m_targetId, m_input.text))
+            m_input.text = "";
     }
 }
