@@ -40,6 +40,7 @@ public class PanelEvent : BasePanel
         m_redStarGrid.SetItemRender(m_tran.Find("red_star/list/content/item").gameObject, typeof(ItemRedstar));
         m_happyDayGrid = m_tran.Find("7_happy_day/list/content").gameObject.AddComponent<DataGrid>();
         m_happyDayGrid.SetItemRender(m_tran.Find("7_happy_day/list/content/item").gameObject, typeof(Item7HappyDay));
+        ShowRows(null);
     }
 
     public override void InitEvent()
