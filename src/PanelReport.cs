@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Reports a player after a fight; SettlePlayerItemRender opens it with the name and id. The
-/// protocol has no report request, so Submit only closes with a tip.
+/// protocol has no report request, so Submit only says that the function is not available and closes.
 /// </summary>
 public class PanelReport : BasePanel
 {
@@ -34,7 +34,7 @@ public class PanelReport : BasePanel
 
     protected void OnClkSubmit(GameObject target, PointerEventData eventData)
     {
-        TipsManager.Instance.showTips("Жалоба отправлена", default(Vector4), default(Vector2), 3);
+        UIManager.ShowNoThisFunc();
         HidePanel();
     }
 
