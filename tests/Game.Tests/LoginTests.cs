@@ -35,5 +35,8 @@ public partial class JobTests
         Assert.True(game.Until(() => game.Ui("UIRoot/Content").Contains("PanelHallBattle")), "the hall did not open");
         Assert.Contains("playerinfo/name text=\"tester1\"", game.Ui("UIRoot/Root/PanelHall"));
         Assert.NotNull(game.Request("tos_player_signin_data"));
+        // tester1 is a new role that the other jobs don't guide: its chapter is started and ended as done, as quitting the guide's fight does.
+        GuideManager.TryContinueGuide();
+        GuideManager.DestroyGuide(true);
     }
 }
