@@ -293,8 +293,9 @@ public class DataGrid : MonoBehaviour
 
     private ItemRender CreateRender()
     {
+        // Activated before it goes under the content, so the render's Awake has run before its
+        // data is set even while the panel is hidden.
         GameObject go = (GameObject)Instantiate(m_template);
-        go.transform.SetParent(transform, false);
         go.SetActive(true);
         ItemRender render = null;
         foreach (Component c in go.GetComponents(m_renderType))
@@ -307,6 +308,7 @@ public class DataGrid : MonoBehaviour
             Destroy(go);
             return null;
         }
+        go.transform.SetParent(transform, false);
         render.m_owner = this;
         if (useClickEvent)
             UGUIClickHandler.Get(go).onPointerClick += OnItemClick;

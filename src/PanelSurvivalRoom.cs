@@ -112,7 +112,8 @@ class PanelSurvivalRoom : PanelRoomBase
     protected override void UpdateView()
     {
         base.UpdateView();
-        if (!RoomModel.IsInRoom)
+        // The seats are made under the panel, whose items wake only on show (OnShow draws them).
+        if (!RoomModel.IsInRoom || !IsOpen())
             return;
 
 
