@@ -41,6 +41,7 @@ public class PanelFriend : BasePanel
         UGUIClickHandler.Get(m_tran.Find("tabs/black")).onPointerClick += (target, data) => ShowTab(FriendTagsType.BlackList);
         UGUIClickHandler.Get(dropTarget).onPointerClick += OnClickDropTarget;
         AddEventListener("friend_data_update", UpdateView);
+        AddEventListener("add_friend", UpdateView);
     }
 
     public override void OnShow()
@@ -134,6 +135,12 @@ public class PanelFriend : BasePanel
                 UpdateView();
                 break;
         }
+    }
+
+    void Toc_player_view_player(toc_player_view_player data)
+    {
+        if (IsOpen() && !UIManager.IsOpen<PanelMainPlayerInfo>())
+            UIManager.PopPanel<PanelMainPlayerInfo>(new object[] { data, UIManager.CurContentPanel }, true, this, LayerType.Chat, 0.75f);
     }
 
     void OnClickDropTarget(GameObject target, PointerEventData eventData)
