@@ -47,6 +47,12 @@ public class PanelChatBig : BasePanel
             m_chatView.AddItem(record);
     }
 
+    void Toc_player_view_player(toc_player_view_player data)
+    {
+        if (IsOpen() && !UIManager.IsOpen<PanelMainPlayerInfo>())
+            UIManager.PopPanel<PanelMainPlayerInfo>(new object[] { data, UIManager.CurContentPanel }, true, this, LayerType.Chat, 0.75f);
+    }
+
     public void SwitchPersonChat(PlayerRecord rcd)
     {
         if (rcd == null || m_chatView == null)

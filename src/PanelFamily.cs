@@ -120,6 +120,18 @@ internal class PanelFamily : BasePanel
         ExtendFuncHelper.TrySetActive(dropTarget, false);
     }
 
+    private void Toc_family_update_family(toc_family_update_family msg)
+    {
+        if (IsOpen())
+            OnShow();
+    }
+
+    private void Toc_player_view_player(toc_player_view_player data)
+    {
+        if (IsOpen() && !UIManager.IsOpen<PanelMainPlayerInfo>())
+            UIManager.PopPanel<PanelMainPlayerInfo>(new object[] { data, UIManager.CurContentPanel }, true, this, LayerType.Chat, 0.75f);
+    }
+
     /// <summary>
     /// Slot indices are zero-based, so the current OpenSlotNum is the index of the newly opened
     /// slot; it is read before the increment.
