@@ -70,6 +70,13 @@ internal class FamilyDataManager : Singleton<FamilyDataManager>
         }
     }
 
+    /// <summary>A player asks this one into his clan, with the relation each would hold: agreeing answers him.</summary>
+    static void Toc_family_family_apply_info(toc_family_family_apply_info proto)
+    {
+        string msg = string.Format("{0} приглашает вас в клан ({1} / {2})", proto.data.name, proto.from_relative, proto.to_relative);
+        UIManager.ShowTipPanel(msg, () => NetLayer.Send(new tos_family_agree_family { id = proto.id }), null, needCancel: true, ok: "Принять", cancel: "Отк.");
+    }
+
     static void Toc_family_update_family(toc_family_update_family proto)
     {
         p_family_data member = proto.family_data;

@@ -32,6 +32,11 @@ public class PanelFamilyInvite : BasePanel
         m_grid.useClickEvent = false;
     }
 
+    public override void InitEvent()
+    {
+        UGUIClickHandler.Get(m_tran.Find("close")).onPointerClick += (target, data) => HidePanel();
+    }
+
     public override void OnShow()
     {
         m_list.Clear();
