@@ -195,7 +195,9 @@ public class PanelLegion : BasePanel
 
     public override void OnShow()
     {
-        // Each show re-picks the frame from the current legion state.
+        // Each show asks for the first page of the legion list and re-picks the frame from the
+        // current legion state.
+        LegionManager.RequestLegionList(1);
         this.UpdateView();
     }
 

@@ -45,6 +45,10 @@ public class PanelSocity : BasePanel
 
     void OnClickCorps(GameObject target, PointerEventData eventData)
     {
-        UIManager.ShowPanel<PanelCorps>();
+        // With no corps the player picks one or makes his own, as the hall's corps button leads.
+        if (!CorpsDataManager.IsJoinCorps())
+            UIManager.ShowPanel<PanelCorpsList>();
+        else
+            UIManager.ShowPanel<PanelCorps>();
     }
 }
