@@ -247,6 +247,7 @@ public class BigHeadBehavior : MonoBehaviour
 
         if (panelBattleBigHead != null)
         {
+            panelBattleBigHead.SetScores(m_campScore1, m_campScore2);
             if (total > 0)
             {
                 panelBattleBigHead.SetBigHeadEnergyProgress(percent);
@@ -331,7 +332,7 @@ public class BigHeadBehavior : MonoBehaviour
                 m_campScore1 = 0;
                 m_campScore2 = 0;
                 m_energyDic.Clear();
-                panelBattleBigHead.ResetEnergyBar();
+                calcEnergy();
 
                 break;
         }

@@ -61,9 +61,10 @@ public class ImageDownWatch : MonoBehaviour
         for (int index = 0; index < 10; ++index)
         {
             string spriteName = _num_style + index;
+            int digit = index;
             // The sprite is stored from a callback; if it arrives later, the slot stays null until
             // then.
-            ResourceManager.LoadSprite(_num_atlas, spriteName, (sprite) => { m_arrSprites[index] = sprite; });
+            ResourceManager.LoadSprite(_num_atlas, spriteName, (sprite) => { m_arrSprites[digit] = sprite; });
         }
     }
 

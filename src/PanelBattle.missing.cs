@@ -278,6 +278,8 @@ public partial class PanelBattle : BasePanel
         m_dataGridKill.useClickEvent = false;
         m_tipInfoText = killInfo.transform.Find("tip").GetComponent<Text>();
         m_tipInfoText.gameObject.TrySetActive(false);
+        // The teammate view: after a death, and for a spectator or a replay, whose player the HUD shows.
+        m_go.AddMissingComponent<ChangeTeamView>().Init(m_tran);
 
         m_harmListTips = m_tran.Find("HarmList").gameObject;
         m_killerNameText = m_harmListTips.transform.Find("killer").GetComponent<Text>();
@@ -314,7 +316,6 @@ public partial class PanelBattle : BasePanel
         m_weaponSkillTran = m_tran.Find("WeaponSkill");
         m_goPassiveSkill = m_tran.Find("PassiveSkill").gameObject;
         m_goPassiveSkillText = m_goPassiveSkill.transform.Find("Text").gameObject;
-        m_goPassiveSkill.TrySetActive(false);
 
         m_PanelTaunt = m_tran.Find("Taunt").gameObject;
         m_BtnTaunt = m_PanelTaunt.transform.Find("btn").gameObject;
@@ -655,7 +656,7 @@ public partial class PanelBattle : BasePanel
         ShowSwitchViewBtn(WorldManager.singleton.isViewBattleModel || (MainPlayer.singleton != null && MainPlayer.singleton.isDead));
         ShowSpyBtn(MainPlayer.singleton);
         setupTeamHeroInfoPanel(m_mode);
-        if ((m_mode & BattleViewMode.MODE_DEAD) != 0)
+        if (m_mode == BattleViewMode.MODE_DEAD)
             SetCrossHairVisible(false);
         else if ((m_mode & BattleViewMode.MODE_SNIPER) == 0)
             SetCrossHairVisible(true);

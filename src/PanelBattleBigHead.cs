@@ -66,8 +66,7 @@ class PanelBattleBigHead : BasePanel
             return;
         int score1 = (int)m_params[1];
         int score2 = (int)m_params[2];
-        m_txtScore1.text = score1.ToString();
-        m_txtScore2.text = score2.ToString();
+        SetScores(score1, score2);
         if (score1 + score2 > 0)
             SetBigHeadEnergyProgress((float)m_params[0]);
         else
@@ -96,6 +95,12 @@ class PanelBattleBigHead : BasePanel
     {
         if (m_progressBar != null)
             m_progressBar.fillAmount = Mathf.Clamp01(stage * m_progressStageRatio);
+    }
+
+    public void SetScores(int score1, int score2)
+    {
+        m_txtScore1.text = score1.ToString();
+        m_txtScore2.text = score2.ToString();
     }
 
     /// <summary>

@@ -38,6 +38,7 @@ class PanelBattleRecord : BasePanel
     public override void InitEvent()
     {
         UGUIClickHandler.Get(m_btnVote).onPointerClick += OnClickVote;
+        UGUIClickHandler.Get(m_tran.Find("btnClose")).onPointerClick += delegate { HidePanel(); };
     }
 
     public override void OnShow()

@@ -20,6 +20,10 @@ public partial class JobTests
         string hud = game.Ui(Battle);
         Assert.Contains("HarmList/killer text=\"Novy\"", hud);
         Assert.Contains("ProgressBar/Text text=\"Воскрешаем...\"", hud);
+        game.Do("click " + Battle + "/ViewBattlingMode");
+        Assert.True(game.Until(() => UIManager.IsOpen<PanelBattleRecord>()));
+        game.Do("click UIRoot/POP/PanelBattleRecord/btnClose");
+        Assert.False(UIManager.IsOpen<PanelBattleRecord>());
 
         LeaveModeFight();
     }
@@ -51,6 +55,10 @@ public partial class JobTests
         const string Score = "UIRoot/POP/PanelBattleSurvivalScore";
         Assert.True(game.Until(() => game.Ui(Score).Contains("info/round/value text=\"2\"")));
         Assert.Contains("task/text text=\"Уничтожьте всех врагов\"", game.Ui(Score));
+        game.Push(Teammate(2, "Mate", 80));
+        game.Push("send toc_fight_actorstate {\"list\":[{\"id\":2,\"life\":0,\"pos\":[2,0,3],\"state\":3,\"camp\":1,\"god_end\":0,\"immune\":0,"
+            + "\"actor_type\":0,\"fight_level\":0,\"buff_list\":[]}]}");
+        Assert.True(game.Until(() => game.Ui(Battle).Contains("DirectionTip/Offset/sec1 sprite=time0")));
 
         LeaveModeFight();
     }
@@ -77,6 +85,7 @@ public partial class JobTests
         game.Do("click UIRoot/POP/PanelSetting/return");
         Assert.True(game.Until(() => UIManager.IsOpen<PanelBattle>()));
         Assert.True(UIManager.IsOpen<PanelBattleRadar>());
+        Assert.StartsWith(Battle + "/CrossHair", game.Ui(Battle + "/CrossHair"));
         Assert.Equal(new Vector2(-260, 240), GameObject.Find(Battle + "/Shoot").GetComponent<RectTransform>().anchoredPosition);
 
         // The default layout back, for the fights after this one.

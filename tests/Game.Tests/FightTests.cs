@@ -39,6 +39,8 @@ public partial class JobTests
         game.Push(GameInfo(87));
         Assert.True(game.Until(() => game.Ui(Battle + "/SubInfo").Contains("HpProcessBar/Text text=\"87\"")));
         Assert.True(game.Until(() => hud.enabled));
+        game.Push("send toc_fight_actor_buff_list {\"id\":1,\"buff_list\":[{\"buff_id\":830001,\"start_time\":0,\"end_time\":600000}]}");
+        Assert.True(game.Until(() => game.Ui(Battle + "/PassiveSkill").Contains("PassiveSkill_830001 sprite=buff_rage")));
 
         game.Push("json {\"typ\":\"player\",\"key\":\"leave_scene\",\"val\":{}}");
         Assert.True(game.Until(() => game.Ui(Room).Contains("btnStart/Text text=\"Начать\"")));

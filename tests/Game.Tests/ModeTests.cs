@@ -58,6 +58,8 @@ public partial class JobTests
         string panel = game.Ui("UIRoot/Root/PanelBattleBigHead");
         Assert.Contains("energy_bar_bg/score1 text=\"0\"", panel);
         Assert.Contains("count_tips/count text=\"0/0\"", panel);
+        game.Push("send toc_fight_energy {\"list\":[{\"actor_id\":1,\"score\":30}]}");
+        Assert.True(game.Until(() => game.Ui("UIRoot/Root/PanelBattleBigHead").Contains("energy_bar_bg/score1 text=\"30\"")));
 
         game.Push("send toc_fight_final_time {\"final_time\":240}");
         Assert.True(game.Until(() => game.Ui(Battle).Contains("last_time_befall")));
