@@ -30,4 +30,20 @@ public partial class JobTests
 
         LeaveModeFight();
     }
+
+    [Fact]
+    public void N7_AHideAndSeekDisguisePickSendsThePickedDisguise()
+    {
+        const string Offer = "UIRoot/POP/PanelGetHideItem";
+        EnterModeFight("hide");
+        game.Push("send toc_fight_select_disguise {\"disguise_list\":[4201,4202]}");
+        Assert.True(game.Until(() => game.Ui(Offer).Contains("list/item/name text=\"Снайпер\"")));
+
+        game.Drain();
+        game.Do("click " + Offer + "/list/item");
+        Assert.Equal(4201, game.Request("tos_fight_hide_fight_disguise").Int("disguise"));
+        Assert.False(UIManager.IsOpen<PanelGetHideItem>());
+
+        LeaveModeFight();
+    }
 }
