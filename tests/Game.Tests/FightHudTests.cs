@@ -36,6 +36,10 @@ public partial class JobTests
         game.Do("click " + Battle + "/SwitchGun");
         Assert.Equal("WEAPON2", game.Request("tos_fight_switch_weapon").Str("weapon"));
         Assert.True(game.Until(() => game.Ui(Battle + "/SwitchGun").Contains("stackitem/name text=\"Пистолет\"")));
+        Assert.Contains("bullet_txt text=\"12 / 36\"", game.Ui(Battle + "/SwitchGun"));
+        game.Do("down " + Battle + "/Shoot");
+        Assert.NotNull(game.Request("tos_fight_fire"));
+        game.Do("up " + Battle + "/Shoot");
 
         LeaveModeFight();
     }
