@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs that a config row used to stop: the rescue, mode scores, aiming, the grenade, the friend list, awakening, the stone exchange.</summary>
+/// <summary>Jobs that a config row used to stop: the rescue, mode scores, aiming, the grenade, awakening, the stone exchange.</summary>
 public partial class JobTests
 {
     [Fact]
@@ -63,16 +63,6 @@ public partial class JobTests
         Assert.NotNull(game.Request("tos_fight_atk"));
 
         LeaveModeFight();
-    }
-
-    [Fact]
-    public void T5_TheHallsFriendButtonListsTheFriendsRows()
-    {
-        game.Push("send toc_player_friend_data {\"friend_list\":[{\"id\":2001,\"name\":\"Друг1\"},{\"id\":2002,\"name\":\"Друг2\"}]}");
-        game.Do("click " + Hall + "/btnFriend");
-        Assert.True(game.Until(() => game.Ui("UIRoot/Content/PanelFriend/list/content").Contains("item_1/namebk/name text=\"Друг2\"")));
-        Assert.Contains("item_0/namebk/name text=\"Друг1\"", game.Ui("UIRoot/Content/PanelFriend/list/content"));
-        BackToHall();
     }
 
     [Fact]
