@@ -88,15 +88,15 @@ public class PanelChatSmall : BasePanel
         m_chatView.AddItem(record);
     }
 
-    /// <summary>
-    /// The full chat screen takes the small window's place.
-    /// </summary>
     void Toc_player_view_player(toc_player_view_player data)
     {
         if (IsOpen() && !UIManager.IsOpen<PanelMainPlayerInfo>())
             UIManager.PopPanel<PanelMainPlayerInfo>(new object[] { data, UIManager.CurContentPanel }, true, this, LayerType.Chat, 0.75f);
     }
 
+    /// <summary>
+    /// The full chat screen takes the small window's place.
+    /// </summary>
     void OnClickBig(GameObject target, PointerEventData eventData)
     {
         HidePanel();
