@@ -618,13 +618,14 @@ public class ChangeTeamView : MonoBehaviour {
             }
         }
 
-        // The rest runs only when the main player revives: the panel is hidden, and in camp 4 the
-        // hide view is undone.
+        // The rest runs only when the main player revives: the panel is hidden, the HUD goes back
+        // to him, and in camp 4 the hide view is undone.
         if (who != MainPlayer.singleton) { return; }
         
         m_iSelectPlayerId = 0;
         m_watchedPlayerPid = -1;
         ShowViewer(false);
+        GameDispatcher.Dispatch("game_switch_camera_to_partner", who.PlayerId);
 
         if (MainPlayer.singleton.serverData != null && MainPlayer.singleton.Camp == 4) {
             SwitchHideBack();

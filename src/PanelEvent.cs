@@ -47,6 +47,18 @@ public class PanelEvent : BasePanel
     {
         UGUIClickHandler.Get(m_tran.Find("close")).onPointerClick += (target, data) => HidePanel();
         AddEventListener(ActivityFrameDataManager.ACTIVITYFRAME_UPDATE_EVENT, UpdateTitles);
+        AddEventListener("ui_bubble_change", OnEventListUpdate);
+    }
+
+    /// <summary>
+    /// A new event list (or welfare state) redraws the tabs' badges and the rows of the tab on show.
+    /// </summary>
+    void OnEventListUpdate()
+    {
+        UpdateTitles();
+        EventTitleData data = m_titles.Find(title => title.name == m_currentName);
+        if (data != null && (m_currentName == VIEW_RED_STAR || m_currentName == VIEW_7_HAPPY_DAY))
+            ShowRows(m_currentName, data.id);
     }
 
     public override void OnShow()

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
@@ -49,6 +50,19 @@ public class PanelSubWelfare : BasePanel
             m_txtCond = transform.Find("cond").GetComponent<Text>();
             m_txtState = transform.Find("state").GetComponent<Text>();
             m_goDone = transform.Find("done").gameObject;
+            UGUIClickHandler.Get(gameObject).onPointerClick += OnClickGet;
+        }
+
+        /// <summary>
+        /// A due reward ("Взять") is asked for by its line's ID; a row not due or already taken sends nothing.
+        /// </summary>
+        void OnClickGet(GameObject target, PointerEventData eventData)
+        {
+            ItemWelfareInfo info = m_renderData as ItemWelfareInfo;
+            if (info != null && info.m_config != null && info.m_state == WelfareState.Complete)
+            {
+                NetLayer.Send(new tos_player_get_welfare_reward() { id = info.m_config.ID });
+            }
         }
 
         protected override void OnSetData(object data)

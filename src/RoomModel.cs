@@ -720,13 +720,14 @@ internal static class RoomModel
     }
 
     /// <summary>
-    /// Only error 100003 (room full) is handled. It offers to retry the same follow as a spectator.
-    /// Other errors are ignored here.
+    /// Error 100003 (room full) offers to retry the same follow as a spectator. Other errors
+    /// show their tip.
     /// </summary>
     static void OnError(toc_player_err_msg proto)
     {
         if (proto.err_code != 100003)
         {
+            TipsManager.Instance.showTips(Util.GetErrMsg(proto.err_code, proto.err_msg));
             return;
         }
         UIManager.ShowTipPanel("Лобби переполнено, хотите стать зрителем?", () =>
@@ -739,12 +740,13 @@ internal static class RoomModel
 
     /// <summary>
     /// On a full room, retries the same join as a spectator. CheckChannel and the loadout prompts
-    /// run again.
+    /// run again. Other errors show their tip.
     /// </summary>
     static void OnErrorJoin(toc_player_err_msg proto)
     {
         if (proto.err_code != 100003)
         {
+            TipsManager.Instance.showTips(Util.GetErrMsg(proto.err_code, proto.err_msg));
             return;
         }
 

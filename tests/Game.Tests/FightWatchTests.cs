@@ -28,6 +28,11 @@ public partial class JobTests
         game.Do("click " + View + "/PreBtn");
         Assert.True(game.Until(() => game.Ui(View).Contains("Text text=\"Mate\"")));
 
+        game.Push("send toc_fight_actorstate {\"list\":[{\"id\":1,\"life\":100,\"pos\":[0,0,0],\"state\":1,\"camp\":1,\"buff_list\":[]}]}");
+        Assert.True(game.Until(() => game.Ui(Battle + "/SubInfo").Contains("HpProcessBar/Text text=\"100\"")));
+        game.Push("send toc_fight_hit {\"hitList\":[{\"actorId\":1,\"bodyPart\":1,\"life\":64,\"armor\":20,\"die\":false,\"hurtType\":0}],\"from\":2}");
+        Assert.True(game.Until(() => game.Ui(Battle + "/SubInfo").Contains("HpProcessBar/Text text=\"64\"")));
+
         LeaveModeFight();
     }
 

@@ -34,6 +34,17 @@ public partial class JobTests
         Assert.DoesNotContain("ItemRoom_0/lock", rooms);
         Assert.Contains("ItemRoom_1/lock", rooms);
 
+        // A wrong password, answered with the join's sid, shows its tip.
+        game.Drain();
+        game.Do("click " + RoomList + "/ItemRoom_1");
+        game.Do("click UIRoot/Tip/PanelTip/background/btnOk");
+        game.Do("type UIRoot/POP/PanelPassword/background/InputPassword 1234");
+        game.Do("click UIRoot/POP/PanelPassword/background/btnOk");
+        CDict locked = game.Request("tos_joinroom_join");
+        Assert.Equal("1234", locked.Str("password"));
+        game.Push("send toc_player_err_msg {\"err_code\":100005,\"err_msg\":\"\",\"sid\":" + locked.Int("sid") + "}");
+        Assert.True(game.Until(() => game.Ui("UIRoot/Tip").Contains("tip text=\"Неверный пароль лобби\"")));
+
         game.Drain();
         game.Do("click " + RoomList + "/ItemRoom_0");
         CDict join = game.Request("tos_joinroom_join");
@@ -42,6 +53,13 @@ public partial class JobTests
         Assert.Equal("", join.Str("password"));
         // The bag has no main weapon: the warning does not hold the join back.
         game.Do("click UIRoot/Tip/PanelTip/background/btnOk");
+        // A full room offers to join as a spectator.
+        game.Drain();
+        game.Push("send toc_player_err_msg {\"err_code\":100003,\"err_msg\":\"\",\"sid\":" + join.Int("sid") + "}");
+        Assert.True(game.Until(() => game.Ui("UIRoot/Tip").Contains("Лобби переполнено, хотите стать зрителем?")));
+        game.Do("click UIRoot/Tip/PanelTip/background/btnOk");
+        game.Do("click UIRoot/Tip/PanelTip/background/btnOk");
+        Assert.True(game.Request("tos_joinroom_join").Bool("spectator"));
         game.Push(RoomInfo(false));
         Assert.True(game.Until(() => game.Ui(Room).Contains("txtName text=\"Host\"")));
         game.Drain();

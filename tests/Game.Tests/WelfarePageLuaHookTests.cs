@@ -22,6 +22,23 @@ public partial class JobTests
         Assert.Contains("item_0/state text=\"Уже получено\"", rows);
         Assert.Contains("item_3/state text=\"Не выполн.\"", rows);
 
+        // Only a due row asks for its reward, in this page and in the online page.
+        game.Drain();
+        game.Do("click " + Rows + "/item_0");
+        game.Do("click " + Rows + "/item_3");
+        Assert.Equal(0, game.Count("tos_player_get_welfare_reward"));
+        game.Do("click " + Rows + "/item_1");
+        Assert.Equal(6, game.Request("tos_player_get_welfare_reward").Int("id"));
+        game.Do("click UIRoot/Content/PanelLoginReward/frame/online");
+        game.Push("send toc_player_welfare_data {\"data\":{\"total_online_time\":900,\"last_online_time\":0,\"welfare_list\":[2,1,0,0,2,2,0,0]}}");
+        const string Online = "UIRoot/POP/PanelOnlineReward/frame/itemlist/content";
+        Assert.True(game.Until(() => game.Ui(Online).Contains("item_1/state text=\"Взять\"")));
+        game.Drain();
+        game.Do("click " + Online + "/item_0");
+        Assert.Equal(0, game.Count("tos_player_get_welfare_reward"));
+        game.Do("click " + Online + "/item_1");
+        Assert.Equal(2, game.Request("tos_player_get_welfare_reward").Int("id"));
+
         game.Do("click " + Hall + "/tabbar/battle");
         Assert.True(game.Until(() => UIManager.IsOpen<PanelHallBattle>()));
         Assert.False(UIManager.IsOpen<PanelSubWelfare>());
