@@ -1,7 +1,8 @@
 // Stand-in for the game server: what the client told it in this run, per account (the account is
 // the last "account" field a connection sent). Every request's fields are kept by name; a request
 // whose key starts with "create" (a role, a corps) adds a record to its typ group, with an id; a tag
-// that update_tag sets is an entry of the list tag_list.
+// that update_tag sets is an entry of the list tag_list, a camp's role that set_default_role sets an
+// entry of the list roles.
 using System.Collections.Generic;
 using System.Linq;
 

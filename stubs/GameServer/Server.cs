@@ -404,7 +404,7 @@ namespace GameServer
         }
 
         /// <summary>What a real server pushes unasked once a role is in (after toc_login_select), built from what the client told it.</summary>
-        static readonly string[] s_loginPushes = { "toc_player_tag_list", "toc_player_survival_data" };
+        static readonly string[] s_loginPushes = { "toc_player_tag_list", "toc_player_survival_data", "toc_player_default_fight_roles" };
 
         void Reply(Link link, IPEndPoint udp, string name, Type type, object msg, CDict fields)
         {
@@ -419,6 +419,7 @@ namespace GameServer
                 if (link != null && fields.Str("account", "") != "") link.Account = fields.Str("account");
                 memory = MemoryOf(link == null ? "" : link.Account);
                 if (name == "tos_player_update_tag") memory.Update("tag_list", "tag_id", fields);
+                if (name == "tos_player_set_default_role") memory.Update("roles", "camp", new CDict { { "camp", fields["camp"] }, { "uid", fields["role_uid"] } });
                 CDict pushed;
                 if (twin != null && m_pushed.TryGetValue(m_catalog.Name(twin), out pushed))
                 {

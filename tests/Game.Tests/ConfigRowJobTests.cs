@@ -21,13 +21,21 @@ public partial class JobTests
     }
 
     [Fact]
-    public void T2_AnArenaFightShowsBothCampsWinsOnTheHud()
+    public void T2_AnArenaFightShowsBothCampsWinsAndADaggerFightTheCampsKillsOnTheHud()
     {
         EnterModeFight("arena");
         game.Push(GameInfo(100).Replace("\"camps\":[]", "\"camps\":[{\"camp\":1,\"win\":2},{\"camp\":2,\"win\":1}]"));
         Assert.True(game.Until(() => game.Ui(Battle + "/ViewBattlingMode").Contains("uniondeadcount/UIImgNumText/bit_0 sprite=b_2")));
         Assert.Contains("rebeldeadcount/UIImgNumText/bit_0 sprite=b_1", game.Ui(Battle + "/ViewBattlingMode"));
+        LeaveModeFight();
 
+        EnterModeFight("dagger");
+        game.Push(GameInfo(100).Replace("\"camps\":[]", "\"camps\":[{\"camp\":1},{\"camp\":2}]"));
+        game.Push("send toc_fight_join {\"role\":{\"id\":2,\"pid\":2,\"pos\":[2,0,3],\"life\":100,\"state\":1,\"camp\":2,\"name\":\"Foe\",\"start_camp\":2,"
+            + "\"buff_list\":[],\"prop\":{\"MaxHP\":100,\"MaxArmor\":100,\"DispPart\":[\"4002\"]}}}");
+        game.Push("send toc_fight_actor_die {\"actor_id\":2,\"killer\":1,\"weapon\":1001,\"part\":1,\"multi_kill\":1,\"timeStamp\":1,\"diePos\":[2,0,3],\"killerPos\":[0,0,0]}");
+        Assert.True(game.Until(() => game.Ui(Battle + "/ViewBattlingMode").Contains("uniondeadcount/UIImgNumText/bit_0 sprite=b_1")));
+        Assert.Contains("rebeldeadcount/UIImgNumText/bit_0 sprite=b_0", game.Ui(Battle + "/ViewBattlingMode"));
         LeaveModeFight();
     }
 
@@ -74,7 +82,7 @@ public partial class JobTests
         UIManager.HidePanel<PanelRoleLevelup>();
         game.Push("send toc_player_item_equip_data {\"item_bag\":[{\"uid\":7,\"item_id\":1001,\"item_cnt\":1,\"durability\":100}],"
             + "\"equip_groups\":[{\"group_id\":1,\"equip_list\":{},\"decorations\":[]}]}");
-        game.Push("send toc_player_weapon_strengthen_data {\"strengthen_list\":[{\"weapon_id\":1001,\"level\":9,\"state\":2}]}");
+        game.Push("send toc_player_weapon_strengthen_data {\"strengthen_list\":[{\"weapon_id\":1001,\"level\":7,\"state\":2}]}");
         game.Do("click UIRoot/Content/PanelHallBattle/icon/imgEnhance");
         Assert.True(game.Until(() => UIManager.IsOpen<PanelStrengthen>()));
         game.Do("click " + Strengthen + "/item_0");
@@ -82,6 +90,11 @@ public partial class JobTests
         game.Do("click " + Detail + "/upgrade_btn");
         Assert.True(game.Until(() => UIManager.IsOpen<PanelWeaponUpgrade>()));
         Assert.Contains("prop_txt_0/Text1 text=\"9\"", game.Ui("UIRoot/POP/PanelWeaponUpgrade"));
+        game.Drain();
+        game.Do("click UIRoot/POP/PanelWeaponUpgrade/upgrade_btn");
+        Assert.Equal(7, game.Request("tos_player_upgrade_weapon_strengthen_state").Int("weapon_uid"));
+        game.Push("send toc_player_upgrade_weapon_strengthen_state {\"weapon_id\":1001,\"state\":3}");
+        Assert.True(game.Until(() => game.Ui("UIRoot/Content/PanelStrengthenDetail/MainFrame").Contains("info_txt text=\"ур 1/9\"")));
         UIManager.HidePanel<PanelWeaponUpgrade>();
 
         game.Push("send toc_player_weapon_strengthen_data {\"strengthen_list\":[{\"weapon_id\":1001,\"level\":9,\"state\":3}]}");
