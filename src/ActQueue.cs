@@ -48,7 +48,11 @@ public class ActQueue
                 else
                 {
                     Vector3 lastPos;
-                    if( m_lastDequeueMovePos == GameConst.Vector4399)//第一个move数据
+                    if( tweenBegin > 0)
+                    {
+                        lastPos = m_list[tweenBegin - 1].pos.ToVector3();
+                    }
+                    else if( m_lastDequeueMovePos == GameConst.Vector4399)//第一个move数据
                     {
                         lastPos = m_list[tweenBegin].pos.ToVector3();
                         Logger.Error("Fuck m_lastDequeueMovePos not init");
