@@ -101,8 +101,6 @@ public class AndroidSdkBase : SdkBase
     /// </summary>
     public override void Pay(PayMentInfo info)
     {
-        PlatformAPI.Call("pay", new object[] { info.productName, info.productDesc, info.price, info.productCount, info.rate, info.productId, info.coinName, info.serverId, info.roleName, info.roleId, info.level, info.callbackInfo });
-
         PlatformAPI.Call("pay", new object[] { SdkManager.m_uid, info.productName, info.productDesc, info.price, info.productCount, info.rate, info.productId, info.coinName, info.serverId, info.roleName, info.roleId, info.level, info.callbackInfo });
     }
 
