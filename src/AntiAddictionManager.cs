@@ -97,13 +97,12 @@ public class AntiAddictionManager
             timeStr = ((int)hour) + "час.";
         }
 
-        // The catch-up notice fires right away for play between 3 and 5 hours, or from 6 hours on;
-        // from 5 to 6 hours the next quarter-hour timer is left to fire instead.
+        // The catch-up notice fires right away for play between 3 and 5 hours, or from 5 hours on.
         if (am.gameTime >= 3*3600 && am.gameTime < 5*3600)
         {
             TimerFun(new AntiAddictionTimerInfo() { inBattle = string.Format("累计在线已满{0}，收益减半", timeStr), outBattle = string.Format("累计在线已满{0}，继续游戏收益将减半，请您下线休息，做适当身体运动。", timeStr), rewardState = RewardState.Half });
         }
-        else if (am.gameTime >= 6*3600)
+        else if (am.gameTime >= 5*3600)
         {
             TimerFun(new AntiAddictionTimerInfo() { inBattle = string.Format("累计在线已满{0}，收益为0，累计下线5小时后恢复正常", timeStr), outBattle = string.Format("累计在线已满{0}，已进入不健康游戏时间，请下线休息。如继续游戏，您的游戏收益将为0。累计下线5小时后，游戏收益恢复正常。", timeStr), rewardState = RewardState.Zero });
         }
