@@ -75,7 +75,10 @@ public class BaseMsgProxy
             // in the same dispatch.
             for (int i = 0; i < list.Count; i++)
             {
-                list[i](data);
+                MsgHandler handler = list[i];
+                handler(data);
+                int idx = list.IndexOf(handler);
+                i = idx < 0 ? i - 1 : idx;
             }
         }
     }
