@@ -201,6 +201,11 @@ public class BasePlayer : EventDispatcher
 
     public virtual void ReActive()
     {
+        if (m_bReleased)
+        {
+            GameDispatcher.AddEventListener("game_battle_scene_loaded", LoadRes);
+            GameDispatcher.AddEventListener<SBattleState>("proxy_player_fight_state", OnUpdateBattleState);
+        }
         m_bReleased = false;
     }
 
