@@ -180,7 +180,7 @@ public class BuffManager
 				{
 				case BuffType.Effect:
 					{
-						if(activeBuffEffectSet.Contains(bd.effectName) && 
+						if(!activeBuffEffectSet.Contains(bd.effectName) && 
 						   bd.effect != null)
 						{
 							bd.effect.RemoveEffect();
