@@ -316,8 +316,8 @@ public class BurstBehavior : MonoBehaviour
             }
             
             string toolBar = "";
-            // The progress props are built once and then reused, so the duration is the only
-            // per-call change. The tool offset is useEffect/m_totalTime times 278 px, so for
+            // The progress props are built once and then reused, so the duration and the timeout
+            // callback are the only per-call changes. The tool offset is useEffect/m_totalTime times 278 px, so for
             // example 2/4 gives 139 px.
             if (prop == null)
             {
@@ -351,6 +351,7 @@ public class BurstBehavior : MonoBehaviour
                 toolBar = "gongjuqian";
             }
 
+            prop.OnTimeOut = onTimeOut;
             UIManager.GetPanel<PanelBattle>().PlayProgressBar("Battle", "burstrocessbk",
                 "Battle", "burstprocessfore", "",
                 duration,
