@@ -43,11 +43,11 @@ public class CDAwakenProp
                     {
                         p_item depoUnlimitItem = ItemDataManager.GetDepoUnlimitItem(id);
                         bool flag3 = depoUnlimitItem != null && TimeUtil.GetRemainTimeType(depoUnlimitItem.time_limit) == 0;
-                        list.Add($"<color={(flag3 ? "#53e99ff" : "#828282")}>{item.DispName}</color>");
+                        list.Add($"<color={(flag3 ? "#53e9ff" : "#828282")}>{item.DispName}</color>");
                         flag2 = (flag2 && flag3);
                     }
                 }
-                text += $"\n<color={(flag2 ? "#53e99ff" : "#828282")}>Улучшение (именн. {string.Join(",", list.ToArray())}): {info.PromoteDesc}</color>";
+                text += $"\n<color={(flag2 ? "#53e9ff" : "#828282")}>Улучшение (именн. {string.Join(",", list.ToArray())}): {info.PromoteDesc}</color>";
             }
         }
         else
