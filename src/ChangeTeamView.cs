@@ -233,6 +233,7 @@ public class ChangeTeamView : MonoBehaviour {
         }
 
         int iMax = m_listCamps.Count;
+        m_iCampIndex = ((m_iCampIndex % iMax) + iMax) % iMax;
         int iIndex = m_iCampIndex;
         do {
             m_iCampIndex = m_iCampIndex + dirc;
