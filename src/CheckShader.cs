@@ -103,6 +103,7 @@ public class CheckShader : MonoBehaviour
                         // on its own.
                         m_zwriteRole.material.shader = m_tempMat[i].shader;
                         m_cullRole.material.shader = m_tempMat[i].shader;
+                        _camera.Render();
                         CheckShader2();
                     }
                 }

@@ -29,6 +29,9 @@ namespace UnityEngine
         public RenderTexture targetTexture { get; set; }
         public float[] layerCullDistances { get; set; } = new float[32];
         public bool useOcclusionCulling { get; set; } = true;
+
+        // Rendering is inert: a manual render draws nothing.
+        public void Render() { }
         public float aspect { get { return Screen.height > 0 ? (float)Screen.width / Screen.height : 1f; } }
 
         public Matrix4x4 projectionMatrix
