@@ -142,14 +142,18 @@ public class DaggerPointBehavior : RescueBehavior
         Transform bpt = m_sceneGO.transform.FindChild("Config/JDPoint");
         if (bpt != null) {
             string effectName = "";
+            while (SceneManager.singleton.m_daggerEffectList.Count < 3 * m_PoiontNum) {
+                SceneManager.singleton.m_daggerEffectList.Add(null);
+            }
             for (int j = 0; j < bpt.childCount; j++) {
                 float radius = float.Parse(s[j]);
                 int index = int.Parse(effect[j]);
                 GameObject goChildBp = bpt.GetChild(j).gameObject;
                 // 预创建3种效果
                 for (int i = 0; i < 3; i++) {
-                    if (index != i) {
+                    {
                         effectName = getDaggerPointEffectName(i.ToString());
+                        int slot = i * m_PoiontNum + j;
                         if (goChildBp.transform.Find(effectName) == null) {
                             EffectManager.singleton.GetEffect<EffectTimeout>(effectName, (g) => {
                                 if (g != null && goChildBp != null) {
@@ -157,7 +161,7 @@ public class DaggerPointBehavior : RescueBehavior
                                     float scale = radius / 2f;
                                     g.transform.localScale = new Vector3(scale, scale, scale);
                                     g.transform.localPosition = new Vector3(0, -0.3f, 0);
-                                    SceneManager.singleton.m_daggerEffectList.Add(g);
+                                    SceneManager.singleton.m_daggerEffectList[slot] = g;
                                 }
                             });
                         }
