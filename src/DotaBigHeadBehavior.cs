@@ -414,6 +414,8 @@ public class DotaBigHeadBehavior : MonoBehaviour
 
             OnPlayerJoin(player);
 
+            if (this.panelBattleBigHead == null) return;
+
             // Heroes have no further progress, so the bar is hidden for them.
             if(player.serverData.actor_type == (int)EActorType.Hero)
             {
