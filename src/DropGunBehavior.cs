@@ -146,8 +146,9 @@ public class DropGunBehavior : MonoBehaviour
         tweenPos = TweenPosition.Begin(go, FLY_TIME, targetPos);
         tweenPos.worldSpace = true;
 
-        // Dictionary.Add throws if the same drop id is already flying.
-        this.dropingItmeDic.Add(itemId, tweenPos);
+        // A later throw with the same drop id replaces the earlier entry.
+        this.dropingItmeDic[itemId] = tweenPos;
+        TweenPosition tween = tweenPos;
 
         item.isMoving = true;
 
@@ -159,7 +160,8 @@ public class DropGunBehavior : MonoBehaviour
         this.tweenPos.SetOnFinished(() =>
         {
             item.isMoving = false;
-            if(this.dropingItmeDic.ContainsKey(itemId))
+            TweenPosition current;
+            if(this.dropingItmeDic.TryGetValue(itemId, out current) && current == tween)
             {
                 this.dropingItmeDic.Remove(itemId);
             }
