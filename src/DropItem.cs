@@ -125,14 +125,6 @@ public class DropItem
             m_go = go;
             m_transform = go.transform;
 
-            // The item may have been released while the prefab was loading; the object is kept but
-            // reclaimed at once instead of being shown.
-            if (m_released)
-            {
-                Release();
-                return;
-            }
-
             DropItemEvent dropItemEvent = m_go.AddComponent<DropItemEvent>();
             dropItemEvent.SetDropItem(this);
             dropItemEvent.enabled = true;
@@ -143,6 +135,15 @@ public class DropItem
             sphereCollider.radius = m_dropItemLine.Radius;
             sphereCollider.enabled = true;
             m_collider = sphereCollider;
+
+            // The item may have been released while the prefab was loading; the object is kept but
+            // reclaimed at once instead of being shown.
+            if (m_released)
+            {
+                m_collider.enabled = false;
+                Release();
+                return;
+            }
 
             InitPos();
             AddEffect();
