@@ -18,14 +18,15 @@ public class DropItemEvent : MonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
-        m_go = other.gameObject;
+        GameObject go = other.gameObject;
 
-        if (m_go.layer == LayerMask.NameToLayer(GameSetting.LAYER_NAME_MAIN_PLAYER))
+        if (go.layer == LayerMask.NameToLayer(GameSetting.LAYER_NAME_MAIN_PLAYER))
         {
              // Only the CharacterController counts, so other colliders on the player layer do not
              // start a pickup.
              if (other is CharacterController)
             {
+                m_go = go;
                 GameDispatcher.Dispatch<GameObject, DropItem>("dropitem_gameobject_enter_pick_up_distance", m_go, m_ownerDropItem);
                 isEnter = true;
             }
@@ -34,13 +35,13 @@ public class DropItemEvent : MonoBehaviour
 
     void OnTriggerExit(Collider other)
     {
-        m_go = other.gameObject;
-        if (m_go.layer == LayerMask.NameToLayer(GameSetting.LAYER_NAME_MAIN_PLAYER))
+        GameObject go = other.gameObject;
+        if (go.layer == LayerMask.NameToLayer(GameSetting.LAYER_NAME_MAIN_PLAYER))
         {
             if (other is CharacterController)
             {
                 //主角离开掉落物的拾取范围
-                GameDispatcher.Dispatch<GameObject, DropItem>("dropitem_gameobject_leave_pick_up_distance", m_go, m_ownerDropItem);
+                GameDispatcher.Dispatch<GameObject, DropItem>("dropitem_gameobject_leave_pick_up_distance", go, m_ownerDropItem);
                 isEnter = false;
             }
         }
