@@ -239,7 +239,7 @@ public partial class DropItemManager
             return;
         // Clears the prompts, the progress bar and the pickable item only when the main player
         // leaves.
-        if (goEnter == MainPlayer.singleton.gameObject && m_pickable_item != null && UIManager.IsOpen<PanelBattle>())
+        if (goEnter == MainPlayer.singleton.gameObject && m_pickable_item != null && m_pickable_item == which && UIManager.IsOpen<PanelBattle>())
         {
             UIManager.GetPanel<PanelBattle>().ShowPickUpHander(false, null);
             UIManager.GetPanel<PanelBattle>().StopProgressBar("DropItem" + m_pickable_item.dropID.ToString());
