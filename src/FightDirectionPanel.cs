@@ -35,6 +35,10 @@ public partial class FightDirectionPanel : MonoBehaviour {
     /// equality, so other values leave the prefab layout and no animation.
     /// </summary>
     float m_ShowType;
+    EventCallback m_inputKeyDown1;
+    EventCallback m_inputKeyDown2;
+    EventCallback m_inputKeyDown3;
+    EventCallback m_inputKeyDown4;
 	void Start(){
 		Transform trans = gameObject.transform;
         m_numListGo1 = trans.Find("NumList1").gameObject;
@@ -88,8 +92,8 @@ public partial class FightDirectionPanel : MonoBehaviour {
             // Bg2 shows, it sends a command instead.
             EventCallback inputKeyDown1 = delegate
             {
-                // Listeners are never removed, so they still fire after this panel is hidden or
-                // destroyed; this check makes those calls no-ops.
+                // Listeners stay registered while this panel is hidden; this check makes those
+                // calls no-ops.
                 if (gameObject == null || !gameObject.activeSelf) return;
                 if (m_bg1.activeSelf && !m_bg2.activeSelf)
                 {
@@ -107,7 +111,7 @@ public partial class FightDirectionPanel : MonoBehaviour {
                     SendInfoHandle(m_contentList[3].gameObject, null);
                 }
             };
-            GameDispatcher.AddEventListener("INPUT_KEY_1_DOWN", inputKeyDown1);
+            GameDispatcher.AddEventListener("INPUT_KEY_1_DOWN", m_inputKeyDown1 = inputKeyDown1);
 
             EventCallback inputKeyDown2 = delegate
             {
@@ -125,7 +129,7 @@ public partial class FightDirectionPanel : MonoBehaviour {
                     SendInfoHandle(m_contentList[2].gameObject, null);
                 }
             };
-            GameDispatcher.AddEventListener("INPUT_KEY_2_DOWN", inputKeyDown2);
+            GameDispatcher.AddEventListener("INPUT_KEY_2_DOWN", m_inputKeyDown2 = inputKeyDown2);
 
             EventCallback inputKeyDown3 = delegate
             {
@@ -144,7 +148,7 @@ public partial class FightDirectionPanel : MonoBehaviour {
                     SendInfoHandle(m_contentList[1].gameObject, null);
                 }
             };
-            GameDispatcher.AddEventListener("INPUT_KEY_3_DOWN", inputKeyDown3);
+            GameDispatcher.AddEventListener("INPUT_KEY_3_DOWN", m_inputKeyDown3 = inputKeyDown3);
 
               EventCallback inputKeyDown4 = delegate
             {
@@ -159,7 +163,7 @@ public partial class FightDirectionPanel : MonoBehaviour {
                     SendInfoHandle(m_contentList[0].gameObject, null);
                 }
             };
-            GameDispatcher.AddEventListener("INPUT_KEY_4_DOWN", inputKeyDown4);
+            GameDispatcher.AddEventListener("INPUT_KEY_4_DOWN", m_inputKeyDown4 = inputKeyDown4);
 
         }
 
@@ -385,5 +389,13 @@ public partial class FightDirectionPanel : MonoBehaviour {
             ExtendFuncHelper.TrySetActive(m_numListGo1, true);
             ExtendFuncHelper.TrySetActive(m_numListGo2, false);
         }
+    }
+
+    void OnDestroy()
+    {
+        if (m_inputKeyDown1 != null) GameDispatcher.RemoveEventListener("INPUT_KEY_1_DOWN", m_inputKeyDown1);
+        if (m_inputKeyDown2 != null) GameDispatcher.RemoveEventListener("INPUT_KEY_2_DOWN", m_inputKeyDown2);
+        if (m_inputKeyDown3 != null) GameDispatcher.RemoveEventListener("INPUT_KEY_3_DOWN", m_inputKeyDown3);
+        if (m_inputKeyDown4 != null) GameDispatcher.RemoveEventListener("INPUT_KEY_4_DOWN", m_inputKeyDown4);
     }
 }
