@@ -77,11 +77,11 @@ public class FreeViewPlayerController : MonoBehaviour
         // The joystick is used only when no key gives a direction.
         if (dir == Vector3.zero && UIManager.HasPanel<PanelBattle>())
         {
-            dir = UIManager.GetPanel<PanelBattle>().GetMoveDir();
-            dir = trans.localToWorldMatrix.MultiplyVector(dir);
+            Vector3 stickDir = UIManager.GetPanel<PanelBattle>().GetMoveDir();
+            dir = trans.localToWorldMatrix.MultiplyVector(stickDir);
             // Adds climb in proportion to the stick's forward part, matching the camera pitch the
             // way keyboard forward does.
-            dir += new Vector3(0, m_kPlayer.cameraSlot.forward.y * dir.z, 0);
+            dir += new Vector3(0, m_kPlayer.cameraSlot.forward.y * stickDir.z, 0);
         }
         // A zero vector stays zero after normalizing, so no input means no movement.
         dir.Normalize();
