@@ -266,7 +266,7 @@ public class GameObjectHelper {
            
             MeshFilter mf = child.GetComponent<MeshFilter>();
             MeshRenderer mr = child.GetComponent<MeshRenderer>();
-            if (mf != null && mr != null) {
+            if (mf != null && mr != null && mr.enabled) {
                 MeshData md = new MeshData();
                 md.mf = mf;
                 md.mr = mr;
