@@ -100,6 +100,7 @@ public class GhostJumpRecord
                 if (operation == "move" || operation == "jump" || operation == "fire")
                 {
                     m_state = GhostJumpState.Visible;
+                    DelTimer(ref m_ghostJumpTimer);
                     // The server is told only when a full vanish happened; going from Invisible
                     // back to Visible is purely local.
                     if (!this.isVisible)
