@@ -532,9 +532,9 @@ public class GhostModeBehavior : MonoBehaviour
             resetEffect();
         }
 
-        if (m_ghostJumpRecord != null)
+        if (dier is MainPlayer)
         {
-            m_ghostJumpRecord.ResetStatus();
+            dier.ghostJumpRecord.ResetStatus();
         }
     }
 
