@@ -80,7 +80,7 @@ public class GundamBattleSubInfo : MonoBehaviour
 
     private void refreshPlayerData()
     {
-        if (m_hptxt == null)
+        if (m_hptxt == null || _player == null)
         {
             return;
         }
@@ -102,7 +102,7 @@ public class GundamBattleSubInfo : MonoBehaviour
             // At 5% health or less, and only while the local player is in a mech, the panel shows
             // its low-health effect; otherwise the effect is cleared.
             float percent = (float) _player.serverData.life / (float) maxhp;
-            if (percent <= 0.05f && MainPlayer.singleton.isGunDam)
+            if (percent <= 0.05f && MainPlayer.singleton != null && MainPlayer.singleton.isGunDam)
             {
                 pbg.ShowSunHui();
             }
@@ -224,7 +224,7 @@ public class GundamBattleSubInfo : MonoBehaviour
             // Milliseconds since the world's StartTime, compared with the server's last damage and
             // action times.
             int clientServerOffsetTime = (int) ((Time.realtimeSinceStartup - WorldManager.singleton.StartTime) * 1000);
-            if (_player.skillMgr.flm != null)
+            if (_player != null && _player.skillMgr.flm != null)
             {
                 m_ammotxt.text = ((int) _player.skillMgr.flm.nowPower).ToString();
                 float max = _player.skillMgr.flm.maxPower;
