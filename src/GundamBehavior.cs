@@ -29,8 +29,8 @@ public class GundamBehavior: MonoBehaviour
     
     protected void Start()
     {
-        // Listeners are added only when the battle panel was not already initialised; otherwise
-        // the kill and revive handlers are never registered.
+        // The panel-creation listener is added only when the battle panel was not already
+        // initialised; the kill, revive and morph handlers are always registered.
         m_bIsPanelBattleInited = false;
         is_morph = false;
         if (UIManager.IsOpen<PanelBattle>())
@@ -39,17 +39,17 @@ public class GundamBehavior: MonoBehaviour
             if (panelBattle.IsInited())
             {
                 m_bIsPanelBattleInited = true;
+                Init();
             }
         }
         if (!m_bIsPanelBattleInited)
         {
             GameDispatcher.AddEventListener("ui_create_panel_battle", OnPanelBattleCreate);
-            GameDispatcher.AddEventListener("mainplayer_change_gundam", StartChangeGundam);
-
-            GameDispatcher.AddEventListener<string, BasePlayer>("player_revive", onPlayerRevive);
-            GameDispatcher.AddEventListener<BasePlayer, BasePlayer, int, int>("player_killed", onPlayerKilled);
-           
         }
+        GameDispatcher.AddEventListener("mainplayer_change_gundam", StartChangeGundam);
+
+        GameDispatcher.AddEventListener<string, BasePlayer>("player_revive", onPlayerRevive);
+        GameDispatcher.AddEventListener<BasePlayer, BasePlayer, int, int>("player_killed", onPlayerKilled);
     }
 
     private void onPlayerKilled(BasePlayer killer, BasePlayer dier, int hitPart, int weapon)

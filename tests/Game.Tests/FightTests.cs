@@ -4,8 +4,8 @@ public partial class JobTests
 {
     const string Battle = "UIRoot/Content/PanelBattle";
 
-    /// <summary>The player hosts a room and starts it; the server sends the fight (fight id 1) and the scene's item totals.</summary>
-    void EnterFight()
+    /// <summary>The player hosts a room and starts it; the server sends the fight (fight id 1, rule team unless named) and the scene's item totals.</summary>
+    void EnterFight(string rule = "team")
     {
         game.Drain();
         game.Do("click UIRoot/Content/PanelHallBattle/btnPVP");
@@ -16,7 +16,7 @@ public partial class JobTests
         game.Do("click " + Room + "/optionframe/btnStart");
         Assert.NotNull(game.Request("tos_room_start_game"));
         game.Push("send toc_fight_enter {\"server_addr\":\"127.0.0.1\",\"server_port\":" + game.Port
-            + ",\"map\":1,\"rule\":\"team\",\"type\":\"pvp\",\"myid\":1,\"rhd\":5,\"rid\":6}");
+            + ",\"map\":1,\"rule\":\"" + rule + "\",\"type\":\"pvp\",\"myid\":1,\"rhd\":5,\"rid\":6}");
         Assert.True(game.Until(() => UnityEngine.GameObject.Find("map_1_prefab(Clone)/Scene/Building") != null));
         game.Push("send toc_fight_total_scene_items {\"list\":[]}");
         Assert.True(game.Until(() => UIManager.IsOpen<PanelBattle>()));

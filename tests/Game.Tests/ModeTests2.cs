@@ -30,4 +30,13 @@ public partial class JobTests
         LeaveModeFight();
         Assert.Null(HideBehavior.singleton);
     }
+
+    [Fact]
+    public void Q6_AMechFightWhoseGameInfoFollowsTheLoadedSceneOpensTheMechPanel()
+    {
+        EnterFight("gundam");
+        game.Push(GameInfo(100));
+        Assert.True(game.Until(() => UIManager.IsOpen<PanelBattleGundam>()));
+        LeaveModeFight();
+    }
 }
