@@ -148,6 +148,9 @@ public class HideBehavior : MonoBehaviour
             return;
         }
 
+        // A state handled between Awake and Start skipped its notices; it is replayed now.
+        ReDealHideState();
+
         ConfigMapList cfgMapList = ConfigManager.GetConfig<ConfigMapList>();
         cfgMapList.GetLine(SceneManager.singleton.curMapId.ToString());
     }
@@ -175,6 +178,7 @@ public class HideBehavior : MonoBehaviour
             m_ConfigMap = cfgMapList.GetLine(SceneManager.singleton.curMapId.ToString());
         }
 
+        if (!m_bIsPanelBattleInited) m_bReNotice = true;
         m_dicHideStateFunction[m_eHideState]();
     }
 
