@@ -73,8 +73,12 @@ public class ItemBag : ItemRender
         p_item item = ItemDataManager.GetDepotItem(equipID);
 
         //设置图片
-        m_weapon.SetSprite(ResourceManager.LoadSprite("Icon", cwl.Icon));
-        m_weapon.SetNativeSize();
+        m_weapon.enabled = cwl != null;
+        if (cwl != null)
+        {
+            m_weapon.SetSprite(ResourceManager.LoadSprite("Icon", cwl.Icon));
+            m_weapon.SetNativeSize();
+        }
 
         // 是否显示耐久
         m_goDurability.TrySetActive(!(equipID == 0 || (cwl.SubType != "WEAPON1" && cwl.SubType != "WEAPON2")));
