@@ -126,7 +126,7 @@ public class LodManager
             string nameWithoutClone = GameObjectHelper.GetNameWithoutClone(go.name);
             // A later switch may have asked for another model while this one loaded. The stale
             // result is pooled instead of applied.
-            if (modelName != nameWithoutClone)
+            if (m_level == 0 || nameWithoutClone != GetIodModel(m_level - 1))
             {
                 Cache(m_kLod);
                 m_kLod = null;
