@@ -1536,9 +1536,9 @@ public class MainPlayer : BasePlayer
         }
         else if (life < 0)
         {
-            // kAttacker is used without a null check in the healing branch. A heal from a player
+            // The healing branch checks kAttacker for null first. A heal from a player
             // in the same camp plays the heal effect, reusing one instance.
-            if (kAttacker.Camp == Camp)
+            if (kAttacker != null && kAttacker.Camp == Camp)
             {
                 if (m_addLifeEffect != null) {
                     m_addLifeEffect.Play();
