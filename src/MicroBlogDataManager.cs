@@ -211,7 +211,7 @@ class MicroBlogDataManager:Singleton<MicroBlogDataManager>
     }
     public void DelBlack(long playerId)
     {
-        NetLayer.Send(new tos_microblog_add_black() { black_id = playerId });
+        NetLayer.Send(new tos_microblog_del_black() { black_id = playerId });
     }
     private static void Toc_microblog_del_black(toc_microblog_del_black data)
     {
