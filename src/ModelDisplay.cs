@@ -340,11 +340,12 @@ internal static class ModelDisplay
 		{
             sPath = configRole.OPModel;
 		}
-		// Worked out before the load, so a callback from an earlier call still compares against
-		// the model present when this call was made.
+		// Worked out again when the load arrives, so each callback compares against the model
+		// present at that time.
 		bool roleModelChanged = (m_tranRole == null || m_tranRole.name != sPath);
 		ResourceManager.LoadModelRef("Roles/" + sPath, delegate(GameObject res)
 		{
+			roleModelChanged = (m_tranRole == null || m_tranRole.name != sPath);
 			if (roleModelChanged)
 			{
 				if (m_tranRole)
