@@ -653,6 +653,7 @@ public class MonoBulletBase : MonoBehaviour
                 // where it was predicted.
                 m_trans.position = m_explorePoint;
                 Explode();
+                m_strStatus = STATUS_FLY;
             }
         }
     }
