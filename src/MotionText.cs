@@ -17,6 +17,7 @@ public class MotionText : MonoBehaviour
     private const string OCCUPY_CHAR = "_";
     private const string OCCUPY_PRE_STR = "<color='#00000000'>";
     private const string OCCUPY_SUF_STR = "</color>";
+    private const string LINK_MARK_STR = "<b></b>";
 
     /// <summary>
     /// Matches only the underscores between the transparent color tags, allowing for newlines
@@ -171,7 +172,7 @@ public class MotionText : MonoBehaviour
         //超级链接文字
         if (m_OnLinkCallBack != null)
         {
-            match = Regex.Match(m_text.text, REGEX_MATCH_LINK);
+            match = Regex.Match(m_text.text, "(?<=" + LINK_MARK_STR + @"\n*)" + REGEX_MATCH_LINK);
             var lines = cachedTextGeneratoForLayout.lines;
             int link_count = 0;
             float rectWidth = m_text.rectTransform.sizeDelta.x;
@@ -268,8 +269,8 @@ public class MotionText : MonoBehaviour
         string key = match.Groups[1].Value;
         m_link_list.Add(new KeyValue<string, List<GameObject>>(key, new List<GameObject>()));
         // Stores the key in document order. Only the label stays visible, wrapped in brackets so
-        // the link regex can find it after layout.
-        return "[" + match.Groups[2].Value + "]";
+        // the link regex can find it after layout; the empty tag before it marks it as a link.
+        return LINK_MARK_STR + "[" + match.Groups[2].Value + "]";
     }
     
     //根据匹配的关键字来替换文本占位
