@@ -38,7 +38,8 @@ public class NewPlayerOnline
 			if(m_timeClick>=1.0f)
 			{
                 m_timeClick = 0;
-                m_restTime = (int)TimeUtil.GetRemainTime((uint)(PlayerSystem.roleData.create_time + ConfigMisc.GetInt("newplayer_lasttime") * 60 * 60 * 24)).TotalDays + 1;
+                var remain = TimeUtil.GetRemainTime((uint)(PlayerSystem.roleData.create_time + ConfigMisc.GetInt("newplayer_lasttime") * 60 * 60 * 24));
+                m_restTime = remain.TotalSeconds > 0 ? (int)remain.TotalDays + 1 : 0;
 
 				m_clock.text = "Остальное" + m_restTime.ToString () + "д.";
 
