@@ -14,6 +14,9 @@ internal class PVEMissionItemRender : ItemRender
     private Image _title_txt;
     private Text _desc_txt;
     private Image[] _reward_imgs;
+    private Vector3[] _reward_img_scales;
+    private Vector3[] _reward_cnt_scales;
+    private Vector3[] _reward_cnt_pos;
 
     /// <summary>
     /// Setting false starts a 3-second lockout measured in real time; setting true resets the stamp
@@ -52,6 +55,16 @@ internal class PVEMissionItemRender : ItemRender
             transform.Find("desc_canvas/reward_img_1").GetComponent<Image>(),
             transform.Find("desc_canvas/reward_img_2").GetComponent<Image>(),
         };
+        _reward_img_scales = new Vector3[_reward_imgs.Length];
+        _reward_cnt_scales = new Vector3[_reward_imgs.Length];
+        _reward_cnt_pos = new Vector3[_reward_imgs.Length];
+        for (int i = 0; i < _reward_imgs.Length; i++)
+        {
+            var cnt = _reward_imgs[i].GetComponentInChildren<Text>(true);
+            _reward_img_scales[i] = _reward_imgs[i].transform.localScale;
+            _reward_cnt_scales[i] = cnt.transform.localScale;
+            _reward_cnt_pos[i] = cnt.transform.localPosition;
+        }
     }
 
     /// <summary>
@@ -136,6 +149,12 @@ internal class PVEMissionItemRender : ItemRender
                         _reward_img.transform.localScale = new Vector3(0.3f, 0.3f);
                         _reward_cnt.transform.localScale = new Vector3(10 / 3f, 10 / 3f);
                         _reward_cnt.transform.localPosition = new Vector3(90, -1);
+                    }
+                    else
+                    {
+                        _reward_img.transform.localScale = _reward_img_scales[j];
+                        _reward_cnt.transform.localScale = _reward_cnt_scales[j];
+                        _reward_cnt.transform.localPosition = _reward_cnt_pos[j];
                     }
                 }
                 else
