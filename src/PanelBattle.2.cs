@@ -519,10 +519,9 @@ public partial class PanelBattle : BasePanel
                     }
                 }
             }
-            else if (touch.phase == TouchPhase.Ended)
+            else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
             {
-			    // Only the Ended phase releases the fingers. A Canceled touch keeps its finger
-			    // slot claimed.
+			    // The Ended and Canceled phases release the fingers.
 			    if (touch.fingerId == m_iJoyFingerId)
                 {
 				    SetJoyPos(joyPos, true);
