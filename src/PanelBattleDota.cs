@@ -509,6 +509,12 @@ class PanelBattleDota : BasePanel
             else
             {
                 m_pcTips.TrySetActive(false);
+                if (m_curPage != 1)
+                {
+                    m_curPage = 1;
+                    Vector3 pos = m_survivalItemList.anchoredPosition;
+                    m_survivalItemList.anchoredPosition = new Vector3(pos.x, 0, pos.z);
+                }
             }
         }
         else
