@@ -17,6 +17,7 @@ class PanelBattleFightInTurnView : BasePanel
     private class PlayerListInfo
     {
         public List<int> idList = new List<int>(NUM);
+        public List<int> rosterIndexList = new List<int>(NUM);
         public List<GameObject> itemList = new List<GameObject>(NUM);
         public List<GameObject> XList = new List<GameObject>(NUM);
         public List<GameObject> lightList = new List<GameObject>(NUM);
@@ -83,6 +84,7 @@ class PanelBattleFightInTurnView : BasePanel
             info.nameTextList.Add(nameText);
             info.processList.Add(processImage);
             info.idList.Add(0);
+            info.rosterIndexList.Add(i);
         }
     }
 
@@ -144,7 +146,8 @@ class PanelBattleFightInTurnView : BasePanel
                 // Players already out show empty, those still waiting show full, and only the
                 // current fighter shows real health. Example: 30 of 120 gives 0.25. MaxHp of 0
                 // shows empty to avoid dividing by zero.
-                info.processList[i].fillAmount = (i < selectedIndex ? 0.0f : (i > selectedIndex ? 1.0f : (player.MaxHp > 0 ? ((float)player.CurHp / player.MaxHp) : 0.0f)));
+                int rosterIndex = info.rosterIndexList[i];
+                info.processList[i].fillAmount = (rosterIndex < selectedIndex ? 0.0f : (rosterIndex > selectedIndex ? 1.0f : (player.MaxHp > 0 ? ((float)player.CurHp / player.MaxHp) : 0.0f)));
             }
         }
     }
@@ -176,6 +179,7 @@ class PanelBattleFightInTurnView : BasePanel
             {
                 ExtendFuncHelper.TrySetActive(info.itemList[j], true);
                 info.idList[j] = actorId;
+                info.rosterIndexList[j] = i;
                 // The dead marker and gray shader both mark roster entries before the current
                 // fighter.
                 ExtendFuncHelper.TrySetActive(info.XList[j], i < selectedIndex);
