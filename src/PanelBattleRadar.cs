@@ -396,6 +396,12 @@ public class PanelBattleRadar : BasePanel
 			}
 			else
 			{
+				icon.img.enabled = true;
+				string bombImg = (int)bombPointList[i].z == 1 ? "icon_a" : "icon_b";
+				if (icon.img.sprite == null || icon.img.sprite.name != bombImg)
+				{
+					icon.SetSprite(ResourceManager.LoadSprite("BattleNew", bombImg));
+				}
 				icon.rt.anchoredPosition = targetVec2;
 			}
 
@@ -426,6 +432,11 @@ public class PanelBattleRadar : BasePanel
 			}
 			else
 			{
+				icon.img.enabled = true;
+				if (icon.img.sprite == null || icon.img.sprite.name != "c4bomb")
+				{
+					icon.SetSprite(ResourceManager.LoadSprite("Battle", "c4bomb"));
+				}
 				icon.rt.anchoredPosition = targetVec22;
 			}
 		}
