@@ -174,11 +174,15 @@ internal class PanelCorpsMatchRoom : PanelRoomBase
 		if (isCheck)
 		{
 			DateTime nowTime = TimeUtil.GetNowTime();
-			// isOpen is only ever set to true here and never cleared, so once the window has been
-			// seen during this panel's life, the button stays enabled after endTime passes.
+			// isOpen is recomputed on every check, so the button is disabled again once the
+			// window closes.
 			if (nowTime <= timeline.endTime && nowTime >= timeline.startTime)
 			{
 				isOpen = true;
+			}
+			else
+			{
+				isOpen = false;
 			}
 			if (isOpen)
 			{
