@@ -280,6 +280,8 @@ public class PanelDaggerOW : BasePanel
                             {
                                 Debug.Log("失去资源点");
                                 ExtendFuncHelper.TrySetActive(m_otBarGo, false);
+                                m_showOTProgress = false;
+                                curTime = 0;
                                 m_lastOwerId = m_nowOwerId;
                                 return;
                             }
