@@ -1442,13 +1442,12 @@ public class PanelHallBattle : BasePanel
 
     void UpdateLegionState()
     {
-        // System.DateTime.Now is used here, while the window edges come from TimeUtil.GetNowTime;
-        // the two clocks can differ.
-        m_nowTime = System.DateTime.Now;
-        // Exact DateTime equality with the window edges, which are built with zero seconds, so the
-        // flag changes here only on a frame that lands on exactly that tick; between such frames
-        // the state set in OnShow stays as it is.
-        if (m_nowTime == m_legionStart || m_nowTime == m_legionStart2)
+        // TimeUtil.GetNowTime is used here, the same clock the window edges are built from.
+        m_nowTime = TimeUtil.GetNowTime();
+        // The flag follows whether now lies inside either window edge pair last built in OnShow;
+        // the edges are not rebuilt here.
+        bool inWindow = (m_nowTime >= m_legionStart && m_nowTime <= m_legionEnd) || (m_nowTime >= m_legionStart2 && m_nowTime <= m_legionEnd2);
+        if (inWindow)
         {
             if (!m_legionIsBattle.gameObject.activeSelf)
             {
@@ -1459,7 +1458,7 @@ public class PanelHallBattle : BasePanel
                 }
             }
         }
-        if (m_nowTime == m_legionEnd || m_nowTime == m_legionEnd2)
+        if (!inWindow)
         {
             if (m_legionIsBattle.gameObject.activeSelf)
             {
@@ -1475,8 +1474,9 @@ public class PanelHallBattle : BasePanel
 
     void UpdateCorpsState()
     {
-        m_nowTime = System.DateTime.Now;
-        if (m_nowTime == m_corpStart || m_nowTime == m_corpStart2)
+        m_nowTime = TimeUtil.GetNowTime();
+        bool inWindow = (m_nowTime >= m_corpStart && m_nowTime <= m_corpEnd) || (m_nowTime >= m_corpStart2 && m_nowTime <= m_corpEnd2);
+        if (inWindow)
         {
             if (!m_corpsIsBattle.gameObject.activeSelf)
             {
@@ -1487,7 +1487,7 @@ public class PanelHallBattle : BasePanel
                 }
             }
         }
-        if (m_nowTime == m_corpEnd || m_nowTime == m_corpEnd2)
+        if (!inWindow)
         {
             if (m_corpsIsBattle.gameObject.activeSelf)
             {
