@@ -775,9 +775,9 @@ public class PanelLogin : BasePanel
             {
                 serverListDic = Global.Dic["VersionCheckServerlistDic"] as Dictionary<string, string>;
             }
-            // String comparison of versions: a packaged version greater than the downloaded one
-            // means that version has not passed the version check.
-            if (Global.appVersion.CompareTo(Global.currentVersion) > 0)   //新包号大于已下载包号，说明新包号未走版本检查
+            // Component-wise numeric comparison of versions: a packaged version greater than the
+            // downloaded one means that version has not passed the version check.
+            if (CompareVersion(Global.appVersion, Global.currentVersion) > 0)   //新包号大于已下载包号，说明新包号未走版本检查
             {
                 if (serverListDic != null && serverListDic.ContainsKey(Global.appVersion) && !string.IsNullOrEmpty(serverListDic[Global.appVersion]))
                 {
@@ -819,6 +819,28 @@ public class PanelLogin : BasePanel
         url += "?id=" + (DateTime.Now.Ticks / TimeSpan.TicksPerSecond);
 
         return url;
+    }
+
+    private static int CompareVersion(string a, string b)
+    {
+        if (string.IsNullOrEmpty(a) || string.IsNullOrEmpty(b))
+        {
+            return string.Compare(a, b);
+        }
+        string[] pa = a.Split('.');
+        string[] pb = b.Split('.');
+        for (int i = 0; i < Math.Max(pa.Length, pb.Length); i++)
+        {
+            string sa = i < pa.Length ? pa[i] : "0";
+            string sb = i < pb.Length ? pb[i] : "0";
+            int x, y;
+            int c = (int.TryParse(sa, out x) && int.TryParse(sb, out y)) ? x.CompareTo(y) : string.Compare(sa, sb);
+            if (c != 0)
+            {
+                return c;
+            }
+        }
+        return 0;
     }
 
 	public static string GetAddressMappingUrl()
