@@ -684,6 +684,7 @@ public partial class PanelLotteryNew : BasePanel {
         // Clears cached replies, so every time the panel opens, data for the shown tab is fetched
         // again.
         m_protoData = new toc_player_new_lottery[4];
+        m_curBtnTabIndex = -1;
         selectBtnTabByIndex();
         showStoneNumInfo();
         ConfigNewLotteryCostLine costInfo = addItemByTime(LotteryType[1], 1);
@@ -1218,7 +1219,7 @@ public partial class PanelLotteryNew : BasePanel {
     void turnEndDeal()
     {
         DelMask();
-        turnItems[turnIndex].setEffectBg(false);
+        turnItems[(turnIndex + 12) % 12].setEffectBg(false);
         turnIndex = -1;
         turning = false;
         turnItems = null;

@@ -46,6 +46,13 @@ public partial class JobTests
         game.Do("click " + Hall + "/btnBack");
         Assert.True(game.Until(() => UIManager.IsOpen<PanelHallBattle>()));
         Assert.Contains("tabbar/battle", game.Ui(Hall));
+
+        // Opened again, it asks for its state again.
+        game.Drain();
+        game.Do("click UIRoot/Content/PanelHallBattle/icon/imgLottery");
+        Assert.Equal(0, game.Request("tos_player_new_lottery").Int("time"));
+        game.Do("click " + Hall + "/btnBack");
+        Assert.True(game.Until(() => UIManager.IsOpen<PanelHallBattle>()));
     }
 
     /// <summary>Closes a tip box left open and goes back to the battle page.</summary>
