@@ -82,7 +82,7 @@ public class PanelModeRemember : BasePanel
 			m_strLevelNum = ((m_params.Length <= 2) ? null : ((string)m_params[2]));
 			m_strLevelHostMaxNum = ((m_params.Length <= 3) ? 0 : ((int)m_params[3]));
 		}
-		// A null level count hides the special-mode group and shows the sports-mode art.
+		// A null level count shows the special-mode group and the sports-mode art.
 		ExtendFuncHelper.TrySetActive(m_goSpeciaMode, m_strLevelNum == null);
 		if (m_strLevelNum == null)
 		{
@@ -280,19 +280,20 @@ public class PanelModeRemember : BasePanel
 	{
 		List<ConfigGameRuleLine> list = m_dataGrid.SelectedMultiData<ConfigGameRuleLine>();
 		int num = 0;
-		m_rememberModeName = new string[list.Count];
+		string[] array = new string[list.Count];
 		foreach (ConfigGameRuleLine item in list)
 		{
-			m_rememberModeName[num] = item.Type;
+			array[num] = item.Type;
 			num++;
 		}
 		// Confirming with nothing selected shows a tip and keeps the panel open.
-		if (m_rememberModeName.Length < 1)
+		if (array.Length < 1)
 		{
 			TipsManager.Instance.showTips("Выбери не менее 1 режим для сохранения", default(Vector4), default(Vector2), 3);
 		}
 		else
 		{
+			m_rememberModeName = array;
 			HidePanel();
 		}
 	}
