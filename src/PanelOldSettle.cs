@@ -813,9 +813,9 @@ public class PanelOldSettle : BasePanel
 		}
 		else
 		{
-			// _share_btn is only looked up on iOS and common, so on other platforms this goes
-			// through TrySetActive on a reference that was never assigned.
-			this._share_btn.gameObject.TrySetActive(false);
+			// _share_btn is only looked up on iOS and common, so it is only hidden there.
+			if (Driver.m_platform == EnumPlatform.ios || Driver.m_platform == EnumPlatform.common)
+				this._share_btn.gameObject.TrySetActive(false);
 		}
 		//更新胜负结果图片
 		ExtendFuncHelper.SetSprite(this._result_img, ResourceManager.LoadSprite("Settle", win ? "win_ico" : "lose_ico"));
@@ -901,6 +901,7 @@ public class PanelOldSettle : BasePanel
 		// Clearing the result makes the next OnShow close right away unless a new result has
 		// arrived.
 		settle_data = null;
+		reward_data = null;
 
         if (_double_effect != null)
         {

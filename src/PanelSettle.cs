@@ -957,6 +957,7 @@ public class PanelSettle : BasePanel
     {
         // Clearing the results means a later OnShow with no new match closes the panel at once.
         settle_data = null;
+        reward_data = null;
 
         if (_double_effect != null)
         {
