@@ -114,8 +114,8 @@ internal class PanelOldSurvivalSettle : PanelOldSettle
         int passRewardCountUse = PanelOldSurvivalSettle.m_passRewardCountUse;
         int num = 1;
         // World boss allows one pass reward, so this shows 1/1 before use and 0/1 after. The text
-        // goes to the first reward field, which stays hidden because ShowFirstReward was false.
-        this.m_txtFirstRewardTimes.text = string.Format("{0}/{1}", (object) (num - passRewardCountUse), (object) num);
+        // goes to the pass reward field, which is shown in the first reward position.
+        this.m_txtPassRewardTimes.text = string.Format("{0}/{1}", (object) (num - passRewardCountUse), (object) num);
       }
       else
         this.ShowPassReward(false);
