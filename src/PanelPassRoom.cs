@@ -225,11 +225,10 @@ internal class PanelPassRoom : PanelRoomBase
             }
             item.title_cnt[0].text = p.gold_ace.ToString();
             item.title_cnt[1].text = p.mvp.ToString();
-            // Reads p.titles[j] for each title slot, so it assumes at least as many titles as
-            // slots whenever any exist.
+            // Reads p.titles[j] for each title slot that has a matching title.
             if (p.titles.Length>0)
             {
-                for (int j = 0; j < item.m_title.Length; j++)
+                for (int j = 0; j < item.m_title.Length && j < p.titles.Length; j++)
                 {
                     item.m_title[j].SetSprite(ResourceManager.LoadSprite("PlayerInfo",ConfigTitle.GetIcon(p.titles[j].title, p.titles[j].type)));
                     item.m_title[j].SetNativeSize();

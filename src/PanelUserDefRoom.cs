@@ -100,10 +100,9 @@ class PanelUserDefRoom : PanelRoomBase {
             UGUIClickHandler.Get(rm.gameObject).onPointerClick += this.OnClickRoomMate;
         }
 
-        // Reads one title per title slot, so any non-empty titles array must be at least as long
-        // as m_title.
+        // Reads one title per title slot that has a matching title.
         if (player.titles.Length > 0) {
-            for (int i = 0; i < rm.m_title.Length; i++) {
+            for (int i = 0; i < rm.m_title.Length && i < player.titles.Length; i++) {
                 rm.m_title[i].SetSprite(ResourceManager.LoadSprite("PlayerInfo", ConfigTitle.GetIcon(player.titles[i].title, player.titles[i].type)));
                 rm.m_title[i].SetNativeSize();
                 rm.m_title[i].transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
