@@ -1112,7 +1112,7 @@ internal partial class PanelRoomBase : BasePanel
             newtxt.transform.SetParent(m_spchatbubble.transform);
             newtxt.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
             float height = txt.preferredHeight; //生成之后会有一个控件高度的计算返回值为，字符高度
-            int newlines = height >= 40 ? 2 : 1;
+            int newlines = height > 40 ? 2 : 1;
             // The viewer box holds at most 4 lines. The oldest messages are dropped until the new
             // one fits; a single message is at most 2 lines, so the loop always ends.
             if (m_lines + newlines > 4)
