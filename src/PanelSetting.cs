@@ -234,6 +234,10 @@ public class PanelSetting : BasePanel {
         {
             setObj.HidePanel();
         }
+        if (UIManager.IsOpen<PanelPCKeySetting>() == true)
+        {
+            UIManager.GetPanel<PanelPCKeySetting>().HidePanel();
+        }
     }
     #endregion
 }
