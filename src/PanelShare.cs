@@ -188,7 +188,7 @@ internal class PanelShare : BasePanel
             {
                 for (int i = 0; i < sprite.rect.height; i++)
                 {
-                    Color c = sprite.texture.GetPixel(j, i);
+                    Color c = sprite.texture.GetPixel(j + (int)sprite.rect.x, i + (int)sprite.rect.y);
                     // Pixels with alpha at or below 0.2 are skipped, so the avatar's transparent
                     // border does not blank out QR modules.
                     if (c.a > 0.2)
