@@ -447,6 +447,10 @@ public class PanelStrengthenDetail : BasePanel
     private void OnPartListItemClick(object renderData)
     {
         CDItemData data = renderData as CDItemData;
+        if (data == null)
+        {
+            return;
+        }
         // Clicking toggles selection only in sell mode, or in appraise mode for unidentified
         // materials. Browse mode ignores list clicks.
         if(this._op_mode == 1)
@@ -801,7 +805,7 @@ public class PanelStrengthenDetail : BasePanel
         }
         else if (m_shoptype == shopType.HEROSHOP || m_shoptype == shopType.STORYSHOP)
         {
-            ConfigMallLine busyLine = ConfigManager.GetConfig<ConfigMall>().GetMallLine(this._data.ID, (int)shopType.MALLSHOP);
+            ConfigMallLine busyLine = ConfigManager.GetConfig<ConfigMall>().GetMallLine(this._data.ID, (int)m_shoptype);
             UIManager.PopPanel<PanelBuy>(new object[] { busyLine }, false);
         }
         else
