@@ -147,7 +147,7 @@ internal class PanelStrengthenTrain : BasePanel
         toc_player_weapon_train_info.train_info train_info = (toc_player_weapon_train_info.train_info)null;
         // _traing_data is set only after a train-info reply; it is null before the first reply or
         // after OnHide.
-        for (int index = 0; index < this._traing_data.Length; ++index)
+        for (int index = 0; this._traing_data != null && index < this._traing_data.Length; ++index)
         {
             if (this._traing_data[index].index == data.index)
             {
