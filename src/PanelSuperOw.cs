@@ -104,7 +104,7 @@ class PanelSuperOw : BasePanel
 
     public int GetHeroId(int index)
     {
-        if (index < m_heroIds.Length)
+        if (index >= 0 && index < m_heroIds.Length)
             return m_heroIds[index];
         return 0;
     }
