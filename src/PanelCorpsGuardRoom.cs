@@ -180,9 +180,9 @@ internal class PanelCorpsGuardRoom : PanelRoomBase
 			item.SetState(p_info.ready, p_info.fight);
 
 			item.m_iPlayerId = p_info.id;
-			// Menus are attached only after the local player has been seen in the loop, so players
-			// listed before self get no click menu.
-			if (m_self != null && item.m_iPlayerId > 0 && item.m_iPlayerId != selfid) {
+			// Menus are attached to every other player's card, before or after self, when the local
+			// player holds a seat.
+			if (IsPlayer && item.m_iPlayerId > 0 && item.m_iPlayerId != selfid) {
 				UGUIClickHandler.Get(item.gameObject).onPointerClick += this.OnClickOperation;
 				item.gameObject.GetComponent<Toggle>().group = popList;
 			}

@@ -214,7 +214,7 @@ internal class PanelPassRoom : PanelRoomBase
 
             item.m_iPlayerId = p.id;    //设置该玩家物体记录的玩家数据
 
-            if (m_self != null && item.m_iPlayerId > 0 && item.m_iPlayerId != playerId)
+            if (IsPlayer && item.m_iPlayerId > 0 && item.m_iPlayerId != playerId)
             {
                 UGUIClickHandler.Get(item.gameObject).onPointerClick += OnClickOperation;
             }

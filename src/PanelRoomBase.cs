@@ -478,7 +478,7 @@ internal partial class PanelRoomBase : BasePanel
                 itemRoommate.m_iPlayerId = playerInfo.id;
 
                 // 给需要的对象加点击回调函数
-                if (m_self != null && itemRoommate.m_iPlayerId > 0 && itemRoommate.m_iPlayerId != selfId)
+                if (IsPlayer && itemRoommate.m_iPlayerId > 0 && itemRoommate.m_iPlayerId != selfId)
                 {
                     UGUIClickHandler.Get(item).onPointerClick += OnClickOperation;
                     item.GetComponent<Toggle>().group = roomMatesGroup;

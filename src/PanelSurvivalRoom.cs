@@ -202,9 +202,9 @@ class PanelSurvivalRoom : PanelRoomBase
             rm.SetHeroCardHead((int)card);
 
 
-            // Click actions on others are only wired once m_self is set, so cards placed before
-            // the local player's card in the list get no handler.
-            if (m_self != null && rm.m_iPlayerId > 0 && rm.m_iPlayerId != id)
+            // Click actions are wired on every other player's card, wherever it sits in the list
+            // relative to the local player's card, when the local player holds a seat.
+            if (IsPlayer && rm.m_iPlayerId > 0 && rm.m_iPlayerId != id)
             {
                 UGUIClickHandler.Get(rm.gameObject).onPointerClick += this.OnClickOperation;
                 rm.gameObject.GetComponent<Toggle>().group = popGroup;
