@@ -296,7 +296,24 @@ partial class PanelTalent : BasePanel
     {
         int key = ConfigTalent.GetTalentKey(talentId);
         if(m_talentDic.ContainsKey(key))
-            SelectTalentData(m_talentDic[key]);
+        {
+            TalentData talentData = m_talentDic[key];
+            int oldLvl = talentData.Lvl;
+            talentData.IncLvl();
+            m_totalPoints += talentData.Lvl - oldLvl;
+
+            UpdateReachFloor();
+
+            m_talentLines.UpdateData = m_allTalentList.ToArray();
+
+            for (int i = 0; i < m_talentLines.ItemRenders.Count; i++)
+            {
+                ItemTalentLine line = m_talentLines.ItemRenders[i] as ItemTalentLine;
+                line.UpdateMaskStatus(m_floorPoints[i], i + 1 <= m_reachFloor);
+            }
+
+            SelectTalentData(talentData);
+        }
     }
 
     /// <summary>
