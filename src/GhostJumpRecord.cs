@@ -2,6 +2,7 @@ using UnityEngine;
 
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Per-player state machine for the ghost camp: standing still turns the player invisible after a
@@ -196,8 +197,8 @@ public class GhostJumpRecord
     {
         ConfigMiscLine line = ConfigManager.GetConfig<ConfigMisc>().GetLine("ghost_jump_time_range");
         ConfigMiscLine inteval = ConfigManager.GetConfig<ConfigMisc>().GetLine("ghost_jump_time_interval");
-        timeRange = float.Parse(line.ValueStr);
-        timeInterval = float.Parse(inteval.ValueStr);
+        timeRange = float.Parse(line.ValueStr, CultureInfo.InvariantCulture);
+        timeInterval = float.Parse(inteval.ValueStr, CultureInfo.InvariantCulture);
         times = ConfigManager.GetConfig<ConfigMisc>().GetLine("ghost_jump_times").ValueInt;
     }
 }

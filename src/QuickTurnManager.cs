@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 /// <summary>
 /// 快速转身处理类
@@ -39,8 +40,8 @@ public class QuickTurnManager
         ConfigMiscLine temp = ((ConfigMisc)ConfigManager.GetConfig<ConfigMisc>()).GetLine("quick_turn");
         string[] temp1 = temp.ValueStr.Split(';');
         quickTurnOpen= int.Parse(temp1[0])==1?true:false;
-        trunEulerAngle = float.Parse(temp1[1]);
-        plusValue = float.Parse(temp1[2]);
+        trunEulerAngle = float.Parse(temp1[1], CultureInfo.InvariantCulture);
+        plusValue = float.Parse(temp1[2], CultureInfo.InvariantCulture);
         str = plusValue.ToString();
     }
 
