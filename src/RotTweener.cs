@@ -126,11 +126,11 @@ public class RotTweener : MonoBehaviour
     void OnEnable()
     {
         m_trans = transform;
-        // Enabling marks all axes unfinished, so Update keeps stepping with whatever speeds and
-        // targets are stored.
-        m_finishedX = false;
-        m_finishedY = false;
-        m_finishedZ = false;
+        // Enabling marks an axis unfinished only when it has a stored target, so Update keeps
+        // stepping with whatever speeds and targets are stored.
+        m_finishedX = m_targetEulerX == 0f;
+        m_finishedY = m_targetEulerY == 0f;
+        m_finishedZ = m_targetEulerZ == 0f;
     }
 
     void OnDisable()
