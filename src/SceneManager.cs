@@ -723,7 +723,7 @@ public class SceneManager : MonoBehaviour
         {
             GameObjectHelper.VisitChildByTraverse(transCollider3, delegate (GameObject g)
             {
-                go.layer = GameSetting.LAYER_VALUE_DEFAULT;
+                g.layer = GameSetting.LAYER_VALUE_DEFAULT;
                 BoxCollider boxCollider = GameObjectHelper.GetComponent<BoxCollider>(g);
                 boxCollider.isTrigger = true;
                 ExtendFuncHelper.AddMissingComponent<LadderEvent>(g);
