@@ -238,7 +238,7 @@ public class SettlePlayerItemRender : ItemRender
             // a fifth of the match (game_time * 5 >= match time) and for at least 58.8 seconds.
             // Example: in a 600 s match, 120 s qualifies. The displayed total is honor plus the
             // change, e.g. 1500 with +20 shows "1520(+20)".
-            if (!PanelSettle.abnormal_finish && _data.game_time * 5 >= PanelSettle.game_time && _data.game_time >= (60 - 1.2f))
+            if (_score_txt != null && !PanelSettle.abnormal_finish && _data.game_time * 5 >= PanelSettle.game_time && _data.game_time >= (60 - 1.2f))
             {
                 int add = _data.rank_score;
                 _score_txt.text = string.Format("<color='{0}'>{1}</color><color='{3}'>({2})</color>", color, _data.honor + add, (add > 0 ? "+" : "") + add, add > 0 ? "#34e87c" : "#ff0000");
