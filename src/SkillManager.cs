@@ -552,10 +552,13 @@ public class SkillManager
         List<BasePlayer> players = new List<BasePlayer>();
         for (int i = 0, count = target_ids.Length; i < count; i++)
         {
-            // GetPlayerById may return null for a target that has left; the later bp.PlayerId
-            // access assumes it does not.
+            // GetPlayerById may return null for a target that has left; such targets are
+            // skipped.
             BasePlayer player = WorldManager.singleton.GetPlayerById(target_ids[i]);
-            players.Add(player);
+            if (player != null)
+            {
+                players.Add(player);
+            }
         }
         for (int i = 0, cnt = players.Count; i < cnt; i++)
         {
@@ -1006,6 +1009,10 @@ public class SkillManager
         if (skillConfig.ClientTime > 0)
         {
             isAlertShowing = true;
+            if (-1 != m_alertTimeout)
+            {
+                TimerManager.RemoveTimeOut(m_alertTimeout);
+            }
             m_alertTimeout = TimerManager.SetTimeOut(skillConfig.ClientTime / 1000.0f, () =>
             {
                 // The timer clears its own id so that RemoveAll will not try to remove a timer
@@ -1075,6 +1082,13 @@ public class SkillManager
                         });
                     }
                 });
+            }
+        }
+        else
+        {
+            for (int i = 0; i < targets.Length; i++)
+            {
+                CalcTargetPos(type, heightType, targets[i], dis);
             }
         }
     }
