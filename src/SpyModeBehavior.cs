@@ -211,9 +211,11 @@ public class SpyModeBehavior : BurstBehavior
         }
 
 
-        // Runs on any reveal message, not only the local player's, and dereferences
-        // MainPlayer.singleton without a null check.
-        timeOut();
+        // Runs only on the local player's own reveal message.
+        if (tempPlayer is MainPlayer)
+        {
+            timeOut();
+        }
     }
 
 
