@@ -34,8 +34,8 @@ public class StoryManager:MonoBehaviour
     private PosTweener m_storyCameraSlotPosT;
     private RotTweener m_storyCameraSlotRotT;
     /// <summary>
-    /// Set by a handler that must pause the queue. Execute stops after that command, and only
-    /// HandleWaitingEvent clears it and resumes.
+    /// Set by a handler that must pause the queue. Execute stops after that command, and
+    /// HandleWaitingEvent clears it and resumes. CleanCommand also clears it.
     /// </summary>
     private bool m_breakCommand;
     
@@ -209,12 +209,13 @@ public class StoryManager:MonoBehaviour
         }
 
         // The id joins the wait set before the asynchronous load. OnEffectCreate removes it once
-        // the effect exists. If the load returns null, the id stays in the set.
+        // the effect exists, or once the load returns null.
         if (m_waitEffect) m_waitEffectSet.Add(id);
         EffectManager.singleton.GetEffect<EffectTimeout>(prefab, delegate(EffectTimeout kEffect)
         {
             if (kEffect == null)
             {
+                OnEffectCreate(id);
                 return;
             }
             
@@ -466,8 +467,8 @@ public class StoryManager:MonoBehaviour
                     { 
                         type = 1,
                         pos = new float[3] { pos.x, pos.y, pos.z },
-                        angleY = 4399f,
-                        anglePitch = 4399f,
+                        angleY = rot.y,
+                        anglePitch = rot.x,
                         clientSpeed = -1,
                         maxSpeed = -1,
                         index = -1,
@@ -759,16 +760,18 @@ public class StoryManager:MonoBehaviour
     /// <summary>
     /// Starts a story by id. CleanCommand runs first, so the previous story's models and effects
     /// are released and its version is bumped. Timers or loads still pending from that story then
-    /// fail the version check in HandleWaitingEvent. If the config has no commands, it returns
-    /// before any camera or input is touched, so nothing needs restoring.
+    /// fail the version check in HandleWaitingEvent. If the config has no commands and a story was
+    /// playing, cameras, UI and input are handed back before it returns.
     /// </summary>
     public void PlayStory(int storyID)
     {
+        bool wasPlaying = m_isPlaying;
         CleanCommand();
         m_storyId = storyID;
         m_commandQueue = ConfigManager.GetConfig<ConfigStory>().GetStoryCommand(m_storyId);
         if (m_commandQueue == null || m_commandQueue.Count == 0)
         {
+            if (wasPlaying) EndCommand();
             return;
         }
 
@@ -821,34 +824,35 @@ public class StoryManager:MonoBehaviour
     }
 
     /// <summary>
-    /// Each joined player clears its id. Once nothing is pending, the listener is removed and the
-    /// queue resumes.
+    /// Each joined player clears its id. Once nothing is pending and WaitEnd has been reached, the
+    /// listener is removed and a queue paused by the wait resumes.
     /// </summary>
     private void OnPlayerJoin(BasePlayer bp)
     {
         int id = bp.PlayerId;
-        if (m_waitModelSet.Contains(id))
+        bool waited = m_waitModelSet.Contains(id);
+        if (waited)
         {
             m_waitModelSet.Remove(id);
         }
-        if (m_waitModelSet.Count == 0)
+        if (m_waitModelSet.Count == 0 && !m_waitModel)
         {
             GameDispatcher.RemoveEventListener<BasePlayer>("player_join", OnPlayerJoin);
-            GameDispatcher.Dispatch("story_sleep_end", m_storyVer);
+            if (waited) GameDispatcher.Dispatch("story_sleep_end", m_storyVer);
         }
     }
 
     /// <summary>
-    /// May dispatch even when no wait is active. HandleWaitingEvent ignores it unless a command is
-    /// paused.
+    /// Dispatches only when the last awaited effect arrives after WaitEnd has paused the queue.
     /// </summary>
     private void OnEffectCreate(int id)
     {
-        if (m_waitEffectSet.Contains(id))
+        bool waited = m_waitEffectSet.Contains(id);
+        if (waited)
         {
             m_waitEffectSet.Remove(id);
         }
-        if (m_waitEffectSet.Count == 0)
+        if (waited && !m_waitEffect && m_waitEffectSet.Count == 0)
         {
             GameDispatcher.Dispatch("story_sleep_end", m_storyVer);
         }
@@ -856,14 +860,15 @@ public class StoryManager:MonoBehaviour
 
     private void OnCameraAniLoaded(string aniName)
     {
-        if (m_waitCameraAniSet.Contains(aniName))
+        bool waited = m_waitCameraAniSet.Contains(aniName);
+        if (waited)
         {
             m_waitCameraAniSet.Remove(aniName);
         }
-        if (m_waitCameraAniSet.Count == 0)
+        if (m_waitCameraAniSet.Count == 0 && !m_waitCameraAni)
         {
             GameDispatcher.RemoveEventListener<string>("storycamera_ani_loaded", OnCameraAniLoaded);
-            GameDispatcher.Dispatch("story_sleep_end", m_storyVer);
+            if (waited) GameDispatcher.Dispatch("story_sleep_end", m_storyVer);
         }
     }
 
@@ -947,6 +952,7 @@ public class StoryManager:MonoBehaviour
         m_storyId = -1;
         m_storyVer++;
         m_isPlaying = false;
+        m_breakCommand = false;
 
         m_waitModel = false;
         m_waitModelSet.Clear();
