@@ -34,6 +34,7 @@ class SurvivalBehavior : MonoBehaviour
 
     private UIEffect m_transmitEffect = null;
     private ProgressBarProp prop;
+    private ProgressBarProp transmitProp;
     private int m_timerId = 0;
     
     public SurvivalBehavior()
@@ -317,8 +318,8 @@ class SurvivalBehavior : MonoBehaviour
                 }
                 else
                 {
-                    // prop is built once and shared with PlayTransmit. Whichever runs first fixes
-                    // the position, text size and OnTimeOut for both.
+                    // prop is built once and reused by later refills. PlayTransmit keeps its own
+                    // prop.
                     if (prop == null)
                     {
                         Vector2 pos = new Vector2(0, -115);
@@ -372,12 +373,18 @@ class SurvivalBehavior : MonoBehaviour
         {
             return;
         }
-        if (m_bs == null)
+        bool first = m_bs == null;
+        m_bs = data;
+        // Before Init, the state is only cached, and Init replays it.
+        if (m_panelScore == null || m_stageConfig == null)
         {
+            return;
+        }
+        if (first)
+        {
+            UpdateRound(data.round, m_rePlayStory);
             this.InitSceneEffectAndSpring(data.round);
         }
-        
-        m_bs = data;
         if (m_bs.state == 2)
         {
             if (StoryManager.singleton != null)
@@ -552,10 +559,10 @@ class SurvivalBehavior : MonoBehaviour
                     m_transmitEffect = UIEffect.ShowEffect(UIManager.GetPanel<PanelBattle>().transform, effect, realTime);
                 }
 
-                if (prop == null)
+                if (transmitProp == null)
                 {
                     Vector2 pos = new Vector2(0, -100);
-                    prop = new ProgressBarProp()
+                    transmitProp = new ProgressBarProp()
                     {
                         bgPos = pos,
                         progressPos = pos,
@@ -574,7 +581,7 @@ class SurvivalBehavior : MonoBehaviour
                 }
                 UIManager.GetPanel<PanelBattle>().PlayProgressBar(
                     "Battle", "battle_pb_bg",
-                    "Battle", "battle_pb_value", "Портал…", realTime, prop, "Transmit");
+                    "Battle", "battle_pb_value", "Портал…", realTime, transmitProp, "Transmit");
             }
         }
     }
