@@ -89,6 +89,7 @@ public static class TimerManager
     {
         // A positive delay with no action, or a negative delay, throws. A zero delay runs the
         // action at once, inside this call.
+        int uidBefore = m_uidGlobal;
         if (delay > 0.0f && (action != null || actionWithParams != null))
         {
             m_uidGlobal++;
@@ -153,8 +154,9 @@ public static class TimerManager
                 throw new Exception("Ошибка параметров функции управл. временем регистрации!");
             }
         }
-        // A zero delay issues no id, so this returns the previously issued one.
-        return m_uidGlobal;
+        // A zero delay issues no id of its own: it returns the last id that its action issued (a
+        // chain started here), else 0, which matches no timer.
+        return m_uidGlobal != uidBefore ? m_uidGlobal : 0;
     }
 
     private static void RemoveTimeOutCore(LinkedList<TimerVo> list, Action action, Action<object> actionWithParams, int uid)
