@@ -12,6 +12,7 @@ public class UIDragable : MonoBehaviour
 	RectTransform m_parentRectTransform;
 	Vector3 m_originalLocalPosition;
 	Vector2 m_originalPointerPosition;
+	int m_iOriginalPointerId;
 
 	Vector2 m_posLastFingle1;
 	Vector2 m_posLastFingle2;
@@ -34,6 +35,7 @@ public class UIDragable : MonoBehaviour
 	{
 		PointerEventData data = eventData;
 		m_originalLocalPosition = gameObject.transform.localPosition;
+		m_iOriginalPointerId = data.pointerId;
 		// The pointer is converted into the parent's local space so that OnDrag can move the
 		// element by the offset from this start point.
 		RectTransformUtility.ScreenPointToLocalPointInRectangle(m_parentRectTransform, data.position, data.pressEventCamera, out m_originalPointerPosition);
@@ -51,6 +53,13 @@ public class UIDragable : MonoBehaviour
 
 		Vector2 localPointerPosition;
 		RectTransformUtility.ScreenPointToLocalPointInRectangle(m_parentRectTransform, cThisData.position, cThisData.pressEventCamera, out localPointerPosition);
+
+		if (cThisData.pointerId != m_iOriginalPointerId)
+		{
+			m_iOriginalPointerId = cThisData.pointerId;
+			m_originalLocalPosition = gameObject.transform.localPosition;
+			m_originalPointerPosition = localPointerPosition;
+		}
 
 		Vector3 offsetToOriginal = localPointerPosition - m_originalPointerPosition;
 		// The position is rebuilt from the press-time origin each frame rather than adding deltas,
