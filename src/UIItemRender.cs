@@ -12,6 +12,7 @@ internal class UIItemRender : ItemRender
     private int _size_mode;
     private Image _frame_img;
     private Image _item_img;
+    private float _item_base_height;
 
     private Text _name_txt;
 
@@ -24,6 +25,7 @@ internal class UIItemRender : ItemRender
     {
         _frame_img = transform.Find("Frame").GetComponent<Image>();
         _item_img = transform.Find("Image").GetComponent<Image>();
+        _item_base_height = _item_img.rectTransform.sizeDelta.y;
         Transform txtTrans = transform.Find("Text");
         if (txtTrans != null)
             _name_txt = txtTrans.GetComponent<Text>();
@@ -107,7 +109,7 @@ internal class UIItemRender : ItemRender
             }
             else if (_size_mode == 2 && _item_img.sprite != null)
             {
-                float scaleRatio = Mathf.Min(_item_img.rectTransform.sizeDelta.y / _item_img.sprite.rect.height, 1);
+                float scaleRatio = Mathf.Min(_item_base_height / _item_img.sprite.rect.height, 1);
                 _item_img.rectTransform.sizeDelta = new Vector2( _item_img.sprite.rect.width * scaleRatio, _item_img.sprite.rect.height*scaleRatio);
             }
         }
