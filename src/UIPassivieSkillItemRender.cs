@@ -208,9 +208,8 @@ class PassiveSkillManager
         for (int i = 0; i < m_listAllItem.Count; i++)
         {
             var item = m_listAllItem[i];
-            // Destroys the component and not its GameObject, so the icon objects stay in the
-            // scene.
-            GameObject.Destroy(item);
+            // Destroys the whole icon GameObject, not only the render component.
+            if (item != null) GameObject.Destroy(item.gameObject);
         }
         foreach(var item in m_kPassiveSkill)
         {
