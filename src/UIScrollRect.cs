@@ -16,6 +16,8 @@ internal class UIScrollRect : ScrollRect
 
     public override void OnDrag(PointerEventData eventData)
     {
+        base.OnDrag(eventData);
+
         bool modify = false;
         var rect  = content.rect;
         // Content rect shifted by the content's local offset, so pos below is the content corner
@@ -54,15 +56,12 @@ internal class UIScrollRect : ScrollRect
             }
         }
 
-        // Once an edge is clamped the base drag is skipped for this event, so that drag delta is
-        // dropped.
+        // Once an edge is clamped the drag is restarted from the clamped position, so dragging back
+        // moves the content at once.
         if (modify)
         {
             content.localPosition = viewRect.rect.position + pos - content.rect.position;
-        }
-        else
-        {
-            base.OnDrag(eventData);
+            base.OnBeginDrag(eventData);
         }
     }
 }
