@@ -102,6 +102,10 @@ public class UIThroughTheWall : MonoBehaviour
         {
             // compare is false because the fields were already updated above, so the sprite
             // overload's check would otherwise always match and return.
+            if (m_targetTrans != target || m_imgInfo != imageInfo || m_prop != prop)
+            {
+                return;
+            }
             play(sprite, target, offset, prop, false);
         });
     }
@@ -169,6 +173,7 @@ public class UIThroughTheWall : MonoBehaviour
         TweenPos(isTweenPos);
         ShowDistance(isShowDistance, distancePos);
         m_isPlaying = true;
+        m_isDo = true;
         // Positions immediately so the marker does not show at a stale spot for one frame.
         playProgress();
     }
