@@ -304,7 +304,7 @@ public static class Util
     {
         GameObject txtObj = new GameObject("Text");
         Text text = txtObj.AddComponent<Text>();
-        text.fontSize = 14;
+        text.fontSize = fontSize;
         if (font == null)
             text.font = ResourceManager.LoadFont("Normal");
         else
