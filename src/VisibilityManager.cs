@@ -21,6 +21,10 @@ public class VisibilityManager
     /// back.
     /// </summary>
     private Dictionary<int, Shader> m_dicOrgShader;
+    /// <summary>
+    /// The load batch of the current stealth; callbacks of any other batch are ignored.
+    /// </summary>
+    private LoadShadeCacheData m_curLoadCache;
 
     public float visableDegree
     {
@@ -139,6 +143,7 @@ public class VisibilityManager
         // stay transparent.
         if (m_bIsStealth)
         {
+            m_curLoadCache = null;
             RecoverShader();
         }
         m_dicRenderer.Clear();
@@ -232,10 +237,11 @@ public class VisibilityManager
                 {
                     var loadCacheData = new LoadShadeCacheData();
                     loadCacheData.loadShadeCount = 0;
+                    m_curLoadCache = loadCacheData;
                     {
                         // The fade starts only after every shader load has finished, counted
                         // against this total; renderers that are null or whose load returns null
-                        // are never counted, so in that case the fade never starts.
+                        // are counted as finished too.
                         loadCacheData.rendererCount = m_dicRenderer.Count;
 
                         foreach (var kv in m_dicRenderer)
@@ -256,6 +262,11 @@ public class VisibilityManager
 
                             if (cacheData.renderer == null)
                             {
+                                loadCacheData.loadShadeCount++;
+                                if (loadCacheData.loadShadeCount == loadCacheData.rendererCount)
+                                {
+                                    SetVisableDegree(visableDegree, isFade, time);
+                                }
                                 continue;
                             }
                             {
@@ -263,9 +274,18 @@ public class VisibilityManager
 
                                 ResourceManager.LoadShader("FPS/Transparent_AlphaSet_OneSide", (newShader) =>
                                 {
+                                    if (cacheData3.cache1 != cacheData3.cache0.cnw.m_curLoadCache)
+                                    {
+                                        return;
+                                    }
                                     if (newShader == null)
                                     {
                                         Logger.Error("FPS/Transparent_AlphaSet_OneSide load null");
+                                        cacheData3.cache1.loadShadeCount++;
+                                        if (cacheData3.cache1.loadShadeCount == cacheData3.cache1.rendererCount)
+                                        {
+                                            cacheData3.cache0.cnw.SetVisableDegree(cacheData3.cache0.visableDegree, cacheData3.cache0.isFade, cacheData3.cache0.time);
+                                        }
                                         return;
                                     }
 
@@ -293,6 +313,7 @@ public class VisibilityManager
                 else
                 {
                     m_fFinalVisableDegree = visableDegree;
+                    m_curLoadCache = null;
                     RecoverShader();
                     return;
                 }
