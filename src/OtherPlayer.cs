@@ -1507,7 +1507,9 @@ public class OtherPlayer : ServerPlayer
                     var effectName = EffectManager.GetPlayerHitEffect(hitInfo.bodyPart);
                     // The counter rises now and falls in the effect's completion callback, so it
                     // tracks blood effects still alive. If the effect never completes, the count
-                    // stays raised.
+                    // stays raised. A missing hit effect plays nothing and is not counted.
+                    if (string.IsNullOrEmpty(effectName))
+                        return;
                     this.m_bloodEffectNum++;
                     EffectManager.singleton.GetEffect<EffectTimeout>(effectName, (kEffect) =>
                     {

@@ -1239,10 +1239,8 @@ public partial class WeaponBase
         if (player == null || player.isMaxBloodEffect || !player.isRendererVisible)
             return;
 
-        // The count goes up before the config lookup. If the lookup fails or the effect name is
-        // empty, no completion callback ever lowers it again, so the count stays high.
-        player.m_bloodEffectNum++;
-
+        // The count goes up only once an effect is about to play, so its completion callback
+        // lowers it again.
         ConfigMaterialLine ml = EffectManager.GetPlayerHitEffectCfg(iBodyPartID);
         if (ml == null)
         {
@@ -1252,6 +1250,7 @@ public partial class WeaponBase
         effectName = matEffectType == "mat_effect_knife" ? ml.KnifeEffect : ml.HitEffect;
         if (!string.IsNullOrEmpty(effectName))
         {
+            player.m_bloodEffectNum++;
             EffectManager.singleton.GetEffect<EffectTimeAndScale>(effectName, (EffectTimeAndScale kEffect) =>
             {
                 kEffect.Attach(hitPos, hitNormal, Space.World, null, 0.01f);
@@ -1360,10 +1359,11 @@ public partial class WeaponBase
         {
             float fEmptyDelay = 0;
             float.TryParse(m_kWL.FireEmptySound[1], out fEmptyDelay);
+            string emptyClip = m_kWL.FireEmptySound[2];
 
             TimerManager.SetTimeOut(fEmptyDelay, () =>
             {
-                m_kSP.PlayOneShot(m_kWL.FireEmptySound[2], AudioManager.FightSoundVolume);
+                m_kSP.PlayOneShot(emptyClip, AudioManager.FightSoundVolume);
             });
         }
     }
