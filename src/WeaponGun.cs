@@ -529,9 +529,8 @@ public class WeaponGun : WeaponBase
 
     void LoadWeaponAni(FPSAnimation fpsAni, string aniName)
     {
-        // Checks the primary animation for the clip even when loading into m_kAni2. A clip already
-        // on the first gun is therefore not loaded for the second.
-        if (string.IsNullOrEmpty(aniName) == false && m_kAni.GetClip(aniName) == null)
+        // Checks the target animation for the clip, so each gun loads its own copy.
+        if (string.IsNullOrEmpty(aniName) == false && fpsAni.GetClip(aniName) == null)
         {
             string strPath = PathHelper.GetWeaponAni(aniName);
             ResourceManager.LoadAnimation(strPath, (kAniClip) =>
@@ -621,8 +620,8 @@ public class WeaponGun : WeaponBase
         else
         {
             forwardDir = vec3RayHitPos - firePoint;
-            // This distance is the squared length, not the length: a hit 10 units away gives 100.
-            dis = forwardDir.sqrMagnitude;
+            // This distance is the length from the muzzle to the hit point.
+            dis = forwardDir.magnitude;
         }
 
         PlayFireLineEffect(Vector3.Normalize(forwardDir), firePoint, dis, m_kWL.BulletEffect2);
@@ -1872,15 +1871,16 @@ public class WeaponGun : WeaponBase
 
         if (isMainPlayer == true)
         {
-            m_kLWD.extraAmmoNum--;
+            if (m_kLWD.extraAmmoNum != -1)
+                m_kLWD.extraAmmoNum--;
             m_kLWD.curClipAmmoNum++;
 
             UpdateAmmoInfo();
             SendReloadMsg(true);
 
             // Loads the next round only while the clip has room and reserve ammo remains,
-            // otherwise it plays the closing animation. A reserve of -1 ends after one round.
-            if (IsCurClipFull() == false && m_kLWD.extraAmmoNum > 0)
+            // otherwise it plays the closing animation. A reserve of -1 is unlimited.
+            if (IsCurClipFull() == false && (m_kLWD.extraAmmoNum > 0 || m_kLWD.extraAmmoNum == -1))
                 PlayReloadAni2();
             else
                 PlayReloadAni3();
