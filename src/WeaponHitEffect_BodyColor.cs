@@ -22,7 +22,10 @@ class WeaponHitEffect_BodyColor : WeaponHitEffect
     public override void Stop()
     {
         base.Stop();
-        m_player.FadeColor(false, Color.white);
+        if (m_player != null)
+        {
+            m_player.FadeColor(false, Color.white);
+        }
     }
 
     public override void Show(Color color, float time)
