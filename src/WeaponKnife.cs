@@ -254,6 +254,11 @@ public class WeaponKnife : WeaponBase
         EffectManager.singleton.GetEffect<EffectMove>(strBulletEffect,
             (EffectMove kEffect) =>
             {
+                if (m_released)
+                {
+                    kEffect.Release();
+                    return;
+                }
                 //如果子弹的旋转角和其父节点有偏差，则角度修正
                 float fAngle = VectorHelper.Angle360(m_transAtkPoint.up, kEffect.transform.up);
                 kEffect.Attach(vec3StartPos, vec3Dir,Space.World, null,0f,fAngle);
