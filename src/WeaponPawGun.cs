@@ -192,8 +192,8 @@ public class WeaponPawGun : WeaponGun
             m_kAni.Play(weaponAni);
         }
 
-        // Body-part colliders are on only while this method runs. Shots delayed by the timer can
-        // run after they are turned off again at the end of the loop.
+        // Body-part colliders are on while this method runs, and each shot turns them on again
+        // while its rays are cast, so shots delayed by the timer can still hit body parts.
         WorldManager.singleton.EnableRoleBodyPartCollider(true);
         for (int i = 0; i < bulletNum; ++i)
         {
@@ -230,23 +230,34 @@ public class WeaponPawGun : WeaponGun
                 int bulletCnt = protoBulletCnt;
                 bool isHitEnemy = false;
 
+                WorldManager.singleton.EnableRoleBodyPartCollider(true);
                 if (m_kSpread != null)
                 {
                     // Only the first pellet may play hit effects. Later pellets play them only
                     // while no enemy has been hit yet, so one volley shows at most one set of
                     // player-hit effects.
-                    DoMainPlayerRayTest(m_kSpread.ApplySpread(), bulletCnt, true, out isHitEnemy);
+                    tos_fight_fire fireMsg = DoMainPlayerRayTest(m_kSpread.ApplySpread(), bulletCnt, true, out isHitEnemy);
+                    List<p_hit_info[]> lstPelletHits = new List<p_hit_info[]>(fireMsg.hitList);
 
                     for (int j = 1; j < pellets; j++)
                     {
                         bool pelletHitEnemy;
-                        DoMainPlayerRayTest(m_kSpread.ApplySpread(), bulletCnt, !isHitEnemy, out pelletHitEnemy);
+                        tos_fight_fire pelletMsg = DoMainPlayerRayTest(m_kSpread.ApplySpread(), bulletCnt, !isHitEnemy, out pelletHitEnemy);
+                        lstPelletHits.AddRange(pelletMsg.hitList);
                         if (!isHitEnemy && pelletHitEnemy)
                         {
                             isHitEnemy = true;
                         }
                     }
+
+                    fireMsg.hitList = lstPelletHits.ToArray();
+                    fireMsg.timeStamp = Time.timeSinceLevelLoad;
+                    if (isMainPlayer)
+                    {
+                        WorldManager.SendUdp(fireMsg);
+                    }
                 }
+                WorldManager.singleton.EnableRoleBodyPartCollider(false);
 
                 if (!isHitEnemy)
                 {
