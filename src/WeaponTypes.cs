@@ -207,6 +207,10 @@ public class WeaponGrenade : WeaponBase
             return;
         }
 		m_vec3HitPos = arg.fireDir;
+		if (m_kPlayer is OtherPlayer)
+		{
+			m_bulletIndex = arg.index;
+		}
 
 		// Remote players only replay the animation and timers, while the local player goes through
 		// the full Throw with sounds and the UI flag.
