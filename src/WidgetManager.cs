@@ -214,7 +214,8 @@ public class WidgetManager
 			{
                 // Still loading: the raw callback is queued, without an Attach step; this widget
                 // is attached only through the callback passed when its load began.
-                widget.AddCallBack(callback);
+                if (callback != null)
+                    widget.AddCallBack(callback);
 			}
 			
 			return;
@@ -248,6 +249,7 @@ public class WidgetManager
             if(w.SlotPath == slotPath)
 			{
                 Deactive(w); 
+                m_kdicWidget.Remove(GetCacheId(w.id, w.sex));
                 break;
             }
         }
@@ -266,7 +268,7 @@ public class WidgetManager
 	public Widget GetWidget(int id)
 	{
 		Widget w = null;
-        m_kdicWidget.TryGetValue(id, out w);
+        m_kdicWidget.TryGetValue(GetCacheId(id, m_player.configData.ModelSex), out w);
 		return w;
 	}
 
