@@ -191,15 +191,15 @@ static class WordFiterManager
         {
             content = content.Replace("<color>", "");
         }
-		// Each listed word is masked only once per call, at its first match, and is replaced by a
-		// single '*' whatever its length.
+		// Each match of a listed word is replaced by a single '*' whatever its length.
 		for (int i = 0; i < m_wordFiterArr.Length; ++i)
 		{
 			int result = content.IndexOf(m_wordFiterArr[i], StringComparison.OrdinalIgnoreCase);
-			if (result != -1)
+			while (result != -1)
 			{
 				content = content.Remove(result, m_wordFiterArr[i].Length);
 				content = content.Insert(result, "*");
+				result = m_wordFiterArr[i].Length == 0 ? -1 : content.IndexOf(m_wordFiterArr[i], result + 1, StringComparison.OrdinalIgnoreCase);
 			}
 		}
 		return content;

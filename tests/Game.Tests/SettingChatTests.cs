@@ -64,6 +64,8 @@ public partial class JobTests
         CDict sent = game.Request("tos_fight_chat");
         Assert.Equal("hello all", sent.Str("msg"));
         Assert.Equal(0, sent.Int("type"));
+        game.Do("type " + Battle + "/Chat/ChatInput дурак и дурак");
+        Assert.Equal("* и *", game.Request("tos_fight_chat").Str("msg"));
 
         game.Push("send toc_fight_chat {\"from\":" + PlayerSystem.roleId + ",\"type\":1,\"msg\":\"go B\",\"command_id\":0,"
             + "\"audio_chat\":{\"audio_id\":0,\"duration\":0,\"content\":[]}}");
