@@ -682,6 +682,11 @@ public class WorldManager
                 // halo counts as missing, and the next halo list may request it again.
                 EffectManager.singleton.GetEffect<Effect>(effectStr, delegate (Effect effect)
                 {
+                    if (m_haloEffectDic.ContainsKey(haloId) || !IsHaloInList(haloId))
+                    {
+                        EffectManager.singleton.Reclaim(effect);
+                        return;
+                    }
                     effect.Attach(pos);
                     m_haloEffectDic[haloId] = effect;
                     effect.Play();
@@ -720,12 +725,27 @@ public class WorldManager
             {
                 EffectManager.singleton.GetEffect<Effect>(effectStr, delegate (Effect effect)
                 {
+                    if (m_haloEffectDic.ContainsKey(haloId) || !IsHaloInList(haloId))
+                    {
+                        EffectManager.singleton.Reclaim(effect);
+                        return;
+                    }
                     effect.Attach(player.transform);
                     m_haloEffectDic[haloId] = effect;
                     effect.Play();
                 });
             }
         }
+    }
+
+    private bool IsHaloInList(int haloId)
+    {
+        foreach (var item in m_haloList)
+        {
+            if (item.halo_id == haloId)
+                return true;
+        }
+        return false;
     }
 
     //通过ID给Role加点赞
@@ -1658,8 +1678,8 @@ public class WorldManager
         }
         var channelInfo = ConfigManager.GetConfig<ConfigChannel>().GetLine(RoomModel.ChannelId);
         m_isPve = channelInfo != null && channelInfo.IsPve;
-        // Reads CheckGameTags on the rule line itself, so this line needs a non-null rule line.
-        m_isZombieMode = gameRuleLine.CheckGameTags("zombie_mode");
+        // Reads CheckGameTags on the rule line itself; without a rule line this is false.
+        m_isZombieMode = gameRuleLine != null && gameRuleLine.CheckGameTags("zombie_mode");
 
 		//跳跃高度
         m_jumpMaxHeightConfig = m_mapRuleLine != null ? m_mapRuleLine.JumpMaxHeight : GameSetting.PLAYER_JUMP_MAX_HEIGHT;
