@@ -184,11 +184,12 @@ class PanelCorpsLottery : BasePanel
 		hit_img.transform.localPosition = render.transform.localPosition;
 		// The spin ends only when the highlight lands on the box the server chose, or after 15 s
 		// if no matching result arrived; either way the state returns to idle.
-		if ((_target_render != null && _target_render == render) || time > 15f)
+		bool hit = _target_render != null && _target_render == render;
+		if (hit || time > 15f)
 		{
 			_play_time = 0f;
 			_target_render = null;
-			if (render != null && render.Data != null && render.Data.item_info != null)
+			if (hit && render.Data != null && render.Data.item_info != null)
 			{
 				var _data = render.Data;
 				ItemInfo[] reward_data = null;
