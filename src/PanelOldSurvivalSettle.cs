@@ -67,7 +67,7 @@ internal class PanelOldSurvivalSettle : PanelOldSettle
     // 0 is the first star.
     for (int index = 1; index <= 3; ++index)
     {
-      Image component = ((Component) this.m_tran.Find(string.Format("player_canvas/star_level/star_level_{0}/star_level_{0}_icon", (object) index))).GetComponent<Image>();
+      Image component = ((Component) this.m_tran.Find(string.Format("player_canvas/star_level/star_level_{0}/star_level_{0}_icon", index))).GetComponent<Image>();
       this.m_lstStarLevel.Add(component);
     }
     this.m_imgKillBossIcon = ((Component) this.m_tran.Find("player_canvas2/kill_boss_icon")).GetComponent<Image>();
@@ -115,7 +115,7 @@ internal class PanelOldSurvivalSettle : PanelOldSettle
         int num = 1;
         // World boss allows one pass reward, so this shows 1/1 before use and 0/1 after. The text
         // goes to the pass reward field, which is shown in the first reward position.
-        this.m_txtPassRewardTimes.text = string.Format("{0}/{1}", (object) (num - passRewardCountUse), (object) num);
+        this.m_txtPassRewardTimes.text = string.Format("{0}/{1}", (num - passRewardCountUse), num);
       }
       else
         this.ShowPassReward(false);
@@ -146,14 +146,14 @@ internal class PanelOldSurvivalSettle : PanelOldSettle
       if (PanelOldSettle.game_round < 10)
       {
         ((Behaviour) this.m_imgRoundNum2).enabled = false;
-        ExtendFuncHelper.SetSprite(this.m_imgRoundNum1, ResourceManager.LoadSprite("Common", "round_" + (object) PanelOldSettle.game_round), "");
+        ExtendFuncHelper.SetSprite(this.m_imgRoundNum1, ResourceManager.LoadSprite("Common", "round_" + PanelOldSettle.game_round), "");
         ((Graphic) this.m_imgRoundNum1).SetNativeSize();
       }
       else
       {
         ((Behaviour) this.m_imgRoundNum2).enabled = true;
-        ExtendFuncHelper.SetSprite(this.m_imgRoundNum1, ResourceManager.LoadSprite("Common", "round_" + (object) (PanelOldSettle.game_round / 10)), "");
-        ExtendFuncHelper.SetSprite(this.m_imgRoundNum2, ResourceManager.LoadSprite("Common", "round_" + (object) (PanelOldSettle.game_round % 10)), "");
+        ExtendFuncHelper.SetSprite(this.m_imgRoundNum1, ResourceManager.LoadSprite("Common", "round_" + (PanelOldSettle.game_round / 10)), "");
+        ExtendFuncHelper.SetSprite(this.m_imgRoundNum2, ResourceManager.LoadSprite("Common", "round_" + (PanelOldSettle.game_round % 10)), "");
         ((Graphic) this.m_imgRoundNum1).SetNativeSize();
         ((Graphic) this.m_imgRoundNum2).SetNativeSize();
       }
@@ -173,7 +173,7 @@ internal class PanelOldSurvivalSettle : PanelOldSettle
         int num = ConfigMisc.GetInt("survival_reward_daily_max");
         // Remaining survival rewards are the configured daily max minus today's count, so a max of
         // 5 with 2 used shows 3/5.
-        this.m_txtFirstRewardTimes.text = string.Format("{0}/{1}", (object) (num - dailyRewardCnt), (object) num);
+        this.m_txtFirstRewardTimes.text = string.Format("{0}/{1}", (num - dailyRewardCnt), num);
       }
       else if (RoomModel.ChannelType == ChannelTypeEnum.defend && PanelOldSurvivalSettle.m_gameType == ChannelTypeEnum.defend.ToString())
       {
@@ -182,8 +182,8 @@ internal class PanelOldSurvivalSettle : PanelOldSettle
         this.ShowFirstReward(false);
         int num1 = ConfigMisc.GetInt("defend_join_reward_daily_max");
         int num2 = ConfigMisc.GetInt("defend_finish_reward_daily_max");
-        this.m_txtJoinRewardTimes.text = string.Format("{0}/{1}", (object) (num1 - PanelOldSurvivalSettle.m_joinRewardCountUse), (object) num1);
-        this.m_txtPassRewardTimes.text = string.Format("{0}/{1}", (object) (num2 - PanelOldSurvivalSettle.m_passRewardCountUse), (object) num2);
+        this.m_txtJoinRewardTimes.text = string.Format("{0}/{1}", (num1 - PanelOldSurvivalSettle.m_joinRewardCountUse), num1);
+        this.m_txtPassRewardTimes.text = string.Format("{0}/{1}", (num2 - PanelOldSurvivalSettle.m_passRewardCountUse), num2);
       }
       else
       {

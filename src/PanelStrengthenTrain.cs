@@ -68,10 +68,10 @@ internal class PanelStrengthenTrain : BasePanel
             }
             // With no paid cap configured for this VIP level, the count shows 0 instead of a
             // negative number.
-            this._title_txt.text = string.Format("Сегодня ускорений за деньги: {0}", (object)(quickenUpper != null ? num - Singleton<StrengthenModel>.Instance.training_data.quicken_times : 0));
+            this._title_txt.text = string.Format("Сегодня ускорений за деньги: {0}", (quickenUpper != null ? num - Singleton<StrengthenModel>.Instance.training_data.quicken_times : 0));
         }
         else
-            this._title_txt.text = string.Format("Сегодня беспл. ускорений: {0}", (object)(totalFreeQuickenTimes - Singleton<StrengthenModel>.Instance.training_data.quicken_times));
+            this._title_txt.text = string.Format("Сегодня беспл. ускорений: {0}", (totalFreeQuickenTimes - Singleton<StrengthenModel>.Instance.training_data.quicken_times));
         // The map is rebuilt on every reply, so a weapon that left training has no stale entry.
         this._traing_data = Singleton<StrengthenModel>.Instance.training_data.train_list;
         this._train_strengthen_map.Clear();

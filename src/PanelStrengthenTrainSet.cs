@@ -178,7 +178,7 @@ internal class PanelStrengthenTrainSet : BasePanel
                 p_item depotItem = ItemDataManager.GetDepotItem(cost.NeedItem);
                 if (depotItem == null || (long)depotItem.time_limit < TimeUtil.GetNowTimeStamp())
                 {
-                    TipsManager.Instance.showTips(string.Format("{0}: купите для продления тренировки", (object)ItemDataManager.GetItem(cost.NeedItem).DispName), new Vector4(), new Vector2(), 3);
+                    TipsManager.Instance.showTips(string.Format("{0}: купите для продления тренировки", ItemDataManager.GetItem(cost.NeedItem).DispName), new Vector4(), new Vector2(), 3);
                     flag = false;
                 }
                 else
@@ -188,7 +188,7 @@ internal class PanelStrengthenTrainSet : BasePanel
                     // 3600 s left and a 7200 s row, the row is refused.
                     flag = num > time;
                     if (!flag)
-                        TipsManager.Instance.showTips(string.Format("Требуется {0} карт тренировки, купите {1}", (object)(time / 3600), (object)ItemDataManager.GetItem(5047).DispName), new Vector4(), new Vector2(), 3);
+                        TipsManager.Instance.showTips(string.Format("Требуется {0} карт тренировки, купите {1}", (time / 3600), ItemDataManager.GetItem(5047).DispName), new Vector4(), new Vector2(), 3);
                 }
             }
             else
@@ -211,7 +211,7 @@ internal class PanelStrengthenTrainSet : BasePanel
             {
                 p_item depotItem = ItemDataManager.GetDepotItem(cost.NeedItem);
                 if (depotItem == null || (long)depotItem.time_limit < TimeUtil.GetNowTimeStamp())
-                    TipsManager.Instance.showTips(string.Format("{0}: купите для повышения эфф-ти тренировки", (object)ItemDataManager.GetItem(5048).DispName), new Vector4(), new Vector2(), 3);
+                    TipsManager.Instance.showTips(string.Format("{0}: купите для повышения эфф-ти тренировки", ItemDataManager.GetItem(5048).DispName), new Vector4(), new Vector2(), 3);
                 else
                     flag = true;
             }
@@ -267,7 +267,7 @@ internal class PanelStrengthenTrainSet : BasePanel
         }
         // The level is shown green when the projection is above the current level, and white
         // otherwise. The maximum is the Level of the last row.
-        this._desc_txt.text = "ур мастерства" + string.Format("<color={1}>{0}</color>", (object)num1, (strengthenDataByCode == null && num1 > 1 || strengthenDataByCode != null && num1 > strengthenDataByCode.level ? (object)"#00ff00" : (object)"#ffffff")) + "/" + (stateLevelInfo != null && stateLevelInfo.Length > 0 ? (object)stateLevelInfo[stateLevelInfo.Length - 1].Level : (object)0);
+        this._desc_txt.text = "ур мастерства" + string.Format("<color={1}>{0}</color>", num1, (strengthenDataByCode == null && num1 > 1 || strengthenDataByCode != null && num1 > strengthenDataByCode.level ? "#00ff00" : "#ffffff")) + "/" + (stateLevelInfo != null && stateLevelInfo.Length > 0 ? stateLevelInfo[stateLevelInfo.Length - 1].Level : 0);
         // No higher level is left to reach, so the bar is shown full with a max label.
         if (tdStrengthenLevel == null || num1 >= tdStrengthenLevel.Level)
         {
