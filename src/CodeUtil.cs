@@ -25,12 +25,12 @@ public class CodeUtil
     }
 
     /// <summary>
-    /// Keeps 3 decimals, e.g. 1.2345 becomes 1235 before the XOR. The result only decodes with this
-    /// instance's mask.
+    /// Keeps 3 decimals, e.g. 1.2345 becomes 1235 before the XOR. The int's bits are stored as the
+    /// float, so no digit is lost. The result only decodes with this instance's mask.
     /// </summary>
     public void CodeValue(ref float val)
     {
-        val = (int)(val * CODE_PRECISION + 0.5f) ^ m_mask; //四舍五入，保留小数点后3位
+        val = BitConverter.ToSingle(BitConverter.GetBytes((int)(val * CODE_PRECISION + 0.5f) ^ m_mask), 0); //四舍五入，保留小数点后3位
     }
 
     public static float DecodeValue(Int64 val,int mask)
@@ -43,7 +43,7 @@ public class CodeUtil
     /// </summary>
     public float DecodeValue(float val)
     {
-        val = (int)val ^ m_mask;
+        val = BitConverter.ToInt32(BitConverter.GetBytes(val), 0) ^ m_mask;
         val = val / CODE_PRECISION;
 
         return val;

@@ -138,23 +138,22 @@ public class ItemMallRender : ItemRender
     }
 
     /// <summary>
-    /// m_data is dereferenced right after assignment, so a null item or null info here will throw
-    /// before the line check.
+    /// A cell without info, such as a locked placeholder, shows the lock icon.
     /// </summary>
     protected override void OnSetData(object data)
     {
         _data = data as CDMallItem;
         m_data = _data == null ? null : _data.info;
-        ConfigItemLine line = ItemDataManager.GetItem(m_data.ItemId);
-        if (line == null)
+        ConfigItemLine line = m_data == null ? null : ItemDataManager.GetItem(m_data.ItemId);
+        if (line == null && m_data != null)
         {
             return;
         }
-        ExtendFuncHelper.TrySetActive(m_goTequanBtn, ConfigManager.GetConfig<ConfigWeaponSacredProp>().GetLine(m_data.ItemId) != null);
-        ExtendFuncHelper.SetSprite(m_imgBg, ResourceManager.LoadSprite(AtlasName.Common, "itembg_" + ColorUtil.GetRareColorName(line.RareType)));
-        ExtendFuncHelper.SetSprite(m_imgBgBar, ResourceManager.LoadSprite(AtlasName.Common, ColorUtil.GetRareColorName(line.RareType)+"_bg"));
+        ExtendFuncHelper.TrySetActive(m_goTequanBtn, m_data != null && ConfigManager.GetConfig<ConfigWeaponSacredProp>().GetLine(m_data.ItemId) != null);
+        ExtendFuncHelper.SetSprite(m_imgBg, ResourceManager.LoadSprite(AtlasName.Common, "itembg_" + ColorUtil.GetRareColorName(line == null ? 0 : line.RareType)));
+        ExtendFuncHelper.SetSprite(m_imgBgBar, ResourceManager.LoadSprite(AtlasName.Common, ColorUtil.GetRareColorName(line == null ? 0 : line.RareType)+"_bg"));
         // NON_SALE items still render but hide the price, coin and buy button.
-        var notSale = m_data.MoneyType == EnumMoneyType.NON_SALE;
+        var notSale = m_data != null && m_data.MoneyType == EnumMoneyType.NON_SALE;
         // 角色头像
         if (m_data != null && m_data.Type == GameConst.ITEM_TYPE_ROLE)
         {
@@ -389,9 +388,8 @@ public class ItemMallRender : ItemRender
             }
 		}
 
-        // Runs after both branches and reads m_data, so it also applies to locked cells and
-        // overrides the name text.
-        if (m_data.ShopType == 8)//分期显示
+        // Runs after both branches, so it also applies to locked cells and overrides the name text.
+        if (m_data != null && m_data.ShopType == 8)//分期显示
         {
             m_txtName.text = $"{m_data.Name}({"Рассрочка"})";
             // The card check runs before the instalment badge and may hide the buy button shown
@@ -417,7 +415,6 @@ public class ItemMallRender : ItemRender
         var mymaxcardtype = HeroCardDataManager.getHeroMaxCardType();
         if ((int)mymaxcardtype >= line.HeroCardType)
         {
-            ExtendFuncHelper.TrySetActive(m_goBuyBtn, true);
             ExtendFuncHelper.TrySetActive(fenqiTip.gameObject, false);
         }
         else

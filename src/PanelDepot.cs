@@ -31,6 +31,7 @@ public class PanelDepot : BasePanel
     private Text m_roleTxt;
     private Text m_otherTxt;
     private Text m_decorationTxt;
+    private Text m_armorTxt;
 
     private DataGrid m_dataGridProp;
 
@@ -280,6 +281,7 @@ public class PanelDepot : BasePanel
         m_roleTxt = m_tran.Find("right/tabbar/tabRole/Background/Text").GetComponent<Text>();
         m_otherTxt = m_tran.Find("right/tabbar/tabOther/Background/Text").GetComponent<Text>();
         m_decorationTxt = m_tran.Find("right/tabbar/tabDecoration/Background/Text").GetComponent<Text>();
+        m_armorTxt = m_tran.Find("right/tabbar/tabArmor/Background/Text").GetComponent<Text>();
 
 
 
@@ -288,7 +290,7 @@ public class PanelDepot : BasePanel
 
 
         // Keys must match the type strings in the classify arrays, because OnDropListItemSelected
-        // indexes this map by ItemDropInfo.type and throws on an unknown key. ARMOR has no entry.
+        // indexes this map by ItemDropInfo.type and throws on an unknown key.
         textGroup = new Dictionary<string, Text>() {
                { "WEAPON", m_weaponTxt},
                { "ACCESSORY", m_partTxt},
@@ -296,6 +298,7 @@ public class PanelDepot : BasePanel
                { "ROLE", m_roleTxt},
                { "OTHER", m_otherTxt},
                { "DECORATION", m_decorationTxt},
+               { "ARMOR", m_armorTxt},
 
            };
 
@@ -317,6 +320,7 @@ public class PanelDepot : BasePanel
         m_roleTxt.text = "Перс.";
         m_otherTxt.text = "Другое";
         m_decorationTxt.text = "Украше.";
+        m_armorTxt.text = "Броня";
     }
 
 
@@ -325,9 +329,9 @@ public class PanelDepot : BasePanel
         SlotRenderInfo info = renderData as SlotRenderInfo;
         if (info != null)
         {
-            // Slot selection always lists all decorations, whatever the slot's own type, and
-            // switches to the slot's tab.
-            p_item[] items = ItemDataManager.GetDepotItemsByMallType("DECORATION", "ALL");
+            // A decoration slot lists all decorations, any other slot its own category, and the
+            // slot's tab is switched on.
+            p_item[] items = info.togglePath == "right/tabbar/tabDecoration" ? ItemDataManager.GetDepotItemsByMallType("DECORATION", "ALL") : ItemDataManager.GetDepotItemsByMallType(info.type, info.subType);
             this.sortWeapon(items);
             m_dataGrid.Data = items;
             m_tran.Find(info.togglePath).GetComponent<Toggle>().isOn = true;
@@ -566,7 +570,7 @@ public class PanelDepot : BasePanel
     /// </summary>
     void Toc_player_phased_item_update(toc_player_phased_item_update tdata)
     {
-        if (m_itemselect.sdata.uid == tdata.item.item_uid)
+        if (m_itemselect != null && m_itemselect.sdata.uid == tdata.item.item_uid)
         {
             m_phasedTxt.text = tdata.item.phased_number + "Период";
             m_dataGrid.UpdateView();
@@ -575,7 +579,7 @@ public class PanelDepot : BasePanel
 
     void Toc_player_phased_item_del(toc_player_phased_item_del tdata)
     {
-        if (m_itemselect.sdata.uid == tdata.item_uid)
+        if (m_itemselect != null && m_itemselect.sdata.uid == tdata.item_uid)
         {
             ExtendFuncHelper.TrySetActive(m_phasedTxt.gameObject, false);
             ExtendFuncHelper.TrySetActive(m_phasedBtn, false);

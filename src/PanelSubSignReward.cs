@@ -372,7 +372,7 @@ public class PanelSubSignReward : BasePanel
                     ExtendFuncHelper.SetSprite(m_imgItem2, ResourceManager.LoadIcon(itemInfos[1].ID), itemCfg != null ? itemCfg.SubType : "");
                     m_imgItem2.SetNativeSize();
                     m_txtItem2Count.text = "x" + itemInfos[1].cnt;
-                    rareLV = m_itemCfg2.RareType;
+                    rareLV = itemCfg != null ? itemCfg.RareType : 0;
                     ExtendFuncHelper.SetSprite(m_quality2, ResourceManager.LoadSprite("Common", "itembg_" + ColorUtil.GetRareColorName(rareLV)));
                 }
                 else
@@ -382,7 +382,7 @@ public class PanelSubSignReward : BasePanel
             }
 
 
-            ExtendFuncHelper.TrySetActive(m_unsigned, true);
+            ExtendFuncHelper.TrySetActive(m_unsigned, m_data.m_state != SignState.Signed);
 
 
             // The VIP stamp is shown only when the icon loads; it is never hidden again on a later

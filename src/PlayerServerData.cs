@@ -284,12 +284,11 @@ public class PlayerServerData
         {
             p_fight_prop prop = value;
             m_actorProps[0] = prop;
+            m_kAtkType = 0;
+            m_actorProps[18] = prop;
             // Listeners are notified before the role item and widget list below are rebuilt, so a
             // handler that reads itemRoleID or listWidget still sees the old values.
             GameDispatcher.Dispatch("player_actorprop_update", id);
-
-            m_kAtkType = 0;
-            m_actorProps[18] = prop;
 
             int actorID = -1;
             m_itemRoleID = -1;

@@ -208,16 +208,16 @@ public class UIGunList : MonoBehaviour
     {
         if (MainPlayer.singleton == null || MainPlayer.singleton.serverData == null || MainPlayer.singleton.serverData.weaponList == null || MainPlayer.singleton.serverData.weaponList.Count == 0)
             return;
-        // Unlike OnPlayerGunListUpdate, this takes the server list itself, not a filtered copy, so
-        // m_curWeaponList is no longer filtered.
-        m_curWeaponList = MainPlayer.singleton.serverData.weaponList;
+        // Unlike OnPlayerGunListUpdate, this searches the server list itself, not a filtered copy,
+        // and leaves m_curWeaponList as shown.
+        List<int> weaponList = MainPlayer.singleton.serverData.weaponList;
         
         int gunIndex = -1;//选择同一把枪则什么都不做
 
-        for (int i = 0; i < m_curWeaponList.Count; i++)
+        for (int i = 0; i < weaponList.Count; i++)
         {
-            string strWeaponId = m_curWeaponList[i].ToString();
-            ConfigItemLine line = ItemDataManager.GetItem(m_curWeaponList[i]);
+            string strWeaponId = weaponList[i].ToString();
+            ConfigItemLine line = ItemDataManager.GetItem(weaponList[i]);
             if (line == null)
             {
                 Logger.Log("道具配置表上找不到武器：" + strWeaponId);
@@ -278,7 +278,7 @@ public class UIGunList : MonoBehaviour
         // -1 means nothing matched, so pressing the key for the weapon already held does nothing.
         if (gunIndex != -1)
         { 
-                GameDispatcher.Dispatch<string>("input_switch_weapon", m_curWeaponList[gunIndex].ToString());
+                GameDispatcher.Dispatch<string>("input_switch_weapon", weaponList[gunIndex].ToString());
         }
 
     }

@@ -11,8 +11,7 @@ public class UIImgNumText
     public int gap;
     public int align;                                       // 0:middle 1:left 2:right 
     /// <summary>
-    /// A fixed length pads with extra digits after the value's own digits, and those extra digits
-    /// always show 0.
+    /// A fixed length pads with leading zeros, so 5 with a fixed length of 3 shows 005.
     /// </summary>
     public int fixed_bit;                                   // 0:变长模式 >0: 固定长度
     public string atlas_name;
@@ -131,7 +130,7 @@ public class UIImgNumText
             }
             t_image.gameObject.TrySetActive(true);
 
-            int t_num = i >= _value_str.Length ? 0 : int.Parse(_value_str[i].ToString());
+            int t_num = i < _bit_num - _value_str.Length ? 0 : int.Parse(_value_str[i - _bit_num + _value_str.Length].ToString());
             t_image.SetSprite(_sprite_list[t_num]);
             t_image.SetNativeSize();
         }

@@ -141,6 +141,7 @@ static class WordFiterManager
                 m_wordCheatFiterArr[j] = arr[j].Replace("\"},", "");
             m_wordCheatFiterArr[j] = m_wordCheatFiterArr[j].Replace("\\/u", "");
             m_wordCheatFiterArr[j] = m_wordCheatFiterArr[j].Replace("\\/", "");
+            m_wordCheatFiterArr[j] = m_wordCheatFiterArr[j].Replace("\\\\", "\\");
         }
     }
 

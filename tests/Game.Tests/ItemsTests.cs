@@ -15,11 +15,39 @@ public partial class JobTests
         game.Push("send toc_player_item_equip_data {\"item_bag\":[{\"uid\":7,\"item_id\":1001,\"item_cnt\":1,\"durability\":100}],"
             + "\"equip_groups\":[{\"group_id\":1,\"equip_list\":{},\"decorations\":[]}]}");
         Assert.True(game.Until(() => game.Ui(Depot + "/right/ScrollDataGrid/content").Contains("AK-47")), game.Ui(Depot));
+
+        // Instalment notices that come before any item is picked are taken without an error.
+        string error = null;
+        UnityEngine.Application.LogCallback log = (text, stack, type) => { if (type == UnityEngine.LogType.Exception) error = text; };
+        UnityEngine.Application.logMessageReceived += log;
+        game.Push("send toc_player_phased_item_update {\"item\":{\"item_uid\":7,\"phased_number\":2}}");
+        Assert.True(game.Until(() => ItemDataManager.GetPhasedInfoByUid(7) != null));
+        game.Push("send toc_player_phased_item_del {\"item_uid\":7}");
+        Assert.True(game.Until(() => ItemDataManager.GetPhasedInfoByUid(7) == null));
+        UnityEngine.Application.logMessageReceived -= log;
+        Assert.Null(error);
+
         game.Do("click " + Depot + "/right/ScrollDataGrid/content/ItemDepotRender_0/Button");
         CDict equip = game.Request("tos_player_equip_item");
         Assert.Equal(7, equip.Int("uid"));
         Assert.Equal(1, equip.Int("group"));
         Assert.True(game.Until(() => game.Ui("UIRoot/Tip/TipsManager").Contains("tip text=\"Надето\"")));
+
+        // An empty grenade slot lists the depot's grenades under the weapon tab.
+        game.Push("send toc_player_item_equip_data {\"item_bag\":[{\"uid\":7,\"item_id\":1001,\"item_cnt\":1,\"durability\":100},"
+            + "{\"uid\":8,\"item_id\":1004,\"item_cnt\":3}],\"equip_groups\":[{\"group_id\":1,\"equip_list\":{},\"decorations\":[]}]}");
+        Assert.True(game.Until(() => ItemDataManager.GetDepotItem(1004) != null));
+        game.Do("click " + Depot + "/leftTop/equipSlot/item_3");
+        string list = game.Ui(Depot + "/right/ScrollDataGrid/content");
+        Assert.Contains("txtEquipName text=\"Граната\"", list);
+        Assert.DoesNotContain("AK-47", list);
+
+        // A pick from the armor tab's drop list becomes the tab's caption.
+        const string Armor = Depot + "/right/tabbar/tabArmor";
+        for (int i = 0; i < 3 && !game.Ui(Depot + "/DropList").Contains("ItemDropListRender_1"); i++)
+            game.Do("click " + Armor);
+        game.Do("click " + Depot + "/DropList/list/content/ItemDropListRender_1");
+        Assert.Contains("Text text=\"Шлем-каска\"", game.Ui(Armor));
         BackToHall();
     }
 

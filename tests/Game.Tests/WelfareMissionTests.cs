@@ -19,6 +19,7 @@ public partial class JobTests
         game.Push("send toc_player_sign_in {\"type\":1,\"data\":{\"signined_times\":1,\"last_sginin_time\":" + TimeUtil.GetNowTimeStamp() + "}}");
         Assert.True(game.Until(() => game.Ui(RewardTips).Contains("count text=\"x300\"")));
         Assert.DoesNotContain(Day1 + "/Button", game.Ui(Day1));
+        Assert.DoesNotContain(Day1 + "/unsign", game.Ui(Day1));
 
         game.Do("click " + RewardTips + "/close");
         game.Do("click " + Hall + "/tabbar/battle");
