@@ -415,6 +415,7 @@ public class ItemMallRender : ItemRender
         var mymaxcardtype = HeroCardDataManager.getHeroMaxCardType();
         if ((int)mymaxcardtype >= line.HeroCardType)
         {
+            ExtendFuncHelper.TrySetActive(m_goBuyBtn, true);
             ExtendFuncHelper.TrySetActive(fenqiTip.gameObject, false);
         }
         else

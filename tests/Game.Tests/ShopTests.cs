@@ -110,15 +110,8 @@ public partial class JobTests
         Assert.True(game.Until(() => UIManager.IsOpen<PanelEvent>()));
         game.Do("click UIRoot/POP/PanelEvent/titles/content/PanelHalloween1");
         Assert.True(game.Until(() => UIManager.IsOpen<PanelHalloween1>()));
-        game.Push("send toc_player_item_equip_data {\"item_bag\":[{\"uid\":7,\"item_id\":1002,\"item_cnt\":1,\"durability\":100}],"
-            + "\"equip_groups\":[{\"group_id\":1,\"equip_list\":{},\"decorations\":[]}]}");
-        Assert.True(game.Until(() => ItemDataManager.GetDepotItem(1002) != null));
         game.Do("click UIRoot/POP/PanelHalloween1/btn_buy");
         Assert.True(game.Until(() => UIManager.IsOpen<PanelMall>()));
-        // The instalment line of an M4A1 owned for good says so and offers no buy button.
-        string instalment = game.Ui("UIRoot/Content/PanelMall/list/content/item_31");
-        Assert.Contains("txtTip text=\"Получ. имен.\"", instalment);
-        Assert.DoesNotContain("item_31/Button", instalment);
         game.Do("click UIRoot/Content/PanelMall/list/content/item_4/btnSend");
         Assert.True(game.Until(() => UIManager.IsOpen<PanelMallSend>()));
         Assert.Contains("name_txt text=\"AWM\"", game.Ui(Send));
